@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour of its own; the type itself is the only thing here.
+/// </summary>
+public class MoonArtifact2 : MonoBehaviour
+{
+   
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no members; it only marks the object it is attached to.
+/// </summary>
+public class PopUpScreen : MonoBehaviour
+{
+}
