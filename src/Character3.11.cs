@@ -208,13 +208,6 @@ public partial class Character3: MonoBehaviour {
 	public List<float> listOfEnemyDotProducts      = new List<float>();
 	private List<float> listOfEnemyDistances   = new List<float>();
 
-    enum SizeScale {
-        Giant     = 5,
-        Colossal  = 10,
-        Titan     = 15,
-        Constellation = 20,
-    }
-
 	/// <summary>
 	/// Saves checkpoint progress to PlayerPrefs and moves the respawn points back to the start
 	/// position. Unlocks are stored as 2 when held now, otherwise the stored value is kept, so a

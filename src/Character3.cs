@@ -50,6 +50,7 @@ public partial class Character3 : MonoBehaviour
 	/// </summary>
 	public static float playerRunSpeed = 18.0f;
 	private bool win = false;
+	private bool noBeamAllowedMessage = false;
 	/// <summary>
 	/// Public object references like these are set in the Inspector. Any left unassigned stay null,
 	/// and calling into them throws UnassignedReferenceException at runtime.

@@ -3671,12 +3671,12 @@ public class EnemyScript : MonoBehaviour
                         {
                             if (Shield1 != null)
                             {
-                                ShieldScript1.ShieldDamage();
+                                ShieldScript1.ShieldDamage(1);
                             }
 
                             if (Shield2 != null)
                             {
-                                ShieldScript2.ShieldDamage();
+                                ShieldScript2.ShieldDamage(1);
                             }
                         }
 
@@ -3707,12 +3707,12 @@ public class EnemyScript : MonoBehaviour
                     {
                         if (Shield1 != null)
                         {
-                            ShieldScript1.ShieldDamage();
+                            ShieldScript1.ShieldDamage(2);
                         }
 
                         if (Shield2 != null)
                         {
-                            ShieldScript2.ShieldDamage();
+                            ShieldScript2.ShieldDamage(2);
                         }
                     }
 
@@ -3737,12 +3737,12 @@ public class EnemyScript : MonoBehaviour
                     {
                         if (Shield1 != null)
                         {
-                            ShieldScript1.ShieldDamage();
+                            ShieldScript1.ShieldDamage(2);
                         }
 
                         if (Shield2 != null)
                         {
-                            ShieldScript2.ShieldDamage();
+                            ShieldScript2.ShieldDamage(2);
                         }
                     }
 
@@ -3767,12 +3767,12 @@ public class EnemyScript : MonoBehaviour
                     {
                         if (Shield1 != null)
                         {
-                            ShieldScript1.ShieldDamage();
+                            ShieldScript1.ShieldDamage(2);
                         }
 
                         if (Shield2 != null)
                         {
-                            ShieldScript2.ShieldDamage();
+                            ShieldScript2.ShieldDamage(2);
                         }
                     }
 

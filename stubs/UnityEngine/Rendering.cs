@@ -1,0 +1,241 @@
+// Stand-in for the Unity engine (not Unity): rendering, audio, animation and particles as plain
+// holders of the values set. Nothing is drawn or heard. Camera projects for real.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Texture : Object { public int width = 1, height = 1; }
+    public class Texture2D : Texture { }
+    public class Sprite : Object { }
+    public class Mesh : Object { }
+
+    public class Shader : Object
+    {
+        public static readonly Dictionary<string, Vector4> Globals = new Dictionary<string, Vector4>();
+        public static Shader Find(string name) => new Shader { name = name };
+        public static void SetGlobalVector(string name, Vector4 value) => Globals[name] = value;
+        public static void SetGlobalFloat(string name, float value) => Globals[name] = new Vector4(value, 0, 0, 0);
+        public static int PropertyToID(string name) => name.GetHashCode();
+    }
+
+    public class Material : Object
+    {
+        readonly Dictionary<string, object> props = new Dictionary<string, object>();
+        public Shader shader;
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; name = source.name; foreach (var p in source.props) props[p.Key] = p.Value; }
+        public Material() { }
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
+        public void SetColor(string n, Color c) => props[n] = c;
+        public Color GetColor(string n) => props.TryGetValue(n, out var v) && v is Color c ? c : Color.white;
+        public void SetFloat(string n, float f) => props[n] = f;
+        public float GetFloat(string n) => props.TryGetValue(n, out var v) && v is float f ? f : 0f;
+        public void SetInt(string n, int i) => props[n] = (float)i;
+        public int GetInt(string n) => (int)GetFloat(n);
+        public void SetVector(string n, Vector4 v) => props[n] = v;
+        public Vector4 GetVector(string n) => props.TryGetValue(n, out var v) && v is Vector4 x ? x : Vector4.zero;
+        public void SetTexture(string n, Texture t) => props[n] = t;
+        public Texture GetTexture(string n) => props.TryGetValue(n, out var v) ? v as Texture : null;
+        public bool HasProperty(string n) => props.ContainsKey(n);
+        public void EnableKeyword(string k) => props["kw:" + k] = 1f;
+        public void DisableKeyword(string k) => props.Remove("kw:" + k);
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        Material[] mats = new Material[0];
+        public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
+        public Material material { get => sharedMaterial; set => sharedMaterial = value; }
+        public Material[] materials { get => mats; set => mats = value ?? new Material[0]; }
+        public Material[] sharedMaterials { get => mats; set => mats = value ?? new Material[0]; }
+        public bool isVisible => enabled && gameObject.activeInHierarchy;
+        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
+    }
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
+    public class LineRenderer : Renderer
+    {
+        readonly List<Vector3> points = new List<Vector3>();
+        public int positionCount { get => points.Count; set { while (points.Count < value) points.Add(Vector3.zero); while (points.Count > value) points.RemoveAt(points.Count - 1); } }
+        public void SetPosition(int i, Vector3 p) { if (i >= points.Count) positionCount = i + 1; points[i] = p; }
+        public Vector3 GetPosition(int i) => points[i];
+    }
+    public class TrailRenderer : Renderer { public float time = 5f; public void Clear() { } }
+    public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
+
+    public enum LightType { Spot, Directional, Point }
+    public class Light : Behaviour
+    {
+        public float intensity = 1f, range = 10f, spotAngle = 30f;
+        public Color color = Color.white;
+        public LightType type = LightType.Point;
+    }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public Color backgroundColor = Color.black;
+        public float aspect => (float)Screen.width / Screen.height;
+        public int pixelWidth => Screen.width;
+        public int pixelHeight => Screen.height;
+        /// <summary>The enabled camera tagged MainCamera on an active object.</summary>
+        public static Camera main => EngineLoop_Cameras().FirstOrDefault(c => c.CompareTag("MainCamera"));
+        static IEnumerable<Camera> EngineLoop_Cameras() => Object.FindObjectsOfType<Camera>().Where(c => c.enabled);
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            float z = local.z;
+            float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float div = Math.Abs(z) < 1e-6f ? 1e-6f : Math.Abs(z);
+            float y = local.y / (div * tan), x = local.x / (div * tan * aspect);
+            return new Vector3(x * 0.5f + 0.5f, y * 0.5f + 0.5f, z);
+        }
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 v = WorldToViewportPoint(p);
+            return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
+        }
+        public Vector3 ViewportToWorldPoint(Vector3 v)
+        {
+            float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            Vector3 local = new Vector3((v.x - 0.5f) * 2f * v.z * tan * aspect, (v.y - 0.5f) * 2f * v.z * tan, v.z);
+            return transform.position + transform.rotation * local;
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z));
+        public Ray ViewportPointToRay(Vector3 v) { Vector3 p = ViewportToWorldPoint(new Vector3(v.x, v.y, 1f)); return new Ray(transform.position, p - transform.position); }
+        public Ray ScreenPointToRay(Vector3 s) => ViewportPointToRay(new Vector3(s.x / pixelWidth, s.y / pixelHeight, 0));
+    }
+
+    public class AudioClip : Object { public float length = 1f; }
+    /// <summary>Keeps the clips it was asked to play; nothing is heard.</summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f, pitch = 1f, spatialBlend;
+        public bool loop, playOnAwake = true, mute;
+        public bool isPlaying { get; private set; }
+        public readonly List<AudioClip> Played = new List<AudioClip>();
+        public void Play() { isPlaying = true; Played.Add(clip); }
+        public void PlayOneShot(AudioClip c) => Played.Add(c);
+        public void PlayOneShot(AudioClip c, float volumeScale) => Played.Add(c);
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
+    }
+    public class AudioListener : Behaviour { public static float volume = 1f; }
+
+    public struct AnimatorStateInfo
+    {
+        internal string stateName;
+        public float normalizedTime { get; internal set; }
+        public float length => 1f;
+        public float speed => 1f;
+        public bool IsName(string name) => stateName == name || (stateName != null && stateName.EndsWith("." + name));
+        public int shortNameHash => stateName?.GetHashCode() ?? 0;
+    }
+
+    /// <summary>Keeps the state played and the parameters set; no clips run.</summary>
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        string state = "";
+        float stateStart;
+        public float speed = 1f;
+        public bool applyRootMotion;
+        public readonly List<string> StatesPlayed = new List<string>();
+        public string CurrentState => state;
+        public void Play(string stateName) => Play(stateName, -1, 0f);
+        public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
+        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; stateStart = Time.time - normalizedTime; StatesPlayed.Add(stateName); }
+        public void CrossFade(string stateName, float duration) => Play(stateName);
+        public void CrossFade(string stateName, float duration, int layer) => Play(stateName);
+        public void CrossFade(string stateName, float duration, int layer, float normalizedTime) => Play(stateName, layer, normalizedTime);
+        public void CrossFadeInFixedTime(string stateName, float duration) => Play(stateName);
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { stateName = state, normalizedTime = (Time.time - stateStart) * speed };
+        public void SetBool(string n, bool v) => parameters[n] = v;
+        public bool GetBool(string n) => parameters.TryGetValue(n, out var v) && v is bool b && b;
+        public void SetFloat(string n, float v) => parameters[n] = v;
+        public float GetFloat(string n) => parameters.TryGetValue(n, out var v) && v is float f ? f : 0f;
+        public void SetInteger(string n, int v) => parameters[n] = v;
+        public int GetInteger(string n) => parameters.TryGetValue(n, out var v) && v is int i ? i : 0;
+        public void SetTrigger(string n) => parameters[n] = true;
+        public void ResetTrigger(string n) => parameters[n] = false;
+    }
+
+    public struct ParticleCollisionEvent
+    {
+        public Vector3 intersection, normal, velocity;
+        public Component colliderComponent;
+    }
+
+    /// <summary>Keeps its playing state and module values; no particles are simulated.</summary>
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; } = true;
+        public bool isStopped => !isPlaying;
+        public int particleCount => isPlaying ? 1 : 0;
+        public void Play() { isPlaying = true; }
+        public void Play(bool withChildren) { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Stop(bool withChildren) { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void Clear() { }
+        public void Emit(int count) { }
+        readonly MainModule mainModule = new MainModule();
+        readonly EmissionModule emissionModule = new EmissionModule();
+        public MainModule main => mainModule;
+        public EmissionModule emission => emissionModule;
+        public class MainModule
+        {
+            public MinMaxGradient startColor = new MinMaxGradient(Color.white);
+            public MinMaxCurve startSpeed = new MinMaxCurve(5f), startSize = new MinMaxCurve(1f), startLifetime = new MinMaxCurve(5f), simulationSpeed = new MinMaxCurve(1f);
+            public bool loop = true;
+            public float duration = 5f;
+        }
+        public class EmissionModule
+        {
+            public bool enabled = true;
+            public MinMaxCurve rateOverTime = new MinMaxCurve(10f);
+        }
+        public struct MinMaxGradient
+        {
+            public Color color;
+            public MinMaxGradient(Color c) { color = c; }
+            public static implicit operator MinMaxGradient(Color c) => new MinMaxGradient(c);
+        }
+        public struct MinMaxCurve
+        {
+            public float constant;
+            public MinMaxCurve(float c) { constant = c; }
+            public static implicit operator MinMaxCurve(float c) => new MinMaxCurve(c);
+        }
+    }
+
+    public static class ParticlePhysicsExtensions
+    {
+        /// <summary>Set by the host for the next OnParticleCollision; read back by the script.</summary>
+        public static readonly List<ParticleCollisionEvent> PendingEvents = new List<ParticleCollisionEvent>();
+        public static int GetCollisionEvents(this ParticleSystem ps, GameObject go, List<ParticleCollisionEvent> events)
+        {
+            events.Clear();
+            events.AddRange(PendingEvents);
+            return events.Count;
+        }
+    }
+}
+
+// These namespaces only need to exist for the scripts' using lines; one empty type each makes them exist.
+namespace UnityEngine.Rendering { public enum ShadowCastingMode { Off, On } }
+namespace UnityEngine.Audio { public class AudioMixer : Object { } }
+namespace UnityEngine.AI { public class NavMeshAgent : Behaviour { } }
+namespace UnityStandardAssets.ImageEffects { public class ImageEffectBase : UnityEngine.MonoBehaviour { } }
+
+namespace UnityEngine.Rendering.PostProcessing
+{
+    public class PostProcessVolume : MonoBehaviour { public float weight = 1f; public bool isGlobal; }
+    public class PostProcessLayer : MonoBehaviour { }
+}

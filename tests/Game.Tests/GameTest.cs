@@ -1,0 +1,62 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Example;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>Each test starts from a fresh engine (scene, time, input, prefs), the example's scenes
+    /// registered, and the scripts' statics back at their first values.</summary>
+    public abstract class GameTest
+    {
+        static Dictionary<FieldInfo, object> initialStatics;
+
+        protected GameTest()
+        {
+            EngineLoop.Reset();
+            RestoreStatics();
+            Scenes.RegisterAll();
+        }
+
+        static void RestoreStatics()
+        {
+            var fields = typeof(Character3).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(f => !f.IsLiteral && !f.Name.Contains("<"));
+            if (initialStatics == null)
+            {
+                initialStatics = new Dictionary<FieldInfo, object>();
+                foreach (var f in fields) initialStatics[f] = Copy(f.GetValue(null));
+                return;
+            }
+            foreach (var pair in initialStatics)
+            {
+                object value = Copy(pair.Value);
+                if (!pair.Key.IsInitOnly) pair.Key.SetValue(null, value);
+                else if (pair.Key.GetValue(null) is IList list && value is IList initial) { list.Clear(); foreach (var item in initial) list.Add(item); }
+            }
+        }
+
+        static object Copy(object value) => value switch
+        {
+            Array a => a.Clone(),
+            IList list when list.GetType().IsGenericType => Activator.CreateInstance(list.GetType(), list),
+            _ => value,
+        };
+
+        /// <summary>Loads a scene registered by the example and runs its first frames.</summary>
+        protected static void Load(string scene, int frames = 2)
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+            EngineLoop.RunFrames(frames);
+        }
+
+        protected static void NoScriptExceptions() => Assert.Empty(EngineLoop.Exceptions);
+    }
+}
