@@ -28,7 +28,6 @@ namespace Example
             var menu = rig.AddComponent<PauseGameScript>();
             menu.MainMenuScreen = true;
             Placeholders.Fill(menu);
-            menu.backgroundMusicObject.AddComponent<MusicEnabler>();
             return menu;
         }
 

@@ -47,5 +47,49 @@ namespace Game.Tests
             Assert.Equal("Ergosphere", SceneManager.GetActiveScene().name);
             NoScriptExceptions();
         }
+    
+        [Fact]
+        public void MenuButtonsAndTheIntroTriggerLoadTheirScenes()
+        {
+            Load("MainMenu");
+            var menu = Object.FindObjectOfType<PauseGameScript>();
+            menu.ExtraButtonMainMenu();
+            EngineLoop.Frame();
+            Assert.Equal("ModularEnemies", SceneManager.GetActiveScene().name);
+
+            Load("MainMenu");
+            Object.FindObjectOfType<PauseGameScript>().ChallengeButtonMainMenu();
+            EngineLoop.Frame();
+            Assert.Equal("Challenge", SceneManager.GetActiveScene().name);
+
+            new GameObject("Back").AddComponent<BackToMainMenuScript>().BackToMainMenu();
+            Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+            Object.FindObjectOfType<PauseGameScript>().QuitButton();
+            Assert.True(Application.QuitRequested);
+
+            Load("ErgosphereAfterIntro");
+            var gate = new GameObject("ToMainGame");
+            gate.AddComponent<BoxCollider>().isTrigger = true;
+            gate.AddComponent<TriggerToMainGame>();
+            gate.transform.position = GameObject.FindGameObjectWithTag("Player").transform.position;
+            EngineLoop.RunSeconds(1f);
+            Assert.Equal("ErgosphereAfterIntro", SceneManager.GetActiveScene().name);
+            EngineLoop.RunSeconds(1.5f);
+            Assert.Equal("Ergosphere", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void TheMusicToggleTurnsTheMusicOff()
+        {
+            Load("MainMenu");
+            var music = new GameObject("Music").AddComponent<AudioSource>();
+            music.gameObject.AddComponent<MusicEnabler>();
+            EngineLoop.Frame();
+            Assert.True(music.enabled);
+            Object.FindObjectOfType<PauseGameScript>().MusicToggle.isOn = false;
+            EngineLoop.RunFrames(2);
+            Assert.Equal(0, PlayerPrefs.GetInt("MusicEnabled"));
+            Assert.False(music.enabled);
+        }
     }
 }
