@@ -993,8 +993,7 @@ public class PauseGameScript : MonoBehaviour
     {
     	if(OptionsScreen.activeInHierarchy)
     	{
-        	// Calls the aim-closer toggle, the same action as toggleAimCloser.
-        	characterScript.ParticleBeamAimCloserToggle();
+        	characterScript.ShakeCameraToggler();
         }
     }
 
