@@ -13,6 +13,7 @@ namespace Example
         {
             EngineLoop.RegisterScene("MainMenu", () => BuildMainMenu());
             foreach (var name in WorldScenes) EngineLoop.RegisterScene(name, () => BuildWorld());
+            EngineLoop.RegisterScene("Challenge", () => BuildChallenge());
             EngineLoop.RegisterScene("ModularEnemies", () => BuildGround());
         }
 
@@ -96,6 +97,22 @@ namespace Example
             character.spellPoint = spellPoint;
             character.Neck = neck;
             Placeholders.Fill(character);
+            return character;
+        }
+
+        /// <summary>The challenge: the world, and an EnemyRespawner with 50 spots around the start
+        /// that fills the map with key-carrying enemies (blank prefabs) until 50 keys are held.</summary>
+        public static Character3 BuildChallenge()
+        {
+            var character = BuildWorld();
+            var respawner = new GameObject("EnemyRespawner").AddComponent<EnemyRespawner>();
+            respawner.EnemyWithKey = Placeholders.Prefab("EnemyWithKey");
+            for (int i = 0; i < 50; i++)
+            {
+                var spot = new GameObject("RespawnSpot" + i);
+                spot.transform.position = character.transform.position + Quaternion.Euler(0f, i * 7.2f, 0f) * new Vector3(0f, 0f, 100f);
+                respawner.RespawnSpots.Add(spot);
+            }
             return character;
         }
     }
