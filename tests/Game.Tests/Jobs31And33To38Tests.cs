@@ -11,10 +11,10 @@ namespace Game.Tests
     public class Jobs31And33To38Tests : GameTest
     {
         /// <summary>First launch on the menu (prefs at defaults), then the world scene.</summary>
-        static Character3 World(string scene = "Ergosphere")
+        static Character3 World()
         {
             Load("MainMenu");
-            Load(scene, 3);
+            Load("Ergosphere", 3);
             return Object.FindObjectOfType<Character3>();
         }
 
@@ -90,13 +90,14 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void HudShowsLifeMagicLevelAndTheTargetsLevel()
+        public void HudShowsLifeMagicLevelTheTargetsLevelAndAnArrowToIt()
         {
             Load("MainMenu");
             PlayerPrefs.SetInt("HorizonLevel", 12);
             Load("Ergosphere", 3);
             var player = Object.FindObjectOfType<Character3>();
-            Assert.Equal(new string(TextOf(player.LifeBarBackgroundObject)[0], 12), TextOf(player.LifeBarBackgroundObject));
+            Assert.Equal(12, TextOf(player.LifeBarObject).Length);   // one symbol per 4 of the 50 points
+            Assert.Equal(12, TextOf(player.MagicBarObject).Length);
             Assert.Equal("Lv. 12  |  30 XP", TextOf(player.HorizonLevelObject));
             Assert.Equal(12, Character3.enemyLevel);
 
@@ -134,6 +135,16 @@ namespace Game.Tests
             Assert.True(digits.transform.GetChild(0).GetChild(1).gameObject.activeSelf);
             Assert.True(digits.transform.GetChild(1).GetChild(2).gameObject.activeSelf);
             Assert.False(digits.transform.GetChild(1).GetChild(0).gameObject.activeSelf);
+
+            var arrow = Example.Placeholders.Prefab("Arrow");
+            Example.Placeholders.Blank("ToEnemy", arrow.transform);
+            Example.Placeholders.Blank("ToStar", arrow.transform);
+            player.ArrowGuideToEnemy = EngineLoop.MakeAsset(arrow);
+            enemy.transform.position = player.MainCamera.position - player.MainCamera.forward * 40f;
+            EngineLoop.RunFrames(3);
+            var shown = GameObject.Find("Arrow(Clone)");
+            Assert.True(shown.transform.GetChild(0).gameObject.activeSelf);
+            Assert.True(Vector3.Dot(-shown.transform.up, (enemy.transform.position - player.transform.position).normalized) > 0.99f);
             NoScriptExceptions();
         }
 
@@ -193,6 +204,136 @@ namespace Game.Tests
             var spawned = GameObject.Find("Spawned(Clone)");
             Assert.NotNull(spawned);
             Assert.True(spawned.transform.position.z > player.transform.position.z + 40f);
+            NoScriptExceptions();
+        }
+
+        static GameObject Make(string name, Vector3 position, Transform parent = null)
+        {
+            var go = new GameObject(name);
+            go.transform.position = position;
+            if (parent != null) go.transform.SetParent(parent, true);
+            return go;
+        }
+
+        static T Trigger<T>(GameObject go) where T : Component
+        {
+            go.AddComponent<BoxCollider>().isTrigger = true;
+            return go.AddComponent<T>();
+        }
+
+        [Fact]
+        public void GenericBehavioursDestroyShowMoveAndTurnTheirObjects()
+        {
+            var player = World();
+            Vector3 at = player.transform.position, away = at + new Vector3(0f, 0f, 500f);
+            PlayerPrefs.SetInt("ShieldDescription", 1);
+
+            var countDown = Make("CountDown", away);
+            countDown.AddComponent<DestroyCountDown>().countDown = 0.5f;
+            Character3.enemyList.Add(countDown);
+            var childless = Make("Childless", away);
+            var onlyChild = Make("OnlyChild", away, childless.transform);
+            childless.AddComponent<DestroyChildless>();
+            var parentless = Make("Parentless", away, Make("Holder", away).transform);
+            parentless.AddComponent<DestroyParentless>().delay = 0.1f;
+            var spawner = Make("Spawner", away + Vector3.up);
+            var afterSpawn = spawner.AddComponent<DestroyAfterSpawn>();
+            afterSpawn.countDown = 0.2f;
+            afterSpawn.Spawn = Example.Placeholders.Prefab("FollowUp");
+            var pickup = Trigger<DestroyOnPlayerTrigger>(Make("Pickup", at));
+            var dissolve = Make("Dissolve", away);
+            dissolve.AddComponent<MeshRenderer>().material = new Material();
+            dissolve.AddComponent<DissolveMaterialTimer>();
+            var hidden = Make("Hidden", away);
+            var delayed = Make("Delayed", away).AddComponent<delayToAppear>();
+            delayed.delay = 0.3f; delayed.hiddenObject = hidden;
+            var reference = Make("Reference", away);
+            var alternate = Make("Alternate", away).AddComponent<AlternateActiveState>();
+            alternate.ReferenceObject = reference; alternate.ObjectToHide = Make("Alternated", away); alternate.cyclic = true;
+            var unparent = Make("Unparent", away, Make("Carrier", away).transform);
+            unparent.AddComponent<UnparentScript>().Timer = 0.1f;
+            var zeroed = Make("Zeroed", away + Vector3.one, Make("Anchor", away).transform);
+            zeroed.AddComponent<PositionZero>();
+            var spinner = Make("Spinner", away).AddComponent<RotationScript>();
+            var bobber = Make("Bobber", Character3.playerPosition + Vector3.up * 5f).AddComponent<UpDownMovement>();
+            var turner = Make("Turner", at + new Vector3(30f, 0f, 30f)).AddComponent<TurnTo>();
+            var shaker = Make("Shaker", away).AddComponent<ShakeScript>();
+            var shown = Make("Shown", away);
+            var reveal = Trigger<ShowOnTrigger>(Make("Reveal", away));
+            reveal.objectToShow = shown;
+            var sky = new Material { name = "SkyOne" };
+            Make("Sky", away).AddComponent<ChangeSkybox>().skyOne = sky;
+            var sun = Make("Sun", away);
+            sun.transform.rotation = Quaternion.Euler(50f, 30f, 0f);
+            sun.AddComponent<ChangeSunScript>();
+            var shield = Make("Shield", at + new Vector3(3f, 5f, 0f)).AddComponent<Weapon>();
+            Character3.ItemPlayerCarry = shield.gameObject;
+
+            EngineLoop.Frame();
+            Assert.False(hidden.activeSelf);
+            Assert.False(shown.activeSelf);
+            Assert.Equal(Vector3.zero, zeroed.transform.localPosition);
+            Assert.Same(sky, RenderSettings.skybox);
+            Assert.Equal((Vector4)sun.transform.forward, Shader.Globals["_SunDirection"]);
+            Assert.DoesNotContain(countDown, Character3.enemyList);
+
+            Object.Destroy(onlyChild);
+            parentless.transform.SetParent(null);
+            reference.SetActive(false);
+            reveal.transform.position = at;
+            EngineLoop.RunFrames(45);
+            Assert.True(countDown == null && childless == null && parentless == null && spawner == null && pickup == null);
+            Assert.Equal(spawner.transform.position, GameObject.Find("FollowUp(Clone)").transform.position);
+            Assert.InRange(dissolve.GetComponent<Renderer>().material.GetFloat("_amount"), 0.5f, 0.7f);
+            Assert.True(hidden.activeSelf && shown.activeSelf && alternate.ObjectToHide.activeSelf);
+            Assert.Null(unparent.transform.parent);
+            Assert.NotEqual(Quaternion.identity, spinner.transform.rotation);
+            Assert.True(bobber.transform.position.y < Character3.playerPosition.y);
+            Assert.True(Vector3.Dot(turner.transform.forward, (Character3.playerPosition - turner.transform.position).normalized) > 0.99f);
+            Assert.InRange(Vector3.Distance(shaker.transform.position, away), 0.0001f, 1f);
+            Assert.True(Vector3.Dot(shield.transform.forward, (shield.transform.position - Character3.playerPosition).normalized) > 0.99f);
+            reference.SetActive(true);
+            EngineLoop.Frame();
+            Assert.False(alternate.ObjectToHide.activeSelf);
+            NoScriptExceptions();
+        }
+
+        [Fact]
+        public void DebugScriptsLogSpawnAndRotateWhatTheyCompute()
+        {
+            var player = World();
+            Vector3 high = player.transform.position + new Vector3(0f, 200f, 300f);
+
+            Make("Probe", high).AddComponent<SphereOverlapTest1>();
+            Make("Crate", high + new Vector3(6f, 0f, 0f)).AddComponent<BoxCollider>();
+            Make("FarCrate", high + new Vector3(30f, 0f, 0f)).AddComponent<BoxCollider>();
+            var vectors = Make("Vectors", high).AddComponent<VectorTest1>();
+            vectors.Effect = EngineLoop.MakeAsset(new GameObject("Effect"));
+            var timed = Make("Timed", high).AddComponent<rotationTest>();
+            timed.y = 90f;
+            var shards = Make("Shards", high).AddComponent<testPerformShards>();
+            shards.shard = EngineLoop.MakeAsset(new GameObject("Shard"));
+            var taps = Make("Taps", high).AddComponent<DoubleTapTest>();
+            var tapType = typeof(DoubleTapTest);
+            bool Ready() => (bool)tapType.GetField("ready", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(taps);
+
+            EngineLoop.Frame();
+            Assert.Contains(Debug.Logs, l => l.StartsWith("hitCollider: Crate (") && l.EndsWith("total: UnityEngine.Collider[]"));
+            Assert.DoesNotContain(Debug.Logs, l => l.Contains("FarCrate"));
+            var effects = Object.FindObjectsOfType<Transform>().Where(t => t.name == "Effect(Clone)").Select(t => t.position).ToList();
+            Assert.Equal(new[] { high, Character3.playerPosition, (high + Character3.playerPosition) / 2f }, effects);
+            var shardXs = Object.FindObjectsOfType<Transform>().Where(t => t.name == "Shard(Clone)").Select(t => t.position.x).ToList();
+            Assert.Equal(1000, shardXs.Count);
+            Assert.Equal(new[] { 0f, 100f, 1098f }, new[] { shardXs.Min(), shardXs.Where(x => x > 0f).Min(), shardXs.Max() });
+            foreach (var t in Object.FindObjectsOfType<Transform>().Where(t => t.name == "Shard(Clone)" || t.name == "Effect(Clone)" || t.name == "Vectors"))
+                Object.Destroy(t.gameObject);
+
+            Input.SetAxis("Horizontal", 1f); EngineLoop.Frame();
+            Input.SetAxis("Horizontal", 0f); EngineLoop.Frame();
+            Assert.True(Ready());
+            EngineLoop.RunSeconds(2.1f, 0.05f);
+            Assert.False(Ready());
+            Assert.True(Vector3.Distance(Vector3.right, timed.transform.forward) < 0.001f);
             NoScriptExceptions();
         }
     }
