@@ -144,7 +144,21 @@ public class EnergyTrade : MonoBehaviour {
 
     public void ChainingLevelUp () {
 
+        if (ChainingCostText.text != "-" && Character3.energyTotal >= (Character3.chainingLevel + 1) * chainingBaseValue) {
+            if (Character3.chainingLevel < 8) {
+                Character3.energyTotal -= (Character3.chainingLevel + 1) * chainingBaseValue;
+                Character3.chainingLevel += 1;
 
+                audioSource.PlayOneShot(LevelUpSound, 1);
+
+                ChainingLevelText.text = Character3.chainingLevel.ToString();
+                ChainingCostText.text = ((Character3.chainingLevel + 1) * chainingBaseValue).ToString();
+                if (Character3.chainingLevel >= 8) {
+                    ChainingLevelText.text = "Max".ToString();
+                    ChainingCostText.text = "-".ToString();
+                }
+            }
+        }
     }
 
     public void StarBlastPurchase () {
