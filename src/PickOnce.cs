@@ -11,9 +11,9 @@ public class PickOnce : MonoBehaviour
         // Names are matched exactly, including the "(Clone)" suffix, so only instantiated copies
         // are removed.
         if (PlayerPrefs.GetInt("StarCluster") > 0 && (this.name == "StarCluster(Clone)" || this.name == "starClusterContainer(Clone)") ||
-            PlayerPrefs.GetInt("BinaryStar") > 0 && (this.name == "EnergyBound(Clone)" || this.name == "energyBoundContainer(Clone)") ||
+            PlayerPrefs.GetInt("EnergyBound") > 0 && (this.name == "EnergyBound(Clone)" || this.name == "energyBoundContainer(Clone)") ||
             PlayerPrefs.GetInt("Massive") > 0 && (this.name == "Massive(Clone)" || this.name == "hyperMassiveContainer(Clone)") ||
-            PlayerPrefs.GetInt("BookOfKnowledge") > 0 && (this.name == "BookOfKnowledge(Clone)" || this.name == "InstantDisplaceContainer(Clone)"))
+            PlayerPrefs.GetInt("BinaryStar") > 0 && (this.name == "BookOfKnowledge(Clone)" || this.name == "InstantDisplaceContainer(Clone)"))
         {
             Destroy(this.gameObject);
         }
