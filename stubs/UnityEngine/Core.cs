@@ -20,8 +20,8 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
-        public static float unscaledDeltaTime => unscaledDelta;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
+        public static float unscaledDeltaTime => inFixedStep ? fixedUnscaledDeltaTime : unscaledDelta;
+        public static float fixedUnscaledDeltaTime => scale > 0f ? fixedDeltaTime / scale : fixedDeltaTime;
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
         internal static void BeginFrame(float dt)
         {
