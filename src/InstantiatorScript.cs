@@ -9,6 +9,10 @@ public class InstantiatorScript : MonoBehaviour
     public bool usedSpot;
     public GameObject HexTile;
 
+    void Awake() {
+        HexTileMaker2.Instantiator.Add(gameObject);
+    }
+
     void Update() {
         
     }
