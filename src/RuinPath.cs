@@ -218,8 +218,7 @@ public class RuinPath : MonoBehaviour
         // Makes sure that the path doesn't go down when the end is close.
         if (transform.position.y - targetPoint.y < 10)
         {
-            // A value cannot be both 1 and 3, so this replacement never takes place.
-            if(randomObstacle == 1 && randomObstacle == 3)
+            if(randomObstacle == 1 || randomObstacle == 3)
             {
                 randomObstacle = 2;
             }
