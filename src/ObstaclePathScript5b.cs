@@ -533,7 +533,7 @@ public class ObstaclePathScript5b : MonoBehaviour {
 		// step, then advances 252.1 forward or 198 sideways.
 		if(turnsLimit <= 0 && !cliffJointPositioned && CliffJoint!=null && playerStarted && GeneratorPosition != new Vector3(0f, 0f, 0f)){
 			cliffJointPositioned = true;
-			LastForward = transform.forward;
+			ObstaclePathScript5.LastForward = transform.forward;
 			CliffJoint.transform.position = transform.position + GeneratorPosition;
 			CliffJoint.transform.forward = transform.forward;
 			Instantiate(CliffJoint);
