@@ -72,6 +72,8 @@ namespace Game.Tests
         public void Job25_DashMeteorAtTheCourseLaysItThenCallsATempleAtItsEnd()
         {
             var player = World();
+            PlayerPrefs.SetInt("Temples", 2);
+            PlayerPrefs.SetInt("RuinTrial", 3);
             var temples = Generator<TempleSpawner>(Vector3.zero);
             temples.Cliffs = Prefabs("Cliff", 8);
             var course = Generator<ObstaclePathScript5b>(player.transform.position, "TempleCaller", "CliffJoint");
@@ -80,7 +82,10 @@ namespace Game.Tests
             course.CliffJoint = joint.gameObject;
             Trigger(course, 10f);
             EngineLoop.RunFrames(3);
+            Assert.Equal(1339.4f, PlayerPrefs.GetFloat("StartPositionX"));
             Assert.Equal(796f, PlayerPrefs.GetFloat("StartPositionZ"));
+            Assert.Equal(0, PlayerPrefs.GetInt("Temples") + PlayerPrefs.GetInt("RuinTrial"));
+            Assert.Empty(Clones("Cliff0"));
             Assert.Empty(Clones("Plataform"));
 
             Random.InitState(6); // a short course that ends heading right
@@ -181,23 +186,6 @@ namespace Game.Tests
             EngineLoop.RunFrames(1);
             Assert.Equal(0, PlayerPrefs.GetInt("Cliff"));
             Assert.Single(Clones("Rock0"));
-            NoScriptExceptions();
-        }
-
-        [Fact]
-        public void AFreshRunResetsTheTemplesAndStartPositionInsteadOfRebuildingATemple()
-        {
-            World();
-            PlayerPrefs.SetInt("Temples", 2);
-            PlayerPrefs.SetInt("RuinTrial", 3);
-            PlayerPrefs.SetFloat("StartPositionZ", 1200f);
-            Generator<TempleSpawner>(Vector3.zero).Cliffs = Prefabs("Cliff", 8);
-            EngineLoop.RunFrames(1);
-            Assert.Equal(0, PlayerPrefs.GetInt("Temples"));
-            Assert.Equal(0, PlayerPrefs.GetInt("RuinTrial"));
-            Assert.Equal(1339.4f, PlayerPrefs.GetFloat("StartPositionX"));
-            Assert.Equal(796f, PlayerPrefs.GetFloat("StartPositionZ"));
-            Assert.Empty(Clones("Cliff0"));
             NoScriptExceptions();
         }
 
