@@ -211,8 +211,7 @@ public partial class Character3 : MonoBehaviour {
 		}
 		extraLifesCount.text = extraLife.ToString();
 		safeDashRight = SafeDashTestRight.GetComponent<SafeDashCheck>();
-		// Both fields read from SafeDashTestRight.
-		safeDashLeft = SafeDashTestRight.GetComponent<SafeDashCheck>();
+		safeDashLeft = SafeDashTestLeft.GetComponent<SafeDashCheck>();
 		AshesTakeOff = false;
 		starlight = false;
 		maneSG.SetActive (false);
