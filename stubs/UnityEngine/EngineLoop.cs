@@ -197,6 +197,7 @@ namespace UnityEngine
                 RunInvokes();
                 StartPending();
                 foreach (var mb in Live()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "Update");
+                foreach (var a in SceneObjects().SelectMany(g => g.components.OfType<Animator>()).ToList()) if (a.isActiveAndEnabled) a.ApplyPending();
                 foreach (var mb in Live()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "LateUpdate");
                 EndOfFrame();
             }

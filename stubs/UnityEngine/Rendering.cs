@@ -138,19 +138,22 @@ namespace UnityEngine
         public int shortNameHash => stateName?.GetHashCode() ?? 0;
     }
 
-    /// <summary>Keeps the state played and the parameters set; no clips run.</summary>
+    /// <summary>Keeps the state played and the parameters set; no clips run. As in Unity, a state played
+    /// becomes the current one at the animator's update, after the scripts' Update (EngineLoop).</summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        string state = "";
-        float stateStart;
+        string state = "", pending;
+        float stateStart, pendingTime;
         public float speed = 1f;
         public bool applyRootMotion;
         public readonly List<string> StatesPlayed = new List<string>();
-        public string CurrentState => state;
+        /// <summary>The state last played (host-side view, whether or not the animator has updated yet).</summary>
+        public string CurrentState => pending ?? state;
         public void Play(string stateName) => Play(stateName, -1, 0f);
         public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
-        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; stateStart = Time.time - normalizedTime; StatesPlayed.Add(stateName); }
+        public void Play(string stateName, int layer, float normalizedTime) { pending = stateName; pendingTime = normalizedTime; StatesPlayed.Add(stateName); }
+        internal void ApplyPending() { if (pending == null) return; state = pending; stateStart = Time.time - pendingTime; pending = null; }
         public void CrossFade(string stateName, float duration) => Play(stateName);
         public void CrossFade(string stateName, float duration, int layer) => Play(stateName);
         public void CrossFade(string stateName, float duration, int layer, float normalizedTime) => Play(stateName, layer, normalizedTime);
