@@ -114,30 +114,37 @@ namespace UnityEngine
         public CollisionFlags collisionFlags { get; private set; }
         internal override Vector3 LocalSize => new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f);
 
-        /// <summary>Moves by the motion given, then slides out of every solid collider it overlaps;
+        /// <summary>Moves by the motion given, in steps no longer than its own half size (so it does not
+        /// pass through thin colliders), sliding out of every solid collider it overlaps after each step;
         /// a push upwards makes it grounded. OnControllerColliderHit goes to this object's scripts.</summary>
         public CollisionFlags Move(Vector3 motion)
         {
             Vector3 start = transform.position;
-            transform.position = start + motion;
             CollisionFlags flags = CollisionFlags.None;
             var hits = new List<ControllerColliderHit>();
-            foreach (var other in Physics.AllColliders())
+            var solids = Physics.AllColliders().Where(o => o != this && !o.isTrigger && !o.transform.IsChildOf(transform)).ToList();
+            Vector3 half = bounds.extents;
+            int steps = Math.Max(1, (int)Math.Ceiling(motion.magnitude / Math.Max(0.05f, Math.Min(half.x, Math.Min(half.y, half.z)))));
+            for (int step = 0; step < steps; step++)
             {
-                if (other == this || other.isTrigger || other.transform.IsChildOf(transform)) continue;
-                Bounds me = bounds, b = other.bounds;
-                if (!Physics.Overlap(this, other)) continue;
-                // push out along the axis of least penetration
-                Vector3 d = me.center - b.center;
-                float px = me.extents.x + b.extents.x - Math.Abs(d.x);
-                float py = me.extents.y + b.extents.y - Math.Abs(d.y);
-                float pz = me.extents.z + b.extents.z - Math.Abs(d.z);
-                Vector3 push, normal;
-                if (py <= px && py <= pz) { normal = new Vector3(0, d.y >= 0 ? 1 : -1, 0); push = normal * py; flags |= d.y >= 0 ? CollisionFlags.Below : CollisionFlags.Above; }
-                else if (px <= pz) { normal = new Vector3(d.x >= 0 ? 1 : -1, 0, 0); push = normal * px; flags |= CollisionFlags.Sides; }
-                else { normal = new Vector3(0, 0, d.z >= 0 ? 1 : -1); push = normal * pz; flags |= CollisionFlags.Sides; }
-                transform.position += push;
-                hits.Add(new ControllerColliderHit { controller = this, collider = other, normal = normal, moveDirection = motion.normalized, moveLength = motion.magnitude, point = other.ClosestPoint(me.center) });
+                transform.position += motion / steps;
+                foreach (var other in solids)
+                {
+                    Bounds me = bounds, b = other.bounds;
+                    if (!Physics.Overlap(this, other)) continue;
+                    // push out along the axis of least penetration
+                    Vector3 d = me.center - b.center;
+                    float px = me.extents.x + b.extents.x - Math.Abs(d.x);
+                    float py = me.extents.y + b.extents.y - Math.Abs(d.y);
+                    float pz = me.extents.z + b.extents.z - Math.Abs(d.z);
+                    Vector3 push, normal;
+                    if (py <= px && py <= pz) { normal = new Vector3(0, d.y >= 0 ? 1 : -1, 0); push = normal * py; flags |= d.y >= 0 ? CollisionFlags.Below : CollisionFlags.Above; }
+                    else if (px <= pz) { normal = new Vector3(d.x >= 0 ? 1 : -1, 0, 0); push = normal * px; flags |= CollisionFlags.Sides; }
+                    else { normal = new Vector3(0, 0, d.z >= 0 ? 1 : -1); push = normal * pz; flags |= CollisionFlags.Sides; }
+                    transform.position += push;
+                    hits.RemoveAll(h => h.collider == other);
+                    hits.Add(new ControllerColliderHit { controller = this, collider = other, normal = normal, moveDirection = motion.normalized, moveLength = motion.magnitude, point = other.ClosestPoint(me.center) });
+                }
             }
             isGrounded = (flags & CollisionFlags.Below) != 0;
             collisionFlags = flags;
