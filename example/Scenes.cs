@@ -42,8 +42,8 @@ namespace Example
         }
 
         /// <summary>The world: ground, the player tagged Player with its controller, animator and
-        /// audio, the SpellPoint, and a camera rig with CameraFollow3, CameraRotation3, the camera
-        /// tagged MainCamera and the in-game PauseGameScript on its root.</summary>
+        /// audio, the SpellPoint, and a camera rig with CameraFollow3, CameraRotation3 (yaw on the rig,
+        /// pitch on its pivot), the camera tagged MainCamera and the in-game PauseGameScript on its root.</summary>
         public static Character3 BuildWorld()
         {
             Vector3 start = new Vector3(PlayerPrefs.GetFloat("StartPositionX"), PlayerPrefs.GetFloat("StartPositionY"), PlayerPrefs.GetFloat("StartPositionZ"));
@@ -60,6 +60,14 @@ namespace Example
             spellPoint.tag = "SpellPoint";
             spellPoint.transform.SetParent(player.transform, false);
             spellPoint.transform.localPosition = new Vector3(0f, 1f, 1f);
+            // The aim point (the camera's line of sight leaves the player there) and the spot the
+            // singularity is held at, on the player.
+            var aimPoint = new GameObject("aimPoint");
+            aimPoint.transform.SetParent(player.transform, false);
+            aimPoint.transform.localPosition = new Vector3(0f, 5f, 0f);
+            var singularitySpot = new GameObject("singularitySpot");
+            singularitySpot.transform.SetParent(player.transform, false);
+            singularitySpot.transform.localPosition = new Vector3(0f, 5f, 20f);
             var centerpoint = new GameObject("centerpoint");
             centerpoint.transform.SetParent(player.transform, false);
             var armature = new GameObject("CharacterArmature");
@@ -79,13 +87,35 @@ namespace Example
             camera.transform.SetParent(pivot.transform, false);
             camera.transform.localPosition = new Vector3(0f, 5f, -15f);
 
+            // The spots the camera settles on sit on the pivot; the swipe area is the mobile UI, off on desktop.
+            var cameraSpot = new GameObject("CameraSpot");
+            cameraSpot.transform.SetParent(pivot.transform, false);
+            cameraSpot.transform.localPosition = camera.transform.localPosition;
+            var shoulderSpot = new GameObject("ShoulderCameraSpot");
+            shoulderSpot.transform.SetParent(pivot.transform, false);
+            shoulderSpot.transform.localPosition = new Vector3(5f, 3f, -8f);
+            var swipeArea = Placeholders.Blank("CameraSwipeArea", rig.transform);
+            swipeArea.AddComponent<RectTransform>();
+            swipeArea.AddComponent<Joystick>().cameraSwipeArea = true;
+            swipeArea.SetActive(false);
+
             var follow = rig.AddComponent<CameraFollow3>();
             follow.targetToFollow = player.transform;
             follow.actualCamera = camera;
+            follow.cameraSpot = cameraSpot;
+            follow.ShoulderCameraSpot = shoulderSpot;
             Placeholders.Fill(follow);
+            var yaw = rig.AddComponent<CameraRotation3>();
             var rotation = pivot.AddComponent<CameraRotation3>();
-            rotation.cameraTarget = player.transform;
-            Placeholders.Fill(rotation);
+            foreach (var r in new[] { yaw, rotation })
+            {
+                r.cameraTarget = player.transform;
+                r.CameraSwipeAreaObject = swipeArea;
+                r.CameraSwipeArea = swipeArea.GetComponent<Joystick>();
+                r.ShoulderCameraSpot = shoulderSpot;
+            }
+            yaw.Horizontal = true;
+            rotation.Vertical = true;
             var pause = rig.AddComponent<PauseGameScript>();
             Placeholders.Fill(pause);
 
@@ -95,6 +125,8 @@ namespace Example
             character.centerpoint = centerpoint;
             character.spellPoint = spellPoint;
             character.Neck = neck;
+            character.aimPoint = aimPoint;
+            character.singularitySpot = singularitySpot;
             Placeholders.Fill(character);
             return character;
         }
