@@ -78,6 +78,7 @@ namespace Example
             neck.transform.SetParent(spine.transform, false);
 
             var rig = new GameObject("CameraRig");
+            rig.transform.position = start;
             rig.AddComponent<AudioSource>();
             var pivot = new GameObject("CameraPivot");
             pivot.transform.SetParent(rig.transform, false);

@@ -140,7 +140,7 @@ namespace Game.Tests
             Example.Placeholders.Blank("ToEnemy", arrow.transform);
             Example.Placeholders.Blank("ToStar", arrow.transform);
             player.ArrowGuideToEnemy = EngineLoop.MakeAsset(arrow);
-            enemy.transform.position = player.MainCamera.position - player.MainCamera.forward * 40f;
+            enemy.transform.position = player.MainCamera.position - player.MainCamera.forward * 10f;
             EngineLoop.RunFrames(3);
             var shown = GameObject.Find("Arrow(Clone)");
             Assert.True(shown.transform.GetChild(0).gameObject.activeSelf);
