@@ -1943,6 +1943,7 @@ public partial class Character3 : MonoBehaviour {
 
 					if (UnstableComet != null && Vector3.Distance (transform.position, UnstableComet.transform.position)<= 10) {
 						GotComet (UnstableComet.GetComponent <Collider>());
+						SetMoons (moonColor);
 					} 
 				} else {
 					if (noMagicEffect <= 0) {
