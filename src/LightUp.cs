@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Lights a ruin fire once, either from the saved "ruin1" flag at start or when hit by player
+/// Lights a ruin fire once, either from the saved "Ruin1" flag at start or when hit by player
 /// attack particles.
 /// </summary>
 public class LightUp : MonoBehaviour
@@ -12,9 +12,7 @@ public class LightUp : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // This key is lower-case "ruin1", a different PlayerPrefs key from "Ruin1" used by
-        // MainArtifact.
-        if(PlayerPrefs.GetInt("ruin1") == 1)
+        if(PlayerPrefs.GetInt("Ruin1") == 1)
         {
             win1 = true;
             // The prefab is moved 4 units below this object before a copy is spawned there.

@@ -75,9 +75,7 @@ public class MineralPuzzle : MonoBehaviour
             }
             if (mineralColorNumber == 8)
             {
-                // For number 8 the save key is "moon", not the name in Puzzles[7], so
-                // SetWeaponsOnPosition reads a different key for that slot.
-                mineralColor = "moon";
+                mineralColor = "MoonArtifactCorrupted";
                 cometName = "Corrupted";
             }
             MineralToBring.transform.position = Vector3.zero;
