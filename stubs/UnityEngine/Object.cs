@@ -210,7 +210,7 @@ namespace UnityEngine
         public string tag { get => tagField; set => tagField = value ?? "Untagged"; }
         public bool CompareTag(string t) => tagField == t;
         public bool activeSelf => activeSelfField;
-        public bool activeInHierarchy => !destroyed && activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => !destroyed && !isAsset && activeSelfField && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public UnityEngine.SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
 
         public void SetActive(bool value)
