@@ -194,9 +194,9 @@ namespace Game.Tests
         /// <summary>Waits for the trial's next prompt and presses the direction it shows.</summary>
         static void AnswerPrompt()
         {
-            for (int i = 0; i < 300; i++)
+            for (int i = 0; i < 100; i++)
             {
-                EngineLoop.RunFrames(1);
+                EngineLoop.RunFrames(1, 0.05f);
                 var prompt = Prompts.Select(p => GameObject.Find(p + "(Clone)")).FirstOrDefault(p => p != null);
                 if (prompt == null) continue;
                 Object.Destroy(prompt);
@@ -254,6 +254,139 @@ namespace Game.Tests
             EngineLoop.RunFrames(2);
             Assert.True(light.win1);
             Assert.Equal(1, Clones("Fire"));
+            NoScriptExceptions();
+        }
+        // ---- job 22 ----
+
+        [Fact]
+        public void PlatformPuzzleMarkerMovesOnAsEachPlatformIsReachedThenRewardsShow()
+        {
+            World();
+            var go = new GameObject("PlatformPuzzle");
+            // PlatformPuzzle is not public: the scene holds it like any component, its public fields set.
+            var type = typeof(Character3).Assembly.GetType("PlatformPuzzle");
+            var puzzle = go.AddComponent(type);
+            var platforms = Enumerable.Range(1, 3).Select(i => new GameObject("Platform" + i)).ToList();
+            for (int i = 0; i < 3; i++) platforms[i].transform.position = new Vector3(2f, 3f * i, 40f * (i + 1));
+            var rewards = new List<GameObject> { Child("Reward0", go.transform), Child("Reward1", go.transform) };
+            type.GetField("Platforms").SetValue(puzzle, platforms);
+            type.GetField("Rewards").SetValue(puzzle, rewards);
+            type.GetField("EyeCatcher").SetValue(puzzle, Placeholders.Prefab("EyeCatcher"));
+            EngineLoop.RunFrames(2);
+            Assert.False(rewards[0].activeSelf);
+            var marker = GameObject.Find("EyeCatcher(Clone)");
+            Assert.Equal(platforms[0].transform.position + new Vector3(0f, 10f, 0f), marker.transform.position);
+
+            // The player runs along the platforms; the marker goes to each next one in turn.
+            var marked = new List<Vector3> { marker.transform.position };
+            Input.SetAxis("Vertical", 1f);
+            for (int i = 0; i < 400 && go.activeSelf; i++)
+            {
+                EngineLoop.RunFrames(1);
+                if (marker.transform.position != marked.Last()) marked.Add(marker.transform.position);
+            }
+            Assert.Equal(platforms.Select(p => p.transform.position + new Vector3(0f, 10f, 0f)), marked);
+            Assert.False(go.activeSelf);
+            Assert.False(marker.activeSelf);
+            Assert.True(rewards.All(r => r.activeInHierarchy && r.transform.parent == null));
+            NoScriptExceptions();
+        }
+        // ---- job 23 ----
+
+        [Fact]
+        public void PatternBreakerFiresOnARepeatedOrInOrderRoundOfAreasAndNotOnAnotherOne()
+        {
+            var player = World();
+            var breaker = new GameObject("PatternBreaker").AddComponent<PatternBreaker>();
+            breaker.PatternBreakerObject = Placeholders.Prefab("Breaker");
+            var areas = new Transform[5];
+            for (int i = 1; i <= 4; i++)
+            {
+                var area = new GameObject("Area" + i);
+                area.transform.position = new Vector3(30f * i, 0f, 30f);
+                Collider<BoxCollider>(area, 6f, true);
+                var trigger = area.AddComponent<PatternAreaTrigger>();
+                trigger.area1 = i == 1; trigger.area2 = i == 2; trigger.area3 = i == 3; trigger.area4 = i == 4;
+                areas[i] = area.transform;
+            }
+            // The player steps into each area of a round, and back out between them.
+            Action<int[]> round = sequence =>
+            {
+                foreach (int a in sequence)
+                {
+                    player.transform.position = areas[a].position;
+                    EngineLoop.RunFrames(3);
+                    player.transform.position = Vector3.zero;
+                    EngineLoop.RunFrames(3);
+                }
+            };
+            EngineLoop.RunFrames(2);
+
+            round(new[] { 1, 3, 2, 4 });
+            Assert.Equal(0, Clones("Breaker"));
+            round(new[] { 1, 3, 2, 4 });
+            Assert.Equal(1, Clones("Breaker"));      // a round repeated: one burst
+            round(new[] { 2, 4, 1, 3 });
+            Assert.Equal(1, Clones("Breaker"));      // another round, not in order: nothing
+            round(new[] { 1, 2, 3, 4 });
+            Assert.Equal(2, Clones("Breaker"));      // in order
+            round(new[] { 1, 2, 1, 3 });
+            Assert.Equal(2, Clones("Breaker"));
+            round(new[] { 1, 2, 1, 3 });
+            Assert.Equal(6, Clones("Breaker"));      // repeated with a return to an area: four bursts
+            NoScriptExceptions();
+        }
+        // ---- job 24 ----
+
+        [Fact]
+        public void SlashOnATargetObstacleBreaksItAndTheBrokenFormRisesIntoPlace()
+        {
+            PlayerPrefs.SetInt("AccretionDisk", 1);
+            PlayerPrefs.SetInt("ParticleBeam", 1);
+            var player = World();
+            var slash = new GameObject("slash2") { tag = "PlayerAttack" };
+            Collider<BoxCollider>(slash, 2f, true);
+            player.AccretionDisk1b = EngineLoop.MakeAsset(slash);
+
+            var prefab = new GameObject("targetObstacle");
+            prefab.transform.position = new Vector3(0f, 1f, 3f);
+            Collider<BoxCollider>(prefab, 4f, false);
+            var obstacle = prefab.AddComponent<targetObstacle>();
+            obstacle.target = Child("target", prefab.transform);
+            obstacle.phasingTarget = Child("phasingTarget", prefab.transform);
+            var forms = new[] { "hole", "ZigZag1", "ZigZag2", "ZigZagHole1", "ZigZagHole2", "ZigZagPhasing1", "ZigZagPhasing2" }
+                .Select(n => { var f = Child(n, prefab.transform, false); f.AddComponent<ObstacleRise>(); return f; }).ToArray();
+            obstacle.hole = forms[0]; obstacle.ZigZag1 = forms[1]; obstacle.ZigZag2 = forms[2]; obstacle.ZigZagHole1 = forms[3];
+            obstacle.ZigZagHole2 = forms[4]; obstacle.ZigZagPhasing1 = forms[5]; obstacle.ZigZagPhasing2 = forms[6];
+            obstacle.targetDissolveEffect = Placeholders.Prefab("TargetDissolve");
+            EngineLoop.MakeAsset(prefab);
+            var path = new GameObject("Red_targetPath");
+            var placed = Object.Instantiate(prefab, path.transform);
+            EngineLoop.RunFrames(2);
+            var target = placed.transform.GetChild(0).gameObject;
+            Assert.True(target.activeSelf);
+
+            // The third hit of the combo (its animation event) lays a slash over the obstacle.
+            player.Slash2();
+            EngineLoop.RunFrames(4);
+            Assert.False(target.activeSelf);
+            Assert.False(placed.GetComponent<Collider>().enabled);
+            Assert.Equal(1, Clones("TargetDissolve"));
+            var broken = Enumerable.Range(2, 7).Select(i => placed.transform.GetChild(i).gameObject).Where(f => f.activeSelf).ToList();
+            Assert.Single(broken);
+
+            // The broken form comes up from far below, overshoots and settles where the obstacle stands.
+            var rise = broken[0].GetComponent<ObstacleRise>();
+            Assert.True(broken[0].transform.position.y < -900f);
+            float peak = float.MinValue;
+            for (int i = 0; i < 200 && rise != null; i++)
+            {
+                EngineLoop.RunFrames(1, 0.05f);
+                peak = Math.Max(peak, broken[0].transform.position.y);
+            }
+            Assert.True(rise == null);
+            Assert.True(peak > placed.transform.position.y + 1f);
+            Assert.Equal(placed.transform.position, broken[0].transform.position);
             NoScriptExceptions();
         }
     }
