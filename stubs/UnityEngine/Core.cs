@@ -87,7 +87,13 @@ namespace UnityEngine
         public static bool GetKey(string key) => GetKey(Parse(key));
         public static bool GetKeyDown(string key) => GetKeyDown(Parse(key));
         public static bool GetKeyUp(string key) => GetKeyUp(Parse(key));
-        static KeyCode Parse(string key) => Enum.TryParse<KeyCode>(key, true, out var k) ? k : KeyCode.None;
+        // Unity's key names: "a", "1", "up", "left shift", "space", "mouse 0", ...
+        static KeyCode Parse(string key) => key switch
+        {
+            "up" => KeyCode.UpArrow, "down" => KeyCode.DownArrow, "left" => KeyCode.LeftArrow, "right" => KeyCode.RightArrow,
+            _ when key.Length == 1 && char.IsDigit(key[0]) => KeyCode.Alpha0 + (key[0] - '0'),
+            _ => Enum.TryParse<KeyCode>(key.Replace(" ", ""), true, out var k) ? k : KeyCode.None,
+        };
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
         public static float GetAxisRaw(string name) { float v = GetAxis(name); return v > 0 ? 1f : v < 0 ? -1f : 0f; }
         public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
