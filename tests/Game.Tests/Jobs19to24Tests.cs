@@ -256,6 +256,51 @@ namespace Game.Tests
             Assert.Equal(1, Clones("Fire"));
             NoScriptExceptions();
         }
+
+        /// <summary>MiniGame2 reads its answers by Unity key name ("up", "left", ...).</summary>
+        [Fact]
+        public void WallBreakerQuickTimeAnsweredWithItsKeyNamesBreaksTheBarrier()
+        {
+            World();
+            var barrier = new GameObject("EnemyBarrier");
+            var breaker = Child("WallBreaker", barrier.transform);
+            Collider<BoxCollider>(breaker, 6f, true);
+            breaker.AddComponent<AudioSource>();
+            var game = breaker.AddComponent<MiniGame2>();
+            string[] keys = { "up", "left", "right" };
+            game.ButtonPressed = keys.ToList();
+            game.Button = keys.Select(k => Placeholders.Prefab("Prompt-" + k)).ToList();
+            game.ToDestroy = barrier;
+            game.DestroyEffect = Placeholders.Prefab("BarrierBreak");
+            game.EnergyBig = Placeholders.Prefab("EnergyBig");
+            EngineLoop.RunFrames(3);
+
+            // Inside the wall breaker, Dash + Meteor starts the quick-time game.
+            Input.SetButton("Dash", true);
+            Input.SetButton("Meteor", true);
+            EngineLoop.Frame(0.02f);
+            Input.SetButton("Dash", false);
+            Input.SetButton("Meteor", false);
+            Assert.True(Character3.extraMiniGame);
+
+            var codes = new Dictionary<string, KeyCode> { ["up"] = KeyCode.UpArrow, ["left"] = KeyCode.LeftArrow, ["right"] = KeyCode.RightArrow };
+            for (int i = 0; i < 4; i++)
+            {
+                EngineLoop.Frame(0.02f);
+                string shown = keys.Single(k => GameObject.Find("Prompt-" + k + "(Clone)") != null);
+                Object.Destroy(GameObject.Find("Prompt-" + shown + "(Clone)"));
+                var key = codes[shown];
+                Input.SetKey(key, true);
+                EngineLoop.Frame(0.02f);
+                Input.SetKey(key, false);
+            }
+            EngineLoop.RunFrames(2);
+            Assert.True(barrier == null);
+            Assert.Equal(6, Clones("EnergyBig"));
+            Assert.False(Character3.miniGame);
+            NoScriptExceptions();
+        }
+
         // ---- job 22 ----
 
         [Fact]
