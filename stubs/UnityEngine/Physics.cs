@@ -237,6 +237,7 @@ namespace UnityEngine
             var cols = AllColliders().Select(c => (c, b: c.bounds)).OrderBy(x => x.b.min.x).ToList();
             var nowTrig = new HashSet<(Collider, Collider)>();
             var nowCol = new HashSet<(Collider, Collider)>();
+            var particleContacts = new List<(Collider, Collider)>();
             for (int i = 0; i < cols.Count; i++)
             {
                 for (int j = i + 1; j < cols.Count && cols[j].b.min.x <= cols[i].b.max.x; j++)
@@ -244,6 +245,7 @@ namespace UnityEngine
                     Collider a = cols[i].c, b = cols[j].c;
                     if (a.gameObject == b.gameObject || !Overlap(a, b)) continue;
                     var key = a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
+                    if (Colliding(a) != null || Colliding(b) != null) particleContacts.Add(key);
                     if (a.isTrigger || b.isTrigger) nowTrig.Add(key);
                     else if ((a.attachedRigidbody != null || b.attachedRigidbody != null) && !(a is CharacterController) && !(b is CharacterController)) nowCol.Add(key);
                 }
@@ -252,8 +254,21 @@ namespace UnityEngine
                 if (p.Item1.Live && p.Item2.Live) Both(p, "OnTriggerExit", false);
             foreach (var p in nowTrig) Both(p, triggerPairs.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter", false);
             foreach (var p in nowCol) if (!collisionPairs.Contains(p)) Both(p, "OnCollisionEnter", true);
+            foreach (var (a, b) in particleContacts) { ParticleHit(a, b); ParticleHit(b, a); }
             triggerPairs.Clear(); triggerPairs.UnionWith(nowTrig);
             collisionPairs.Clear(); collisionPairs.UnionWith(nowCol);
+        }
+        static ParticleSystem Colliding(Collider c) { var ps = c.GetComponent<ParticleSystem>(); return ps != null && ps.collision.enabled ? ps : null; }
+        /// <summary>A particle system's collider touching another: OnParticleCollision goes to both sides, each given the other object, on every step they touch.</summary>
+        static void ParticleHit(Collider system, Collider other)
+        {
+            var ps = Colliding(system);
+            if (ps == null || !system.Live || !other.Live) return;
+            Vector3 at = other.ClosestPoint(system.bounds.center);
+            ParticlePhysicsExtensions.Current[(ps, other.gameObject)] = new ParticleCollisionEvent { intersection = at, normal = (system.bounds.center - at).normalized, colliderComponent = other };
+            EngineLoop.SendAll(system.gameObject, "OnParticleCollision", other.gameObject);
+            EngineLoop.SendAll(other.gameObject, "OnParticleCollision", system.gameObject);
+            ParticlePhysicsExtensions.Current.Remove((ps, other.gameObject));
         }
         static void Both((Collider a, Collider b) p, string message, bool collision)
         {

@@ -190,8 +190,12 @@ namespace UnityEngine
         public void Emit(int count) { }
         readonly MainModule mainModule = new MainModule();
         readonly EmissionModule emissionModule = new EmissionModule();
+        readonly CollisionModule collisionModule = new CollisionModule();
         public MainModule main => mainModule;
         public EmissionModule emission => emissionModule;
+        /// <summary>Off by default, as in Unity: when on, the system's collider overlaps give OnParticleCollision.</summary>
+        public CollisionModule collision => collisionModule;
+        public class CollisionModule { public bool enabled; }
         public class MainModule
         {
             public MinMaxGradient startColor = new MinMaxGradient(Color.white);
@@ -220,12 +224,12 @@ namespace UnityEngine
 
     public static class ParticlePhysicsExtensions
     {
-        /// <summary>Set by the host for the next OnParticleCollision; read back by the script.</summary>
-        public static readonly List<ParticleCollisionEvent> PendingEvents = new List<ParticleCollisionEvent>();
+        /// <summary>The contacts of the current OnParticleCollision, set by the physics step.</summary>
+        internal static readonly Dictionary<(ParticleSystem, GameObject), ParticleCollisionEvent> Current = new Dictionary<(ParticleSystem, GameObject), ParticleCollisionEvent>();
         public static int GetCollisionEvents(this ParticleSystem ps, GameObject go, List<ParticleCollisionEvent> events)
         {
             events.Clear();
-            events.AddRange(PendingEvents);
+            if (Current.TryGetValue((ps, go), out var e)) events.Add(e);
             return events.Count;
         }
     }
