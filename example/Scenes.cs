@@ -29,6 +29,10 @@ namespace Example
             var menu = rig.AddComponent<PauseGameScript>();
             menu.MainMenuScreen = true;
             Placeholders.Fill(menu);
+            // The confirmation screens are hidden until a button asks for them.
+            menu.ensureResetScreen.SetActive(false);
+            menu.ensureQuitScreen.SetActive(false);
+            menu.ensureMainMenuScreen.SetActive(false);
             return menu;
         }
 

@@ -26,6 +26,7 @@ namespace Game.Tests
         public void FirstLaunchResetsPrefsAndNewGameLoadsTheIntroWorld()
         {
             Load("MainMenu");
+            Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
             Assert.Equal(244, PlayerPrefs.GetInt("thisVersion"));
             Assert.Equal(50, PlayerPrefs.GetInt("DefaultHealthTotal"));
             Assert.Equal("0", Object.FindObjectOfType<PauseGameScript>().maxComboObject.GetComponent<UnityEngine.UI.Text>().text);
@@ -81,7 +82,9 @@ namespace Game.Tests
         [Fact]
         public void TheMusicToggleTurnsTheMusicOff()
         {
-            Load("MainMenu");
+            PlayerPrefs.SetInt("thisVersion", 244);
+            PlayerPrefs.SetInt("MusicEnabled", 1);
+            Load("Ergosphere");
             var music = new GameObject("Music").AddComponent<AudioSource>();
             music.gameObject.AddComponent<MusicEnabler>();
             EngineLoop.Frame();
