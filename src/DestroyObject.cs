@@ -637,7 +637,7 @@ public class DestroyObject : MonoBehaviour
             // Long tag exclusion: pickups, the player, structures and spawners never finish a
             // break through this path.
             if (!col.gameObject.name.Contains("Mine") && !col.gameObject.name.Contains("Infusion") && col.tag != "EnemySpawner" && col.tag != "Energy" && col.tag != "Ice" && col.tag != "Life" && col.tag != "Moon" && col.tag != "ArmBand" &&
-                col.tag != "Player" && col.tag != "untagged" && col.tag != "Structure" && col.tag != "Instinct" && col.tag != "WinPlace")
+                col.tag != "Player" && col.tag != "Untagged" && col.tag != "Structure" && col.tag != "Instinct" && col.tag != "WinPlace")
             {
                 if (col.gameObject.name != "Enemy(Clone)" && hits >= lifeTotal)
                 {
@@ -808,7 +808,7 @@ public class DestroyObject : MonoBehaviour
         if (col.gameObject.name == "EnemyBeamGREEN(Clone)" || col.gameObject.name == "EnemyBeamBLUE(Clone)" || col.gameObject.name == "EnemyBeamBLUE" ||
             col.gameObject.name == "EnemyBeamNoColor" || col.gameObject.name == "EnemyBeamNoColor(Clone)")
         {
-            if (col.gameObject.tag == "untagged" || col.gameObject.tag == "Structure" || col.gameObject.tag == "Breakable")
+            if (col.gameObject.tag == "Untagged" || col.gameObject.tag == "Structure" || col.gameObject.tag == "Breakable")
             {
                 if (Pieces != null && !destroyEffectDone && hits >= lifeTotal)
                 {

@@ -101,7 +101,7 @@ public class EnemySpawnerScript : MonoBehaviour {
         if (col.tag == "Player" && Character3.enemyList.Count < maxNumberOfEnemies) { trap = true; }
 	}
 
-	private void OnTriggerExir(Collider col) {
+	private void OnTriggerExit(Collider col) {
 		if (col.tag == "Player") { trap = false; }
 	}
 }
