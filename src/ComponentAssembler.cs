@@ -22,10 +22,9 @@ class ComponentAssembler : MonoBehaviour
         componentName = assemble;
     }
     /// <summary>
-    /// Lowercase name, so Unity never calls this as a frame update; the object destroys itself once
-    /// parented only if something calls it.
+    /// The object destroys itself once it is parented.
     /// </summary>
-    void update()
+    void Update()
     {
         if (transform.parent != null && !boundToBody)
         {
