@@ -8,6 +8,7 @@ class PlayerController : MonoBehaviour
     public Vector3 movementVector;
     public float jumpForce = 10f;
     private Vehicle vehicle;
+    private Equip equipScript;
 
     void Update()
     {
@@ -59,6 +60,13 @@ class PlayerController : MonoBehaviour
 
     void UseEquipment()
     {
-
+        if (equipScript == null && transform.parent != null)
+        {
+            equipScript = transform.parent.GetComponent<EnemyBody>().Arms.GetComponent<Equip>();
+        }
+        if (equipScript != null)
+        {
+            equipScript.EquipAction();
+        }
     }
 }
