@@ -119,10 +119,15 @@ namespace UnityEngine
         public CollisionFlags Move(Vector3 motion)
         {
             Vector3 start = transform.position;
-            transform.position = start + motion;
             CollisionFlags flags = CollisionFlags.None;
             var hits = new List<ControllerColliderHit>();
-            foreach (var other in Physics.AllColliders())
+            var others = Physics.AllColliders();
+            // swept in steps no longer than the radius, so a fast move does not pass through a thin collider
+            int steps = Math.Min(64, Math.Max(1, (int)Math.Ceiling(motion.magnitude / Math.Max(radius, 0.1f))));
+            for (int step = 0; step < steps; step++)
+            {
+            transform.position += motion / steps;
+            foreach (var other in others)
             {
                 if (other == this || other.isTrigger || other.transform.IsChildOf(transform)) continue;
                 Bounds me = bounds, b = other.bounds;
@@ -137,7 +142,8 @@ namespace UnityEngine
                 else if (px <= pz) { normal = new Vector3(d.x >= 0 ? 1 : -1, 0, 0); push = normal * px; flags |= CollisionFlags.Sides; }
                 else { normal = new Vector3(0, 0, d.z >= 0 ? 1 : -1); push = normal * pz; flags |= CollisionFlags.Sides; }
                 transform.position += push;
-                hits.Add(new ControllerColliderHit { controller = this, collider = other, normal = normal, moveDirection = motion.normalized, moveLength = motion.magnitude, point = other.ClosestPoint(me.center) });
+                if (!hits.Exists(h => h.collider == other)) hits.Add(new ControllerColliderHit { controller = this, collider = other, normal = normal, moveDirection = motion.normalized, moveLength = motion.magnitude, point = other.ClosestPoint(me.center) });
+            }
             }
             isGrounded = (flags & CollisionFlags.Below) != 0;
             collisionFlags = flags;
