@@ -13,7 +13,7 @@ namespace Example
         {
             EngineLoop.RegisterScene("MainMenu", () => BuildMainMenu());
             foreach (var name in WorldScenes) EngineLoop.RegisterScene(name, () => BuildWorld());
-            EngineLoop.RegisterScene("ModularEnemies", () => BuildGround());
+            EngineLoop.RegisterScene("ModularEnemies", () => BuildModularEnemies());
         }
 
         /// <summary>The menu: a camera rig holding PauseGameScript with MainMenuScreen set.</summary>
@@ -39,6 +39,43 @@ namespace Example
             ground.AddComponent<BoxCollider>().size = new Vector3(20000f, 1f, 20000f);
             ground.transform.position = new Vector3(PlayerPrefs.GetFloat("StartPositionX"), top - 0.5f, PlayerPrefs.GetFloat("StartPositionZ"));
             return ground;
+        }
+
+        /// <summary>The modular enemies: the world, and an EnemyFactory ahead of the player with its prefabs: an
+        /// EnemyBody with its CharacterController, head Animator and part slots, a Star core, the legs
+        /// (Vehicle2 with a Vehicle), the arms (Gatling with an Equip) and a PlayerController.</summary>
+        public static GameObject BuildModularEnemies()
+        {
+            var player = BuildWorld();
+            var body = new GameObject("EnemyBody");
+            var controller = body.AddComponent<CharacterController>();
+            controller.height = 2f; controller.radius = 0.5f;
+            body.AddComponent<AudioSource>();
+            var bodyScript = body.AddComponent<EnemyBody>();
+            bodyScript.enemyHead = Placeholders.Blank("Head", body.transform);
+            bodyScript.CoreSlot = Placeholders.Blank("CoreSlot", body.transform);
+            bodyScript.LegsSlot = Placeholders.Blank("LegsSlot", body.transform);
+            bodyScript.ArmsSlot = Placeholders.Blank("ArmsSlot", body.transform);
+            bodyScript.ControllerSlot = Placeholders.Blank("ControllerSlot", body.transform);
+            foreach (var name in new[] { "JoustLance0", "JoustLance1", "Gatling", "Cannon3" }) bodyScript.Equipments.Add(Placeholders.Prefab(name));
+            Placeholders.Fill(bodyScript, "Core", "Legs", "Arms", "Controller", "anim");
+            EngineLoop.MakeAsset(body);
+
+            var legs = Placeholders.Blank("Vehicle2");
+            legs.AddComponent<Vehicle>();
+            var arms = Placeholders.Blank("Gatling");
+            Placeholders.Fill(arms.AddComponent<Equip>());
+            var control = new GameObject("PlayerController");
+            control.AddComponent<PlayerController>();
+
+            var factory = new GameObject("EnemyFactory").AddComponent<EnemyFactory>();
+            factory.transform.position = player.transform.position + new Vector3(0f, 0f, 20f);
+            factory.EnemyBodyObject = body;
+            factory.Star = Placeholders.Prefab("Star");
+            factory.Vehicles.Add(EngineLoop.MakeAsset(legs));
+            factory.Equips.Add(EngineLoop.MakeAsset(arms));
+            factory.Controller = EngineLoop.MakeAsset(control);
+            return factory.gameObject;
         }
 
         /// <summary>The world: ground, the player tagged Player with its controller, animator and
