@@ -1,0 +1,52 @@
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Job 13: enemy spawning and AI.</summary>
+    public class EnemySpawningTests : GameTest
+    {
+        [Fact]
+        public void SpawnerArmedByThePlayerSpawnsAnEnemyThatPlayerAttacksDefeat()
+        {
+            PlayerPrefs.SetInt("Ruin1", 1);  // one ruin cleared: enemies are level 5, life 50
+            var player = Issue6World.Player();
+            Vector3 start = player.transform.position;
+            var spawner = Issue6World.Trigger("EnemySpawner", start + new Vector3(0f, 0f, 60f), 20f);
+            var spawnerScript = spawner.AddComponent<EnemySpawnerScript>();
+            spawnerScript.Enemy = Issue6World.EnemyPrefab();
+            spawnerScript.EnemiesToSpawn = 2;
+            spawnerScript.spawnDelay = 1f;
+            EngineLoop.RunFrames(2);
+            Assert.Empty(Object.FindObjectsOfType<EnemyScript>());
+
+            player.transform.position = spawner.transform.position;
+            EngineLoop.RunFrames(2);
+            var enemy = Assert.Single(Object.FindObjectsOfType<EnemyScript>());
+            player.transform.position = start;
+            EngineLoop.RunSeconds(1.5f, 0.05f);
+            Assert.Single(Object.FindObjectsOfType<EnemyScript>());  // left before the next spawn: disarmed
+            Assert.True(spawner != null);
+
+            var disk = Placeholders.Prefab("AccretionDisk");
+            disk.tag = "PlayerAttack";
+            var sphere = disk.AddComponent<SphereCollider>();
+            sphere.isTrigger = true;
+            sphere.radius = 2f;
+            for (int hit = 0; hit < 20 && enemy != null; hit++)
+            {
+                var slash = Object.Instantiate(disk, player.transform);
+                slash.transform.position = enemy.transform.position;
+                EngineLoop.RunFrames(2);
+                Object.Destroy(slash);
+            }
+            Assert.True(enemy == null);
+            Assert.Equal(1, PlayerPrefs.GetInt("EnemiesDefeated"));
+            Assert.True(Issue6World.Count("Energy(Clone)") >= 13);
+            Assert.Equal(0, Character3.enemyCount);
+            NoScriptExceptions();
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Job 16: modular enemies in the ModularEnemies scene.</summary>
+    public class ModularEnemiesTests : GameTest
+    {
+        [Fact]
+        public void FactoryAssemblesABodyThatMovesUsesItsEquipmentAndIsRebuiltWhenGone()
+        {
+            Load("MainMenu");
+            Object.FindObjectOfType<PauseGameScript>().ExtraButtonMainMenu();
+            EngineLoop.RunFrames(3);
+            var factory = Object.FindObjectOfType<EnemyFactory>();
+            var body = Object.FindObjectOfType<EnemyBody>();
+            Assert.NotNull(body);
+            Assert.Equal("Vehicle2(Clone)", body.Legs.name);
+            Assert.Same(body.transform, body.Controller.transform.parent);
+
+            int used = 0;
+            body.Arms.GetComponent<Equip>().OnEquipmentUse.AddListener(() => used++);
+            Vector3 before = body.transform.position;
+            Input.SetAxis("Horizontal", 1f);
+            Input.SetButton("UseEquipment", true);
+            EngineLoop.RunFrames(30);
+            Input.SetAxis("Horizontal", 0f);
+            Input.SetButton("UseEquipment", false);
+            Assert.True(body.transform.position.x - before.x > 10f, $"moved {body.transform.position - before}");
+            Assert.True(used >= 29, $"equipment used {used} times");
+
+            Object.Destroy(body.Core);
+            EngineLoop.RunFrames(3);
+            Assert.True(body == null);
+            var next = Object.FindObjectOfType<EnemyBody>();
+            Assert.NotNull(next);
+            Assert.NotNull(next.Core);
+            Assert.Equal(factory.transform.position.x, next.transform.position.x, 3);
+            NoScriptExceptions();
+        }
+    }
+}
