@@ -30,11 +30,7 @@ namespace Game.Tests
             Assert.Single(Object.FindObjectsOfType<EnemyScript>());  // left before the next spawn: disarmed
             Assert.True(spawner != null);
 
-            var disk = Placeholders.Prefab("AccretionDisk");
-            disk.tag = "PlayerAttack";
-            var sphere = disk.AddComponent<SphereCollider>();
-            sphere.isTrigger = true;
-            sphere.radius = 2f;
+            var disk = Issue6World.Attack("AccretionDisk", 2f);
             for (int hit = 0; hit < 20 && enemy != null; hit++)
             {
                 var slash = Object.Instantiate(disk, player.transform);

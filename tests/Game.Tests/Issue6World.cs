@@ -48,6 +48,54 @@ namespace Game.Tests
             return EngineLoop.MakeAsset(go);
         }
 
+        /// <summary>A boss (BossScript, animator, audio, attack point) 80 ahead of the player, holding its stars:
+        /// each a trigger sphere with a renderer (its starBody) and a StarScript. Its DissolveEffect
+        /// prefab holds the after-boss FinalObjectSpawner.</summary>
+        public static BossScript Boss(string name, Vector3 playerPosition, int stars)
+        {
+            var go = new GameObject(name);
+            go.transform.position = playerPosition + new Vector3(0f, 0f, 80f);
+            go.AddComponent<Animator>();
+            go.AddComponent<AudioSource>();
+            var boss = go.AddComponent<BossScript>();
+            boss.bossAttackPoint = Placeholders.Blank("AttackPoint", go.transform);
+            boss.bossAttackPoint.transform.localPosition = new Vector3(0f, 5f, 10f);
+            for (int i = 0; i < stars; i++)
+            {
+                var star = new GameObject("Star");
+                star.transform.SetParent(go.transform, false);
+                star.transform.localPosition = new Vector3(i * 10f - 20f, 10f, 0f);
+                star.AddComponent<AudioSource>();
+                star.AddComponent<MeshRenderer>();
+                var sphere = star.AddComponent<SphereCollider>();
+                sphere.isTrigger = true;
+                sphere.radius = 2f;
+                var script = star.AddComponent<StarScript>();
+                script.starBody = star;
+                script.BlueTargetParticle = Placeholders.Prefab("BlueTargetParticle");
+                Placeholders.Fill(script);
+                boss.InitialBossStars.Add(star);
+            }
+            var dissolve = Placeholders.Blank("BossDissolve");
+            var spawner = dissolve.AddComponent<FinalObjectSpawner>();
+            spawner.afterBossDefeated = true;
+            Placeholders.Fill(spawner);
+            boss.DissolveEffect = EngineLoop.MakeAsset(dissolve);
+            Placeholders.Fill(boss);
+            return boss;
+        }
+
+        /// <summary>A player attack prefab: a trigger sphere tagged PlayerAttack.</summary>
+        public static GameObject Attack(string name, float radius)
+        {
+            var attack = Placeholders.Prefab(name);
+            attack.tag = "PlayerAttack";
+            var sphere = attack.AddComponent<SphereCollider>();
+            sphere.isTrigger = true;
+            sphere.radius = radius;
+            return attack;
+        }
+
         public static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
     }
 }
