@@ -349,8 +349,8 @@ namespace UnityEngine
         static System.Random rng = new System.Random(0);
         public static void InitState(int seed) { rng = new System.Random(seed); }
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-        /// <summary>Integer form: max is excluded, as in Unity.</summary>
-        public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
+        /// <summary>Integer form: max is excluded, as in Unity; with min above max the value lies in (max, min].</summary>
+        public static int Range(int min, int max) => max == min ? min : max < min ? min - rng.Next(0, min - max) : rng.Next(min, max);
         public static float value => (float)rng.NextDouble();
         public static Vector3 insideUnitSphere
         {
