@@ -1,5 +1,3 @@
-using System.Linq;
-using Example;
 using UnityEngine;
 using Xunit;
 
@@ -9,9 +7,10 @@ namespace Game.Tests
     public class EnemySpawningTests : GameTest
     {
         [Fact]
-        public void SpawnerArmedByThePlayerSpawnsAnEnemyThatPlayerAttacksDefeat()
+        public void SpawnerArmedByThePlayerSpawnsAShieldedEnemyThatPlayerAttacksDefeat()
         {
             PlayerPrefs.SetInt("Ruin1", 1);  // one ruin cleared: enemies are level 5, life 50
+            PlayerPrefs.SetInt("BookOfKnowledge", 1);  // enemies raise their shields
             var player = Issue6World.Player();
             Vector3 start = player.transform.position;
             var spawner = Issue6World.Trigger("EnemySpawner", start + new Vector3(0f, 0f, 60f), 20f);
@@ -30,17 +29,24 @@ namespace Game.Tests
             Assert.Single(Object.FindObjectsOfType<EnemyScript>());  // left before the next spawn: disarmed
             Assert.True(spawner != null);
 
+            var shield = enemy.GetComponentInChildren<EnemyShieldScript>();
+            Assert.True(shield.gameObject.activeInHierarchy);
             var disk = Issue6World.Attack("AccretionDisk", 2f);
-            for (int hit = 0; hit < 20 && enemy != null; hit++)
+            void Slash()  // the player's disk, made on the player and moved onto the enemy
             {
                 var slash = Object.Instantiate(disk, player.transform);
                 slash.transform.position = enemy.transform.position;
                 EngineLoop.RunFrames(2);
                 Object.Destroy(slash);
             }
+            for (int hit = 0; hit < 10; hit++) Slash();
+            Assert.Equal(10, shield.shieldLifeTotal);  // the shield takes the hits
+            Assert.Equal(50, enemy.enemyLifeTotal);
+            for (int hit = 0; hit < 40 && enemy != null; hit++) Slash();
+            Assert.True(shield == null);
             Assert.True(enemy == null);
             Assert.Equal(1, PlayerPrefs.GetInt("EnemiesDefeated"));
-            Assert.True(Issue6World.Count("Energy(Clone)") >= 13);
+            Assert.True(Issue6World.Count("Energy(Clone)") >= 33);
             Assert.Equal(0, Character3.enemyCount);
             NoScriptExceptions();
         }

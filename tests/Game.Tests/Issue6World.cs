@@ -29,7 +29,7 @@ namespace Game.Tests
         }
 
         /// <summary>The Enemy prefab: controller, animator, audio, the armature and outlined body (child 1),
-        /// the two impact-point colliders and the centre point.</summary>
+        /// the two impact-point colliders, the centre point and its shield (a trigger with EnemyShieldScript).</summary>
         public static GameObject EnemyPrefab()
         {
             var go = new GameObject("Enemy");
@@ -44,6 +44,11 @@ namespace Game.Tests
             enemy.ImpactPointLeft.transform.SetParent(go.transform, false);
             enemy.ImpactPointRight.transform.SetParent(go.transform, false);
             enemy.centerPoint = Placeholders.Blank("centerPoint", go.transform);
+            enemy.Shield = Trigger("EnemyShield", Vector3.zero, 3f);
+            enemy.Shield.transform.SetParent(go.transform, false);
+            var shield = enemy.Shield.AddComponent<EnemyShieldScript>();
+            Placeholders.Fill(shield);
+            shield.renderer1 = enemy.Shield.GetComponent<Renderer>();
             Placeholders.Fill(enemy, "controller");
             return EngineLoop.MakeAsset(go);
         }
