@@ -90,7 +90,8 @@ namespace Example
             Vector3 start = new Vector3(PlayerPrefs.GetFloat("StartPositionX"), PlayerPrefs.GetFloat("StartPositionY"), PlayerPrefs.GetFloat("StartPositionZ"));
             BuildGround(start.y - 1.1f);
 
-            var player = new GameObject("Player");
+            // The player object is named as the scripts compare it (root.name.Contains("Remodel4")).
+            var player = new GameObject("Remodel4");
             player.tag = "Player";
             player.transform.position = start;
             var controller = player.AddComponent<CharacterController>();
@@ -169,6 +170,11 @@ namespace Example
             character.Neck = neck;
             character.aimPoint = aimPoint;
             character.singularitySpot = singularitySpot;
+            // The arrow prefab holds its two markers: towards an enemy, towards a star.
+            var arrow = Placeholders.Blank("ArrowGuideToEnemy");
+            Placeholders.Blank("ToEnemy", arrow.transform);
+            Placeholders.Blank("ToStar", arrow.transform);
+            character.ArrowGuideToEnemy = EngineLoop.MakeAsset(arrow);
             Placeholders.Fill(character);
             return character;
         }
