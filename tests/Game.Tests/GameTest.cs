@@ -26,7 +26,7 @@ namespace Game.Tests
 
         static void RestoreStatics()
         {
-            var fields = typeof(Character3).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
+            var fields = typeof(Character3).Assembly.GetTypes().Where(t => t.Namespace == null && !t.IsGenericTypeDefinition)
                 .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 .Where(f => !f.IsLiteral && !f.Name.Contains("<"));
             if (initialStatics == null)
