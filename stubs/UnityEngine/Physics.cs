@@ -300,8 +300,7 @@ namespace UnityEngine
                 float r = c.WorldRadius, bq = Vector3.Dot(oc, dir), cq = oc.sqrMagnitude - r * r, disc = bq * bq - cq;
                 if (disc < 0) return false;
                 t = -bq - (float)Math.Sqrt(disc);
-                if (t < 0) t = cq <= 0 ? 0 : -1;
-                if (t < 0) return false;
+                if (t < 0) return false;   // as in Unity, a ray that starts inside a collider does not hit it
                 normal = (origin + dir * t - b.center).normalized;
             }
             else
@@ -317,6 +316,7 @@ namespace UnityEngine
                     tmax = Math.Min(tmax, t2);
                     if (tmin > tmax) return false;
                 }
+                if (axis < 0) return false;
                 t = tmin;
                 normal = Vector3.zero;
                 if (axis >= 0) normal[axis] = sign;
