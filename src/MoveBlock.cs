@@ -97,7 +97,7 @@ public class MoveBlock : MonoBehaviour
         if (col.tag == "PlayerAttack") {
             // On first contact the push points away from the stored player position, with y set to
             // gravity so the block hops.
-            direction = (transform.position - Character3.playerPosition).normalized;
+            direction = (transform.position - Character3.playerPosition).normalized * impulse;
             direction.y = gravity;
         }
     }
@@ -106,7 +106,7 @@ public class MoveBlock : MonoBehaviour
         if (col.tag == "PlayerAttack") {
             // While the trigger stays, the push is recomputed from the attack collider's own
             // position instead.
-            direction = (transform.position - col.gameObject.transform.position).normalized;
+            direction = (transform.position - col.gameObject.transform.position).normalized * impulse;
             direction.y = gravity;
         }
     }
