@@ -37,9 +37,8 @@ public class FollowRotation : MonoBehaviour
 
             if (FollowUp) // Used for player's upper rotation
             {
-                // Blends from this object's up toward the target's up, and the result becomes the
-                // forward direction.
-                transform.forward = Vector3.Lerp(transform.up, target.transform.up, 20 * Time.unscaledDeltaTime);
+                // Blends this object's up toward the target's up.
+                transform.up = Vector3.Lerp(transform.up, target.transform.up, 20 * Time.unscaledDeltaTime);
             }
 
         } else { // If rotation is gone, keep it!
