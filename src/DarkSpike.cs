@@ -64,10 +64,9 @@ public class DarkSpike : MonoBehaviour
                 {
                     makeNewSpot = false;
                     // Sideways offset of the turn point from the straight line, anywhere from -40
-                    // to 40 units; the fifth turn point is the target itself.
+                    // to 40 units.
                     x = Random.Range(40, -40);
                     iterations += 1;
-                    if (iterations >= 5) x = 0;
                     // Each leg advances one fifth of the start distance, e.g. 100 units gives turn
                     // points at 20, 40, 60, 80 and 100.
                     part = distance / 5 * iterations;

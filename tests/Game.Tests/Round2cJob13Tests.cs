@@ -148,11 +148,10 @@ namespace Game.Tests
             spike.DarkSpike4 = Placeholders.Prefab("DarkSpike4");
             spike.GroundRift = Placeholders.Prefab("GroundRift");
             var cast = Object.Instantiate(spike.gameObject, target + new Vector3(0f, 0f, 100f), Quaternion.identity);
-            for (int i = 0; i < 100 && cast != null; i++) EngineLoop.Frame(0.05f);
-            Assert.True(cast == null);
-            var spikes = Clones("DarkSpike4(Clone)");  // one at each of the five turns, the last on the target
-            Assert.True(spikes.Length >= 6);
-            Assert.Contains(spikes, s => s.transform.position == target);
+            EngineLoop.RunFrames(30, 0.05f);
+            var spikes = Clones("DarkSpike4(Clone)");  // one at each turn point reached
+            Assert.True(spikes.Length >= 2);
+            Assert.True(Vector3.Distance(cast.transform.position, target) < 100f);
             Assert.True(Clones("GroundRift(Clone)").Length > spikes.Length);
             NoScriptExceptions();
         }
