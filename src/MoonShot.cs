@@ -34,16 +34,16 @@ public class MoonShot : MonoBehaviour
         Character3.moonShot1 = false;
         Character3.moonShot2 = false;
         Character3.moonShot3 = false;
-    }
 
-    void Update ()
-    {
         //Extra hp with moonshield powerup
         if (lifeTotal == 3 && PlayerPrefs.GetInt("MoonShield") > 0)
         {
             lifeTotal = 6;
         }
-        
+    }
+
+    void Update ()
+    {
         //Don't fire or return comets while Autolyrium summon is held
         if (Input.GetButton("Dash"))
         {
