@@ -1,0 +1,126 @@
+using System.Linq;
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Round 2 (job 9): the lock-on marker, the trail, the target spawners and the sphere that
+    /// lists the close enemies, built as the player's prefabs and the scene hold them.</summary>
+    public class Round2bAsterismTests : Issue5World
+    {
+        /// <summary>The world with Asterism, the player's TargetObject prefab (its red/blue and green
+        /// markers) and AsterismTrail prefab.</summary>
+        static Character3 AsterismWorld()
+        {
+            var player = World(("Asterism", 1));
+            var marker = new GameObject("TargetObject");
+            var script = marker.AddComponent<TargetObjectScript>();
+            script.enemyTargetredblue = Placeholders.Blank("RedBlue", marker.transform);
+            script.asterismTargetgreen = Placeholders.Blank("Green", marker.transform);
+            player.TargetObject = EngineLoop.MakeAsset(marker);
+            var trail = new GameObject("AsterismTrail");
+            trail.AddComponent<AsterismTrailScript>();
+            player.AsterismTrail = EngineLoop.MakeAsset(trail);
+            return player;
+        }
+
+        static TargetObjectScript Marker() => Character3.currentTargetObject.GetComponent<TargetObjectScript>();
+
+        [Fact]
+        public void TheLockOnMarkerSitsOverAnEnemyInRedBlue()
+        {
+            var player = AsterismWorld();
+            var enemy = new GameObject("Enemy");
+            enemy.transform.position = player.transform.position + new Vector3(0f, 0f, 40f);
+            enemy.AddComponent<AsterismTarget>();
+            enemy.AddComponent<AsterismDotProductTest>(); // reads the viewport only
+            EngineLoop.RunFrames(3);
+
+            Assert.Same(enemy.transform, Character3.currentTargetObject.transform.parent);
+            Assert.Equal(new Vector3(0f, 5f, 0f), Character3.currentTargetObject.transform.localPosition);
+            Assert.True(Marker().enemyTargetredblue.activeSelf);
+            Assert.False(Marker().asterismTargetgreen.activeSelf);
+            NoScriptExceptions();
+        }
+
+        [Fact]
+        public void TheSpawnersPlaceAsterismTargetsThatTheMarkerShowsGreen()
+        {
+            var player = AsterismWorld();
+            var target = new GameObject("AsterismTarget");
+            target.AddComponent<AsterismTarget>();
+            EngineLoop.MakeAsset(target);
+            // A far respawner keeps one target alive; a near one waits.
+            var far = new GameObject("FarRespawner").AddComponent<AsterismTargetRespawner>();
+            far.transform.position = player.transform.position + new Vector3(0f, 0f, 1500f);
+            far.AsterismTarget = target;
+            var near = new GameObject("NearRespawner").AddComponent<AsterismTargetRespawner>();
+            near.transform.position = player.transform.position + new Vector3(0f, 0f, 500f);
+            near.AsterismTarget = target;
+            // The trigger the player walks into spawns one ahead.
+            var trigger = Thing("AsterismArea", player.transform.position, radius: 60f).AddComponent<AsterismTargetTrigger>();
+            trigger.AsterismTargetObject = target;
+            trigger.SpawnSpot = new GameObject("SpawnSpot");
+            trigger.SpawnSpot.transform.position = player.transform.position + new Vector3(0f, 3f, 40f);
+            EngineLoop.RunFrames(5);
+
+            var spawned = Object.FindObjectsOfType<AsterismTarget>().Select(t => t.transform.position).ToList();
+            Assert.Equal(2, spawned.Count);
+            Assert.Contains(far.transform.position, spawned);
+            Assert.Contains(trigger.SpawnSpot.transform.position, spawned);
+            var ahead = Object.FindObjectsOfType<AsterismTarget>().Single(t => t.transform.position == trigger.SpawnSpot.transform.position).gameObject;
+            Assert.Contains(ahead, Character3.enemyList);
+
+            Press("Asterism");
+            EngineLoop.RunFrames(2);
+            Assert.Same(ahead.transform, Character3.currentTargetObject.transform.parent);
+            Assert.Equal(Vector3.zero, Character3.currentTargetObject.transform.localPosition);
+            Assert.True(Marker().asterismTargetgreen.activeSelf);
+            Assert.False(Marker().enemyTargetredblue.activeSelf);
+            Assert.Equal(0, Character3.AsterismCount); // a target's strike is free
+
+            Character3.enemyList.Clear();
+            Object.Destroy(ahead);
+            EngineLoop.RunFrames(3);
+            Assert.Equal(2, Object.FindObjectsOfType<AsterismTarget>().Length); // the trigger spawned again
+            NoScriptExceptions();
+        }
+
+        [Fact]
+        public void TheSphereListsTheCloseEnemiesOnceAndTheCloseStrikeLeavesItsTrail()
+        {
+            var player = AsterismWorld();
+            var sphere = Thing("EnemiesSphere", Vector3.zero);
+            var check = sphere.AddComponent<CheckEnemiesOnSphere>();
+            check.TargetEffect = Placeholders.Prefab("SphereTargetEffect");
+            player.Sphere = EngineLoop.MakeAsset(sphere);
+            var enemy = Thing("Enemy", player.transform.position + new Vector3(0f, 0f, 60f), "Breakable");
+            Thing("EnemyBarrier", player.transform.position + new Vector3(0f, 0f, -60f), "Breakable");
+            EngineLoop.RunFrames(2);
+
+            EngineLoop.Call(player, "ClosestEnemy2"); // as the animation event does
+            EngineLoop.RunFrames(2);
+            Assert.Equal(new[] { enemy }, Character3.CloseEnemyList);
+            Assert.Equal(1, Count("SphereTargetEffect(Clone)"));
+            Transform spawned = Object.FindObjectOfType<CheckEnemiesOnSphere>().transform;
+            Assert.InRange(spawned.localScale.x, 150f, 450f); // shrunk once at full size, then grows back
+            EngineLoop.RunFrames(6);
+            Assert.Equal(600f, spawned.localScale.x);
+            Assert.Single(Character3.CloseEnemyList);
+
+            EngineLoop.Call(player, "Asterism2");
+            Assert.Equal(enemy.transform.position, player.transform.position);
+            Transform trail = player.spellPoint.transform.Find("AsterismTrail(Clone)");
+            Assert.NotNull(trail);
+            Press("Jump"); // ends the strike: the trail stays in the world
+            EngineLoop.RunFrames(1);
+            Assert.Null(trail.parent);
+
+            Character3.enemyBarrierTimer = 1f; // a raised enemy barrier
+            EngineLoop.RunFrames(1);
+            Assert.True(spawned == null);
+            NoScriptExceptions();
+        }
+    }
+}
