@@ -5,12 +5,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Round 2 (job 9): the lock-on marker, the trail, the target spawners and the sphere that
-    /// lists the close enemies, built as the player's prefabs and the scene hold them.</summary>
+    /// <summary>Round 2, job 9: the lock-on marker, trail, target spawners and close-enemies sphere.</summary>
     public class Round2bAsterismTests : Issue5World
     {
-        /// <summary>The world with Asterism, the player's TargetObject prefab (its red/blue and green
-        /// markers) and AsterismTrail prefab.</summary>
+        /// <summary>The world with Asterism and the player's TargetObject and AsterismTrail prefabs.</summary>
         static Character3 AsterismWorld()
         {
             var player = World(("Asterism", 1));
@@ -28,23 +26,6 @@ namespace Game.Tests
         static TargetObjectScript Marker() => Character3.currentTargetObject.GetComponent<TargetObjectScript>();
 
         [Fact]
-        public void TheLockOnMarkerSitsOverAnEnemyInRedBlue()
-        {
-            var player = AsterismWorld();
-            var enemy = new GameObject("Enemy");
-            enemy.transform.position = player.transform.position + new Vector3(0f, 0f, 40f);
-            enemy.AddComponent<AsterismTarget>();
-            enemy.AddComponent<AsterismDotProductTest>(); // reads the viewport only
-            EngineLoop.RunFrames(3);
-
-            Assert.Same(enemy.transform, Character3.currentTargetObject.transform.parent);
-            Assert.Equal(new Vector3(0f, 5f, 0f), Character3.currentTargetObject.transform.localPosition);
-            Assert.True(Marker().enemyTargetredblue.activeSelf);
-            Assert.False(Marker().asterismTargetgreen.activeSelf);
-            NoScriptExceptions();
-        }
-
-        [Fact]
         public void TheSpawnersPlaceAsterismTargetsThatTheMarkerShowsGreen()
         {
             var player = AsterismWorld();
@@ -52,12 +33,15 @@ namespace Game.Tests
             target.AddComponent<AsterismTarget>();
             EngineLoop.MakeAsset(target);
             // A far respawner keeps one target alive; a near one waits.
-            var far = new GameObject("FarRespawner").AddComponent<AsterismTargetRespawner>();
-            far.transform.position = player.transform.position + new Vector3(0f, 0f, 1500f);
-            far.AsterismTarget = target;
-            var near = new GameObject("NearRespawner").AddComponent<AsterismTargetRespawner>();
-            near.transform.position = player.transform.position + new Vector3(0f, 0f, 500f);
-            near.AsterismTarget = target;
+            AsterismTargetRespawner Respawner(float z)
+            {
+                var r = new GameObject("Respawner").AddComponent<AsterismTargetRespawner>();
+                r.transform.position = player.transform.position + new Vector3(0f, 0f, z);
+                r.AsterismTarget = target;
+                return r;
+            }
+            var far = Respawner(1500f);
+            Respawner(500f);
             // The trigger the player walks into spawns one ahead.
             var trigger = Thing("AsterismArea", player.transform.position, radius: 60f).AddComponent<AsterismTargetTrigger>();
             trigger.AsterismTargetObject = target;
@@ -88,7 +72,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheSphereListsTheCloseEnemiesOnceAndTheCloseStrikeLeavesItsTrail()
+        public void TheMarkerShowsRedBlueOverAnEnemyAndTheSphereListsTheCloseOnesForAStrikeThatLeavesItsTrail()
         {
             var player = AsterismWorld();
             var sphere = Thing("EnemiesSphere", Vector3.zero);
@@ -96,8 +80,15 @@ namespace Game.Tests
             check.TargetEffect = Placeholders.Prefab("SphereTargetEffect");
             player.Sphere = EngineLoop.MakeAsset(sphere);
             var enemy = Thing("Enemy", player.transform.position + new Vector3(0f, 0f, 60f), "Breakable");
+            enemy.AddComponent<AsterismTarget>();
+            enemy.AddComponent<AsterismDotProductTest>(); // reads the viewport only
             Thing("EnemyBarrier", player.transform.position + new Vector3(0f, 0f, -60f), "Breakable");
-            EngineLoop.RunFrames(2);
+            EngineLoop.RunFrames(3);
+            // The faced enemy gets the marker, raised to its centre in red/blue.
+            Assert.Same(enemy.transform, Character3.currentTargetObject.transform.parent);
+            Assert.Equal(new Vector3(0f, 5f, 0f), Character3.currentTargetObject.transform.localPosition);
+            Assert.True(Marker().enemyTargetredblue.activeSelf);
+            Assert.False(Marker().asterismTargetgreen.activeSelf);
 
             EngineLoop.Call(player, "ClosestEnemy2"); // as the animation event does
             EngineLoop.RunFrames(2);

@@ -5,8 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Round 2 (jobs 11 and 12): what the Monoceros summon prefab holds, the defrost prompt and
-    /// the Scutum icicles that land on its platform.</summary>
+    /// <summary>Round 2, jobs 11 and 12: the summon prefab, the defrost prompt and the Scutum icicles.</summary>
     public class Round2bMonocerosFrostTests : Issue5World
     {
         /// <summary>The MonocerosSummon prefab: it fires three comets, shows one of its two shadows and

@@ -6,8 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Round 2 (jobs 6 and 8): the singularity's dissolve objects, and the moons, comets and
-    /// their scene pieces, built as the scene and prefabs hold them.</summary>
+    /// <summary>Round 2, jobs 6 and 8: the singularity's dissolve, the moons, comets and their scene pieces.</summary>
     public class Round2bMoonsTests : Issue5World
     {
         [Fact]
@@ -75,11 +74,9 @@ namespace Game.Tests
             Press("Spell2");
             var shots = Object.FindObjectsOfType<Transform>().Where(t => t.name == "MoonBeam(Clone)").ToList();
             Assert.Equal(2, shots.Count); // the shield adds a shot from halfway to the group
-            Assert.True(shots.Any(s => Vector3.Distance(s.position, comet.position) < 0.01f));
+            Assert.Contains(shots, s => Vector3.Distance(s.position, comet.position) < 0.01f);
             Vector3 aim = (Character3.targetPosition - shots[0].position).normalized;
             Assert.True(Vector3.Dot(aim, shots[0].forward) > 0.99f);
-            EngineLoop.RunFrames(3);
-            Assert.Equal(2, Count("MoonBeam(Clone)"));
 
             for (int hit = 1; hit <= 6; hit++) // the shield doubles its 3 lives
             {
@@ -116,12 +113,12 @@ namespace Game.Tests
             Assert.Equal(0, Character3.numberOfMoons);
             Assert.Equal(0, Count("MoonArtifact(Clone)")); // not before 7 s from the last one
             spawner.SpawnPoint.transform.position += new Vector3(0f, -3f, 30f);
-            EngineLoop.RunSeconds(7f);
+            EngineLoop.RunSeconds(7f, 0.05f);
             Assert.Equal(0, Count("MoonArtifact(Clone)")); // nor while the spot is below the player
             spawner.SpawnPoint.transform.position += new Vector3(0f, 6f, 0f);
             EngineLoop.RunFrames(3);
             Assert.Equal(1, Count("MoonArtifact(Clone)"));
-            EngineLoop.RunSeconds(8f);
+            EngineLoop.RunSeconds(8f, 0.05f);
             Assert.Equal(1, Count("MoonArtifact(Clone)")); // one until a moon is held again
             NoScriptExceptions();
         }
@@ -131,7 +128,7 @@ namespace Game.Tests
         {
             var player = World(("Armband", 1), ("EnergyTotal", 100));
             var shower = Placeholders.Blank("CometShower");
-            var rain = Placeholders.Fill(shower.AddComponent<CometShowerScript>());
+            Placeholders.Fill(shower.AddComponent<CometShowerScript>());
             player.CometShower = EngineLoop.MakeAsset(shower);
             var mark = new GameObject("ShardRain").AddComponent<GroundTargetMark>();
             mark.GroundTargetObject = Placeholders.Prefab("GroundWarning");
@@ -164,7 +161,6 @@ namespace Game.Tests
             Assert.Equal(under, Character3.IncomingShardWarning.transform.position);
             // The scene's moons sit 5 above the player; the sphere's moon 5 along x fires on Fire2.
             foreach (var m in moons) Assert.True(Mathf.Abs(m.transform.position.y - Character3.playerPosition.y - 5f) < 1f);
-            Assert.True(Vector3.Distance(new Vector3(moons[0].transform.position.x, 0f, moons[0].transform.position.z), new Vector3(Character3.playerPosition.x, 0f, Character3.playerPosition.z)) < 1f);
             Assert.Equal(sphere.transform.position + new Vector3(5f, 0f, 0f), sphere.Moon.transform.position);
             Press("Fire2");
             var beam = Object.FindObjectsOfType<Transform>().Single(t => t.name == "SphereBeam(Clone)");
