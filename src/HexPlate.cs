@@ -6,9 +6,7 @@ public class HexPlate : MonoBehaviour
     public GameObject DestroyEffect;
 
     void OnTriggerEnter(Collider col) {
-        // && binds before ||, so done only blocks AshesAttack hits. A PlayerAttack hit always
-        // triggers.
-        if (!done && col.name == "AshesAttack" || col.tag == "PlayerAttack") {
+        if (!done && (col.name == "AshesAttack" || col.tag == "PlayerAttack")) {
             done = true;
             DestroyEffect.transform.position = transform.position;
             Instantiate(DestroyEffect);

@@ -9,9 +9,7 @@ public class TileScript : MonoBehaviour
 
 	void OnTriggerEnter(Collider col)
 	{
-		// && binds tighter than ||, so any PlayerAttack hit on a destroyable tile passes even
-		// after done is set.
-		if(done == false && col.name.Contains("Ashes") || col.tag == "PlayerAttack" && playerCanDestroy)
+		if(done == false && (col.name.Contains("Ashes") || col.tag == "PlayerAttack" && playerCanDestroy))
         {
 			done = true;
 			DestroyEffect.transform.position = transform.position;
