@@ -404,7 +404,7 @@ public class BeamCollision : MonoBehaviour
                 {
                     if (Beam1Chain != null)
                     {
-                        if (Character3.CloseEnemyList[0] != null)
+                        if (Character3.CloseEnemyList.Count > 0 && Character3.CloseEnemyList[0] != null)
                         {
                             Beam1Chain.transform.position = other.transform.position;
                             Beam1Chain.transform.forward = other.transform.position - Character3.CloseEnemyList[0].transform.position;
@@ -412,7 +412,7 @@ public class BeamCollision : MonoBehaviour
 
                             if (Character3.asterismLevel > 1)
                             {
-                                if (Character3.CloseEnemyList[1] != null)
+                                if (Character3.CloseEnemyList.Count > 1 && Character3.CloseEnemyList[1] != null)
                                 {
                                     Beam1Chain.transform.position = other.transform.position;
                                     Beam1Chain.transform.forward = other.transform.position - Character3.CloseEnemyList[1].transform.position;
@@ -422,7 +422,7 @@ public class BeamCollision : MonoBehaviour
 
                             if (Character3.asterismLevel > 1)
                             {
-                                if (Character3.CloseEnemyList[1] == null && Character3.CloseEnemyList[0] != null)
+                                if ((Character3.CloseEnemyList.Count < 2 || Character3.CloseEnemyList[1] == null) && Character3.CloseEnemyList[0] != null)
                                 {
                                     Beam1Chain.transform.position = other.transform.position;
                                     Beam1Chain.transform.forward = other.transform.position - Character3.CloseEnemyList[0].transform.position;
