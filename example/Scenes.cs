@@ -176,6 +176,10 @@ namespace Example
             Placeholders.Blank("ToStar", arrow.transform);
             character.ArrowGuideToEnemy = EngineLoop.MakeAsset(arrow);
             Placeholders.Fill(character);
+            // The trade screen holds the energy shop's EnergyTrade2 (Character3 reads it there at a
+            // checkpoint) and is the pause menu's trade screen too.
+            character.tradeScreen.AddComponent<EnergyTrade2>();
+            pause.tradeScreen = character.tradeScreen;
             return character;
         }
 

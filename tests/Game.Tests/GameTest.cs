@@ -57,6 +57,26 @@ namespace Game.Tests
             EngineLoop.RunFrames(frames);
         }
 
+        /// <summary>An enemy as a scene holds it: controller, animator, armature, body and its two impact points.</summary>
+        protected static GameObject Enemy(Vector3 at)
+        {
+            var enemy = new GameObject("Enemy");
+            enemy.tag = "Enemy";
+            enemy.AddComponent<CharacterController>();
+            enemy.AddComponent<Animator>();
+            enemy.AddComponent<AudioSource>();
+            Placeholders.Blank("Armature", enemy.transform);
+            Placeholders.Blank("Body", enemy.transform);
+            var script = enemy.AddComponent<EnemyScript>();
+            script.ImpactPointLeft = Placeholders.Blank("ImpactPointLeft", enemy.transform);
+            script.ImpactPointRight = Placeholders.Blank("ImpactPointRight", enemy.transform);
+            script.ImpactPointLeft.AddComponent<BoxCollider>().isTrigger = true;
+            script.ImpactPointRight.AddComponent<BoxCollider>().isTrigger = true;
+            Placeholders.Fill(script);
+            enemy.transform.position = at;
+            return enemy;
+        }
+
         protected static void NoScriptExceptions() => Assert.Empty(EngineLoop.Exceptions);
     }
 }

@@ -10,17 +10,10 @@ namespace Game.Tests
     /// death and restart.</summary>
     public class Jobs27to32Tests : GameTest
     {
-        /// <summary>The world as the example builds it, past the first-launch reset, with the trade screen
-        /// holding EnergyTrade2 (Character3 reads it there) and shared with the pause menu, as a scene has it.</summary>
+        /// <summary>The world as the example builds it, past the first-launch reset.</summary>
         static Character3 World()
         {
             PlayerPrefs.SetInt("thisVersion", 244);
-            EngineLoop.RegisterScene("Ergosphere", () =>
-            {
-                var c = Example.Scenes.BuildWorld();
-                c.tradeScreen.AddComponent<EnergyTrade2>();
-                Object.FindObjectOfType<PauseGameScript>().tradeScreen = c.tradeScreen;
-            });
             SceneManager.LoadScene("Ergosphere");
             var player = Object.FindObjectOfType<Character3>();
             return player;

@@ -163,24 +163,6 @@ namespace Game.Tests
             NoScriptExceptions();
         }
 
-        static GameObject Enemy(Vector3 at)
-        {
-            var enemy = new GameObject("Enemy");
-            enemy.tag = "Enemy";
-            enemy.AddComponent<CharacterController>();
-            enemy.AddComponent<Animator>();
-            enemy.AddComponent<AudioSource>();
-            Placeholders.Blank("Armature", enemy.transform);
-            Placeholders.Blank("Body", enemy.transform);
-            var script = enemy.AddComponent<EnemyScript>();
-            script.ImpactPointLeft = Placeholders.Blank("ImpactPointLeft", enemy.transform);
-            script.ImpactPointRight = Placeholders.Blank("ImpactPointRight", enemy.transform);
-            script.ImpactPointLeft.AddComponent<BoxCollider>().isTrigger = true;
-            script.ImpactPointRight.AddComponent<BoxCollider>().isTrigger = true;
-            Placeholders.Fill(script);
-            enemy.transform.position = at;
-            return enemy;
-        }
 
         [Fact]
         public void Job4_Spell1CombosThroughItsStatesAndASlashCountsItsHits()

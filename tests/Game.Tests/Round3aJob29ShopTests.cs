@@ -15,12 +15,6 @@ namespace Game.Tests
         static (Character3 player, EnergyTrade shop) OpenShop()
         {
             PlayerPrefs.SetInt("thisVersion", 244);
-            EngineLoop.RegisterScene("Ergosphere", () =>
-            {
-                var c = Example.Scenes.BuildWorld();
-                c.tradeScreen.AddComponent<EnergyTrade2>();
-                Object.FindObjectOfType<PauseGameScript>().tradeScreen = c.tradeScreen;
-            });
             SceneManager.LoadScene("Ergosphere");
             var player = Object.FindObjectOfType<Character3>();
             var shop = Example.Placeholders.Fill(player.tradeScreen.AddComponent<EnergyTrade>());
