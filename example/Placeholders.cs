@@ -61,8 +61,6 @@ namespace Example
             if (type == typeof(Transform)) return Blank(name, holder).transform;
             if (type == typeof(AudioClip)) return new AudioClip { name = name };
             if (type == typeof(Material)) return new Material { name = name };
-            if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D { name = name };
-            if (type == typeof(Sprite)) return new Sprite { name = name };
             if (typeof(UnityEngine.Events.UnityEvent).IsAssignableFrom(type)) return Activator.CreateInstance(type);
             if (typeof(Component).IsAssignableFrom(type) && type.Assembly == typeof(Component).Assembly && !type.IsAbstract)
             {

@@ -15,8 +15,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float fixedTime { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
@@ -46,14 +44,11 @@ namespace UnityEngine
         UpArrow = 273, DownArrow, RightArrow, LeftArrow,
         LeftShift = 304, Mouse0 = 323, Mouse1, Mouse2
     }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
         public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
-        public TouchPhase phase;
-        public int tapCount;
     }
 
     /// <summary>Input that the example or a test sets: held buttons and keys, axes, touches and the mouse.
@@ -96,13 +91,10 @@ namespace UnityEngine
         };
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
         public static float GetAxisRaw(string name) { float v = GetAxis(name); return v > 0 ? 1f : v < 0 ? -1f : 0f; }
-        public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
-        public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
         public static bool anyKey => held.Count > 0;
         public static bool anyKeyDown => down.Count > 0;
         public static Touch[] touches => touchList.ToArray();
         public static int touchCount => touchList.Count;
-        public static Touch GetTouch(int i) => touchList[i];
     }
 
     /// <summary>Typed preferences kept in memory: a missing key or one of another type gives the default, as in Unity.</summary>
@@ -114,18 +106,12 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue) => values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key) => GetFloat(key, 0f);
         public static float GetFloat(string key, float defaultValue) => values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
-        public static string GetString(string key, string defaultValue) => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value;
         public static void SetFloat(string key, float value) => values[key] = value;
-        public static void SetString(string key, string value) => values[key] = value;
-        public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteKey(string key) => values.Remove(key);
         public static void DeleteAll() => values.Clear();
         public static void Save() { }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
     public static class Debug
     {
         /// <summary>Every line logged since the last reset.</summary>
@@ -136,18 +122,12 @@ namespace UnityEngine
         public static void LogWarning(object message) { Logs.Add("Warning: " + message); if (Echo) Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Logs.Add("Error: " + message); Console.Error.WriteLine("Error: " + message); }
         public static void LogException(Exception e) { Logs.Add("Exception: " + e); Console.Error.WriteLine(e); }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public static class Application
     {
         public static bool QuitRequested { get; private set; }
         public static void Quit() { QuitRequested = true; }
-        public static int targetFrameRate = -1;
-        public static bool isMobilePlatform => false;
     }
 
     public enum CursorLockMode { None, Locked, Confined }
@@ -168,12 +148,7 @@ namespace UnityEngine
     {
         public static Material skybox;
         public static bool fog;
-        public static Color fogColor = Color.gray;
-        public static float fogDensity = 0.01f;
-        public static Color ambientLight = Color.gray;
-        public static float ambientIntensity = 1f;
-        public static Light sun;
-        internal static void ResetAll() { skybox = null; fog = false; fogColor = Color.gray; fogDensity = 0.01f; ambientLight = Color.gray; ambientIntensity = 1f; sun = null; }
+        internal static void ResetAll() { skybox = null; fog = false; }
     }
 }
 
@@ -185,7 +160,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex => 0;
         public bool IsValid() => !string.IsNullOrEmpty(name);
     }
-    public enum LoadSceneMode { Single, Additive }
 
     public static class SceneManager
     {
@@ -193,6 +167,5 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene { name = active };
         /// <summary>Ends the current scene's objects at the end of the frame (at once outside a frame) and builds the scene registered under this name.</summary>
         public static void LoadScene(string sceneName) => EngineLoop.RequestScene(sceneName);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => EngineLoop.RequestScene(sceneName);
     }
 }

@@ -38,7 +38,7 @@ namespace UnityEngine
             string name = pendingScene;
             pendingScene = null;
             foreach (var go in objects.ToList())
-                if (!go.isAsset && !go.dontDestroy && go.transform.parent == null) go.DestroyNow();
+                if (!go.isAsset && go.transform.parent == null) go.DestroyNow();
             Physics.ClearContacts();
             SceneManagement.SceneManager.active = name;
             bool was = InFrame;
@@ -132,8 +132,6 @@ namespace UnityEngine
         // ---- invokes ----
         internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat) =>
             invokes.Add(new InvokeEntry { mb = mb, method = method, at = Time.time + time, repeat = repeat });
-        internal static void CancelInvoke(MonoBehaviour mb, string method) => invokes.RemoveAll(i => i.mb == mb && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(i => i.mb == mb && i.method == method);
 
         // ---- messages ----
         static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
@@ -158,11 +156,6 @@ namespace UnityEngine
             try { m.Invoke(m.IsStatic ? null : mb, callArgs); }
             catch (TargetInvocationException e) { Exceptions.Add(e.InnerException); Debug.LogException(e.InnerException); }
             return true;
-        }
-        internal static void Send(GameObject go, string name, object[] args, bool requireReceiver)
-        {
-            foreach (var mb in go.components.OfType<MonoBehaviour>().ToList())
-                if (!mb.destroyed) Call(mb, name, args);
         }
         internal static void SendAll(GameObject go, string name, object arg)
         {

@@ -10,10 +10,8 @@ using System.Reflection;
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
     {
@@ -22,8 +20,6 @@ namespace UnityEngine
     }
     /// <summary>Present only so that the using line of a script compiles.</summary>
     public class GraphicsBuffer { }
-
-    public enum HideFlags { None = 0 }
 
     public class Object
     {
@@ -34,7 +30,6 @@ namespace UnityEngine
 
         public virtual string name { get => objName; set => objName = value ?? ""; }
         public int GetInstanceID() => instanceId;
-        public HideFlags hideFlags { get; set; }
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b)
@@ -166,12 +161,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             EngineLoop.ScheduleDestroy(obj, t);
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
-        public static void DontDestroyOnLoad(Object obj)
-        {
-            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.dontDestroy = true;
-        }
         internal virtual void DestroyNow() { destroyed = true; }
 
         public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
@@ -187,7 +176,6 @@ namespace UnityEngine
         [EngineOwned] internal readonly List<Component> components = new List<Component>();
         [EngineOwned] internal bool activeSelfField = true;
         [EngineOwned] internal bool isAsset;
-        [EngineOwned] internal bool dontDestroy;
         [EngineOwned] internal bool awoken;
         string tagField = "Untagged";
         public int layer;
@@ -257,20 +245,13 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null && !(component is Object o && o == null); }
-
-        public void SendMessage(string method) => EngineLoop.Send(this, method, null, false);
-        public void SendMessage(string method, object value) => EngineLoop.Send(this, method, new[] { value }, false);
 
         public static GameObject Find(string name) => EngineLoop.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject FindWithTag(string tag) => EngineLoop.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+        public static GameObject FindGameObjectWithTag(string tag) => EngineLoop.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
 
         internal override void DestroyNow()
         {
@@ -296,14 +277,10 @@ namespace UnityEngine
         public bool CompareTag(string t) => gameObject.CompareTag(t);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public Component GetComponent(string type) => gameObject.GetComponent(type);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
-        public bool TryGetComponent<T>(out T component) => gameObject.TryGetComponent(out component);
-        public void SendMessage(string method) => gameObject.SendMessage(method);
-        public void SendMessage(string method, object value) => gameObject.SendMessage(method, value);
         internal virtual void CopyEngineState(Component from) { }
 
         internal override void DestroyNow()
@@ -336,10 +313,5 @@ namespace UnityEngine
     {
         [EngineOwned] internal bool awoken, started;
         public void Invoke(string method, float time) => EngineLoop.AddInvoke(this, method, time, -1f);
-        public void InvokeRepeating(string method, float time, float repeatRate) => EngineLoop.AddInvoke(this, method, time, repeatRate);
-        public void CancelInvoke() => EngineLoop.CancelInvoke(this, null);
-        public void CancelInvoke(string method) => EngineLoop.CancelInvoke(this, method);
-        public bool IsInvoking(string method) => EngineLoop.IsInvoking(this, method);
-        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -30,13 +30,10 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        public static int GetMask(params string[] names) => names.Aggregate(0, (m, n) => m | (1 << NameToLayer(n)));
-        public static int NameToLayer(string name) => name switch { "Default" => 0, "TransparentFX" => 1, "Ignore Raycast" => 2, "Water" => 4, "UI" => 5, _ => 8 + Math.Abs(name.GetHashCode() % 24) };
     }
 
     public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
     [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
     public class Collider : Component
     {
@@ -44,7 +41,6 @@ namespace UnityEngine
         public bool enabled { get => enabledField; set => enabledField = value; }
         public bool isTrigger;
         public Vector3 center;
-        public Material material;
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal virtual bool IsSphere => false;
         internal virtual float WorldRadius => 0f;
@@ -66,7 +62,6 @@ namespace UnityEngine
             return d.magnitude <= WorldRadius ? p : c + d.normalized * WorldRadius;
         }
         internal bool Live => !destroyed && enabledField && gameObject != null && !gameObject.isAsset && gameObject.activeInHierarchy;
-        public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Physics.RayTest(this, ray.origin, ray.direction, maxDistance, out hit);
     }
     public class BoxCollider : Collider
     {
@@ -79,27 +74,11 @@ namespace UnityEngine
         internal override bool IsSphere => true;
         internal override float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); } }
     }
-    public class CapsuleCollider : Collider
-    {
-        public float radius = 0.5f, height = 2f;
-        internal override Vector3 LocalSize => new Vector3(radius * 2f, Math.Max(height, radius * 2f), radius * 2f);
-    }
-    public class MeshCollider : Collider
-    {
-        public bool convex;
-    }
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
+        public Vector3 velocity;
         public bool isKinematic, useGravity = true;
-        public float mass = 1f, drag, angularDrag = 0.05f;
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(Vector3 force, ForceMode mode) => velocity += mode == ForceMode.Impulse || mode == ForceMode.VelocityChange ? force / (mode == ForceMode.Impulse ? mass : 1f) : force * Time.fixedDeltaTime / (mode == ForceMode.Force ? mass : 1f);
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion q) => transform.rotation = q;
         bool sleeping;
         public void Sleep() { velocity = Vector3.zero; sleeping = true; }
         public void WakeUp() { sleeping = false; }
@@ -108,7 +87,7 @@ namespace UnityEngine
 
     public class CharacterController : Collider
     {
-        public float radius = 0.5f, height = 2f, slopeLimit = 45f, stepOffset = 0.3f, skinWidth = 0.08f;
+        public float radius = 0.5f, height = 2f;
         public bool isGrounded { get; private set; }
         public Vector3 velocity { get; private set; }
         public CollisionFlags collisionFlags { get; private set; }
@@ -153,11 +132,6 @@ namespace UnityEngine
             foreach (var h in hits) EngineLoop.SendAll(gameObject, "OnControllerColliderHit", h);
             return flags;
         }
-        public bool SimpleMove(Vector3 speed)
-        {
-            Move(speed * Time.deltaTime + Vector3.down * 0.1f);
-            return isGrounded;
-        }
     }
 
     public class ControllerColliderHit
@@ -185,10 +159,7 @@ namespace UnityEngine
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
         public Rigidbody rigidbody => collider.attachedRigidbody;
-        public Vector3 relativeVelocity { get; internal set; }
         public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
-        public ContactPoint GetContact(int i) => contacts[i];
-        public int contactCount => contacts.Length;
     }
 
     public struct RaycastHit
@@ -345,18 +316,8 @@ namespace UnityEngine
             }
             return found;
         }
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            var list = new List<RaycastHit>();
-            foreach (var c in AllColliders())
-                if (InMask(c, layerMask) && Hits(c, QueryTriggerInteraction.UseGlobal) && RayTest(c, origin, direction, maxDistance, out var h)) list.Add(h);
-            return list.OrderBy(h => h.distance).ToArray();
-        }
         public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, AllLayers);
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
             AllColliders().Where(c => InMask(c, layerMask) && Hits(c, q) && (c.ClosestPoint(position) - position).magnitude <= radius).ToArray();
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) => OverlapSphere(position, radius, layerMask).Length > 0;
-        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = DefaultRaycastLayers) =>
-            Raycast(origin, direction, out hitInfo, maxDistance + radius, layerMask);
     }
 }

@@ -6,18 +6,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Texture : Object { public int width = 1, height = 1; }
-    public class Texture2D : Texture { }
-    public class Sprite : Object { }
-    public class Mesh : Object { }
 
     public class Shader : Object
     {
         public static readonly Dictionary<string, Vector4> Globals = new Dictionary<string, Vector4>();
         public static Shader Find(string name) => new Shader { name = name };
         public static void SetGlobalVector(string name, Vector4 value) => Globals[name] = value;
-        public static void SetGlobalFloat(string name, float value) => Globals[name] = new Vector4(value, 0, 0, 0);
-        public static int PropertyToID(string name) => name.GetHashCode();
     }
 
     public class Material : Object
@@ -28,20 +22,10 @@ namespace UnityEngine
         public Material(Material source) { shader = source.shader; name = source.name; foreach (var p in source.props) props[p.Key] = p.Value; }
         public Material() { }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public void SetColor(string n, Color c) => props[n] = c;
         public Color GetColor(string n) => props.TryGetValue(n, out var v) && v is Color c ? c : Color.white;
         public void SetFloat(string n, float f) => props[n] = f;
         public float GetFloat(string n) => props.TryGetValue(n, out var v) && v is float f ? f : 0f;
-        public void SetInt(string n, int i) => props[n] = (float)i;
-        public int GetInt(string n) => (int)GetFloat(n);
-        public void SetVector(string n, Vector4 v) => props[n] = v;
-        public Vector4 GetVector(string n) => props.TryGetValue(n, out var v) && v is Vector4 x ? x : Vector4.zero;
-        public void SetTexture(string n, Texture t) => props[n] = t;
-        public Texture GetTexture(string n) => props.TryGetValue(n, out var v) ? v as Texture : null;
-        public bool HasProperty(string n) => props.ContainsKey(n);
-        public void EnableKeyword(string k) => props["kw:" + k] = 1f;
-        public void DisableKeyword(string k) => props.Remove("kw:" + k);
     }
 
     public class Renderer : Component
@@ -51,34 +35,17 @@ namespace UnityEngine
         public Material sharedMaterial { get => mats.Length > 0 ? mats[0] : null; set { if (mats.Length == 0) mats = new Material[1]; mats[0] = value; } }
         public Material material { get => sharedMaterial; set => sharedMaterial = value; }
         public Material[] materials { get => mats; set => mats = value ?? new Material[0]; }
-        public Material[] sharedMaterials { get => mats; set => mats = value ?? new Material[0]; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
-    public class LineRenderer : Renderer
-    {
-        readonly List<Vector3> points = new List<Vector3>();
-        public int positionCount { get => points.Count; set { while (points.Count < value) points.Add(Vector3.zero); while (points.Count > value) points.RemoveAt(points.Count - 1); } }
-        public void SetPosition(int i, Vector3 p) { if (i >= points.Count) positionCount = i + 1; points[i] = p; }
-        public Vector3 GetPosition(int i) => points[i];
-    }
-    public class TrailRenderer : Renderer { public float time = 5f; public void Clear() { } }
-    public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
-
-    public enum LightType { Spot, Directional, Point }
     public class Light : Behaviour
     {
         public float intensity = 1f, range = 10f, spotAngle = 30f;
         public Color color = Color.white;
-        public LightType type = LightType.Point;
     }
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f;
-        public Color backgroundColor = Color.black;
+        public float fieldOfView = 60f;
         public float aspect => (float)Screen.width / Screen.height;
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
@@ -94,11 +61,6 @@ namespace UnityEngine
             float y = local.y / (div * tan), x = local.x / (div * tan * aspect);
             return new Vector3(x * 0.5f + 0.5f, y * 0.5f + 0.5f, z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            Vector3 v = WorldToViewportPoint(p);
-            return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-        }
         public Vector3 ViewportToWorldPoint(Vector3 v)
         {
             float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
@@ -106,8 +68,6 @@ namespace UnityEngine
             return transform.position + transform.rotation * local;
         }
         public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z));
-        public Ray ViewportPointToRay(Vector3 v) { Vector3 p = ViewportToWorldPoint(new Vector3(v.x, v.y, 1f)); return new Ray(transform.position, p - transform.position); }
-        public Ray ScreenPointToRay(Vector3 s) => ViewportPointToRay(new Vector3(s.x / pixelWidth, s.y / pixelHeight, 0));
     }
 
     public class AudioClip : Object { public float length = 1f; }
@@ -115,8 +75,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f, spatialBlend;
-        public bool loop, playOnAwake = true, mute;
+        public float volume = 1f, pitch = 1f;
         public bool isPlaying { get; private set; }
         public readonly List<AudioClip> Played = new List<AudioClip>();
         public void Play() { isPlaying = true; Played.Add(clip); }
@@ -124,18 +83,13 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip c, float volumeScale) => Played.Add(c);
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public static void PlayClipAtPoint(AudioClip c, Vector3 p) { }
     }
-    public class AudioListener : Behaviour { public static float volume = 1f; }
 
     public struct AnimatorStateInfo
     {
         internal string stateName;
         public float normalizedTime { get; internal set; }
-        public float length => 1f;
-        public float speed => 1f;
         public bool IsName(string name) => stateName == name || (stateName != null && stateName.EndsWith("." + name));
-        public int shortNameHash => stateName?.GetHashCode() ?? 0;
     }
 
     /// <summary>Keeps the state played and the parameters set; no clips run. As in Unity, a state played
@@ -146,7 +100,6 @@ namespace UnityEngine
         string state = "", pending;
         float stateStart, pendingTime;
         public float speed = 1f;
-        public bool applyRootMotion;
         public readonly List<string> StatesPlayed = new List<string>();
         /// <summary>The state last played (host-side view, whether or not the animator has updated yet).</summary>
         public string CurrentState => pending ?? state;
@@ -157,16 +110,11 @@ namespace UnityEngine
         public void CrossFade(string stateName, float duration) => Play(stateName);
         public void CrossFade(string stateName, float duration, int layer) => Play(stateName);
         public void CrossFade(string stateName, float duration, int layer, float normalizedTime) => Play(stateName, layer, normalizedTime);
-        public void CrossFadeInFixedTime(string stateName, float duration) => Play(stateName);
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { stateName = state, normalizedTime = (Time.time - stateStart) * speed };
         public void SetBool(string n, bool v) => parameters[n] = v;
         public bool GetBool(string n) => parameters.TryGetValue(n, out var v) && v is bool b && b;
         public void SetFloat(string n, float v) => parameters[n] = v;
         public float GetFloat(string n) => parameters.TryGetValue(n, out var v) && v is float f ? f : 0f;
-        public void SetInteger(string n, int v) => parameters[n] = v;
-        public int GetInteger(string n) => parameters.TryGetValue(n, out var v) && v is int i ? i : 0;
-        public void SetTrigger(string n) => parameters[n] = true;
-        public void ResetTrigger(string n) => parameters[n] = false;
     }
 
     public struct ParticleCollisionEvent
@@ -179,47 +127,16 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; } = true;
-        public bool isStopped => !isPlaying;
-        public int particleCount => isPlaying ? 1 : 0;
         public void Play() { isPlaying = true; }
         public void Play(bool withChildren) { isPlaying = true; }
         public void Stop() { isPlaying = false; }
         public void Stop(bool withChildren) { isPlaying = false; }
         public void Pause() { isPlaying = false; }
         public void Clear() { }
-        public void Emit(int count) { }
-        readonly MainModule mainModule = new MainModule();
-        readonly EmissionModule emissionModule = new EmissionModule();
         readonly CollisionModule collisionModule = new CollisionModule();
-        public MainModule main => mainModule;
-        public EmissionModule emission => emissionModule;
         /// <summary>Off by default, as in Unity: when on, the system's collider overlaps give OnParticleCollision.</summary>
         public CollisionModule collision => collisionModule;
         public class CollisionModule { public bool enabled; }
-        public class MainModule
-        {
-            public MinMaxGradient startColor = new MinMaxGradient(Color.white);
-            public MinMaxCurve startSpeed = new MinMaxCurve(5f), startSize = new MinMaxCurve(1f), startLifetime = new MinMaxCurve(5f), simulationSpeed = new MinMaxCurve(1f);
-            public bool loop = true;
-            public float duration = 5f;
-        }
-        public class EmissionModule
-        {
-            public bool enabled = true;
-            public MinMaxCurve rateOverTime = new MinMaxCurve(10f);
-        }
-        public struct MinMaxGradient
-        {
-            public Color color;
-            public MinMaxGradient(Color c) { color = c; }
-            public static implicit operator MinMaxGradient(Color c) => new MinMaxGradient(c);
-        }
-        public struct MinMaxCurve
-        {
-            public float constant;
-            public MinMaxCurve(float c) { constant = c; }
-            public static implicit operator MinMaxCurve(float c) => new MinMaxCurve(c);
-        }
     }
 
     public static class ParticlePhysicsExtensions

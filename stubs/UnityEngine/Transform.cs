@@ -40,12 +40,10 @@ namespace UnityEngine
             }
         }
         static float Div(float a, float b) => b == 0f ? a : a / b;
-        public void DetachChildren() { foreach (var c in children.ToList()) c.SetParent(null); }
 
         public Transform root { get { Transform t = this; while (t.parentField != null) t = t.parentField; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
-        public int GetSiblingIndex() => parentField == null ? 0 : parentField.children.IndexOf(this);
         public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentField) if (t == p) return true; return false; }
         public Transform Find(string path)
         {
@@ -87,9 +85,6 @@ namespace UnityEngine
             Vector3 s = lossyScale, local = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 TransformVector(Vector3 v) => rotation * Vector3.Scale(lossyScale, v);
 
         public void Translate(Vector3 t) => Translate(t, Space.Self);
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
@@ -159,13 +154,11 @@ namespace UnityEngine
         public Vector2 anchoredPosition;
         public Vector2 sizeDelta = new Vector2(100, 100);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
         internal override void CopyEngineState(Component from)
         {
             base.CopyEngineState(from);
-            if (from is RectTransform r) { anchoredPosition = r.anchoredPosition; sizeDelta = r.sizeDelta; pivot = r.pivot; anchorMin = r.anchorMin; anchorMax = r.anchorMax; }
+            if (from is RectTransform r) { anchoredPosition = r.anchoredPosition; sizeDelta = r.sizeDelta; pivot = r.pivot; }
         }
     }
 

@@ -13,7 +13,6 @@ namespace UnityEngine
             localPoint = screenPoint - rect.anchoredPosition;
             return true;
         }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => rect.rect.Contains(screenPoint - rect.anchoredPosition);
     }
 }
 
@@ -44,15 +43,12 @@ namespace UnityEngine.EventSystems
     {
         public Vector2 position;
         public Vector2 delta;
-        public Vector2 pressPosition;
         public Camera pressEventCamera;
-        public int pointerId;
     }
     public interface IEventSystemHandler { }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public class EventSystem : MonoBehaviour { }
 }
 
 namespace UnityEngine.UI
@@ -61,26 +57,18 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         public Material material;
-        public bool raycastTarget = true;
         public RectTransform rectTransform => gameObject.transform as RectTransform ?? (RectTransform)gameObject.AddComponent(typeof(RectTransform));
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { color.a = alpha; }
-        public void CrossFadeColor(Color c, float duration, bool ignoreTimeScale, bool useAlpha) { color = c; }
     }
     public class MaskableGraphic : Graphic { }
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
     public class Image : MaskableGraphic
     {
-        public Sprite sprite;
-        public float fillAmount = 1f;
-        public bool preserveAspect;
     }
     public class RawImage : MaskableGraphic
     {
-        public Texture texture;
     }
     public class Selectable : MonoBehaviour { public bool interactable = true; }
     public class Toggle : Selectable
@@ -90,11 +78,4 @@ namespace UnityEngine.UI
         bool on;
         public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
     }
-    public class Button : Selectable
-    {
-        public class ButtonClickedEvent : Events.UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-    }
-    public class Slider : Selectable { public float value, minValue, maxValue = 1f; }
-    public class Canvas : Behaviour { }
 }

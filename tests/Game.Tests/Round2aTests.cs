@@ -274,9 +274,9 @@ namespace Game.Tests
             Assert.Same(player.spellPoint.transform, slash.parent);
             Assert.True(Vector3.Angle(player.transform.rotation * Quaternion.Euler(90f, 0f, 0f) * Vector3.forward, slash.forward) < 0.1f);
             var arc = slash.Find("Arc");
-            float tilt = Mathf.DeltaAngle(0f, arc.localEulerAngles.z);
+            float tilt = arc.localEulerAngles.z > 180f ? arc.localEulerAngles.z - 360f : arc.localEulerAngles.z;
             Assert.InRange(tilt, -60f, 59f);
-            Assert.True(tilt == 0f || Mathf.Sign(tilt) == Mathf.Sign(arc.localPosition.x));
+            Assert.True(tilt == 0f || System.Math.Sign(tilt) == System.Math.Sign(arc.localPosition.x));
             Assert.InRange(Count("TrailOfShards(Clone)"), 9, 11);
             var shard = GameObject.Find("TrailOfShards(Clone)").transform;
             Assert.Equal(-1.1f, shard.position.y, 2);
