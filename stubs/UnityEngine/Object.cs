@@ -176,7 +176,6 @@ namespace UnityEngine
         [EngineOwned] internal readonly List<Component> components = new List<Component>();
         [EngineOwned] internal bool activeSelfField = true;
         [EngineOwned] internal bool isAsset;
-        [EngineOwned] internal bool awoken;
         string tagField = "Untagged";
         public int layer;
 
