@@ -39,14 +39,14 @@ namespace Game.Tests
                 Frame(boss);
                 lowest = System.Math.Min(lowest, BossScript.Star.Count(s => s != null));
                 var target = stars.FirstOrDefault(s => s != null);
-                if (!BossScript.HiddenStar && target != null && Issue6World.Count("BeamShift2(Clone)") == 0)
+                if (!BossScript.HiddenStar && target != null && Count("BeamShift2(Clone)") == 0)
                     Object.Instantiate(beam, target.transform.position, Quaternion.identity);
             }
             Assert.True(boss == null);
             Assert.Equal(0, lowest);
             Assert.Equal(5, PlayerPrefs.GetInt("EnemiesDefeated"));
             Assert.Equal(13, PlayerPrefs.GetInt("StoryPart"));
-            Assert.Equal(1, Issue6World.Count("Ruin2(Clone)"));
+            Assert.Equal(1, Count("Ruin2(Clone)"));
             NoScriptExceptions();
         }
     }

@@ -29,7 +29,7 @@ namespace Game.Tests
             Object.Instantiate(beam, fragile.transform.position + Vector3.up, Quaternion.identity);
             EngineLoop.RunFrames(2);
             Assert.True(fragile == null);
-            Assert.Equal(1, Issue6World.Count("Pieces(Clone)"));
+            Assert.Equal(1, Count("Pieces(Clone)"));
         }
 
         [Fact]

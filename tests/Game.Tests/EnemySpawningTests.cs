@@ -46,7 +46,7 @@ namespace Game.Tests
             Assert.True(shield == null);
             Assert.True(enemy == null);
             Assert.Equal(1, PlayerPrefs.GetInt("EnemiesDefeated"));
-            Assert.True(Issue6World.Count("Energy(Clone)") >= 33);
+            Assert.True(Count("Energy(Clone)") >= 33);
             Assert.Equal(0, Character3.enemyCount);
             NoScriptExceptions();
         }

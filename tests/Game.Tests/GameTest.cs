@@ -57,6 +57,16 @@ namespace Game.Tests
             EngineLoop.RunFrames(frames);
         }
 
+        /// <summary>The world scene after a first launch (so the in-game menu keeps it), with the given saved spells.
+        /// Start has not run yet: the test can hand the scene's objects over first.</summary>
+        protected static Character3 SavedWorld(params string[] spells)
+        {
+            PlayerPrefs.SetInt("thisVersion", 244);
+            foreach (var s in spells) PlayerPrefs.SetInt(s, 3);
+            Load("Ergosphere", 0);
+            return UnityEngine.Object.FindObjectOfType<Character3>();
+        }
+
         /// <summary>An enemy as a scene holds it: controller, animator, armature, body and its two impact points.</summary>
         protected static GameObject Enemy(Vector3 at)
         {
@@ -76,6 +86,31 @@ namespace Game.Tests
             enemy.transform.position = at;
             return enemy;
         }
+
+        /// <summary>How many objects in the scene bear this name.</summary>
+        protected static int Count(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
+        protected static Transform[] Named(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name).ToArray();
+        protected static string TextOf(GameObject go) => go.GetComponent<UnityEngine.UI.Text>().text;
+
+        protected static GameObject Child(string name, Transform parent, bool active = true)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            go.SetActive(active);
+            return go;
+        }
+
+        /// <summary>A box of that size, or a sphere of that diameter, solid or a trigger.</summary>
+        protected static T Collider<T>(GameObject go, float size, bool trigger) where T : Collider
+        {
+            var c = go.AddComponent<T>();
+            if (c is BoxCollider box) box.size = Vector3.one * size; else if (c is SphereCollider sphere) sphere.radius = size / 2f;
+            c.isTrigger = trigger;
+            return c;
+        }
+
+        protected static void Near(Vector3 expected, Vector3 actual, float within = 0.01f) =>
+            Assert.True((expected - actual).magnitude < within, $"expected {expected}, got {actual}");
 
         protected static void NoScriptExceptions() => Assert.Empty(EngineLoop.Exceptions);
     }

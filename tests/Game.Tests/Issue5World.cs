@@ -66,8 +66,6 @@ namespace Game.Tests
             Input.SetAxis(axis, 0f);
         }
 
-        protected static int Count(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
-
         /// <summary>Adds an internal script of the game (Equip, Cannon, ...) by name.</summary>
         protected static MonoBehaviour Add(GameObject go, string type) =>
             (MonoBehaviour)go.AddComponent(typeof(Character3).Assembly.GetType(type));

@@ -100,7 +100,5 @@ namespace Game.Tests
             sphere.radius = radius;
             return attack;
         }
-
-        public static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
     }
 }

@@ -22,22 +22,6 @@ namespace Game.Tests
             return player;
         }
 
-        static GameObject Child(string name, Transform parent, bool active = true)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            go.SetActive(active);
-            return go;
-        }
-
-        static T Collider<T>(GameObject go, float size, bool trigger) where T : Collider
-        {
-            var c = go.AddComponent<T>();
-            if (c is BoxCollider box) box.size = Vector3.one * size; else if (c is SphereCollider sphere) sphere.radius = size / 2f;
-            c.isTrigger = trigger;
-            return c;
-        }
-
         static int Clones(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name + "(Clone)");
 
         // ---- job 19 ----

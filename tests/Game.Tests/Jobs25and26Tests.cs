@@ -49,7 +49,6 @@ namespace Game.Tests
             return Object.FindObjectsOfType<Transform>().Count(t => names.Contains(t.name) && Mathf.Abs(t.position.x - course.transform.position.x) < 500f);
         }
 
-        static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 0.01f, $"expected {expected}, got {actual}");
 
         /// <summary>The world scene of a saved game, with the player standing at the saved start.</summary>
         static GameObject World()

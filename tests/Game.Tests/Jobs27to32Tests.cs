@@ -44,7 +44,6 @@ namespace Game.Tests
             return EngineLoop.MakeAsset(go);
         }
 
-        static string TextOf(GameObject go) => go.GetComponent<Text>().text;
 
         // ---- Job 27: pickups, energy, XP, level-up ----
 

@@ -12,18 +12,6 @@ namespace Game.Tests
     /// Event Horizon; each from the world scene the example builds.</summary>
     public class Jobs2to7Tests : GameTest
     {
-        /// <summary>The world scene after a first launch (so the in-game menu keeps it), with the given saved spells.
-        /// Start has not run yet: the test can hand the scene's objects over first.</summary>
-        static Character3 World(params string[] spells)
-        {
-            PlayerPrefs.SetInt("thisVersion", 244);
-            foreach (var s in spells) PlayerPrefs.SetInt(s, 3);
-            Load("Ergosphere", 0);
-            return Object.FindObjectOfType<Character3>();
-        }
-
-        static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
-
         static void Press(string button) { Input.SetButton(button, true); EngineLoop.Frame(); Input.SetButton(button, false); }
 
         static GameObject Solid(string name, string tag, Vector3 at, Vector3 size)
@@ -38,7 +26,7 @@ namespace Game.Tests
         [Fact]
         public void Job2_WalkingAndJumpingMoveThePlayerAndSetTheAnimatorBools()
         {
-            var player = World();
+            var player = SavedWorld();
             player.SafeDashTestLeft.AddComponent<SafeDashCheck>();
             player.SafeDashTestRight.AddComponent<SafeDashCheck>();
             var anim = player.GetComponent<Animator>();
@@ -80,7 +68,7 @@ namespace Game.Tests
         [Fact]
         public void Job2_DoubleTapDashesAndTheJumpJoystickKicksOffAWall()
         {
-            var player = World();
+            var player = SavedWorld();
             var anim = player.GetComponent<Animator>();
             EngineLoop.RunFrames(10);
 
@@ -112,7 +100,7 @@ namespace Game.Tests
         [Fact]
         public void Job2_ALimitVolumeDefeatsThePlayer()
         {
-            var player = World();
+            var player = SavedWorld();
             EngineLoop.RunFrames(10);
             int lives = Character3.extraLife;
             var limit = Solid("Limit", "Limit", player.transform.position, new Vector3(10f, 10f, 10f));
@@ -126,7 +114,7 @@ namespace Game.Tests
         [Fact]
         public void Job3_TheCameraRigFollowsThePlayerAndTurnsWithMouseAndSwipe()
         {
-            var player = World();
+            var player = SavedWorld();
             var rig = Object.FindObjectOfType<CameraFollow3>().transform;
             var camera = Camera.main;
             camera.gameObject.AddComponent<PostProcessVolume>().enabled = false;
@@ -167,7 +155,7 @@ namespace Game.Tests
         [Fact]
         public void Job4_Spell1CombosThroughItsStatesAndASlashCountsItsHits()
         {
-            var player = World("AccretionDisk");
+            var player = SavedWorld("AccretionDisk");
             var anim = player.GetComponent<Animator>();
             var disk = Placeholders.Prefab("AccretionDisk");
             disk.tag = "PlayerAttack";
@@ -203,7 +191,7 @@ namespace Game.Tests
         [Fact]
         public void Job5_Spell2FiresABeamThatAWallRemovesAndDashChargesAShiftBeam()
         {
-            var player = World("ParticleBeam", "ShiftBeam");
+            var player = SavedWorld("ParticleBeam", "ShiftBeam");
             var beam = Placeholders.Blank("Beam1");
             var move = beam.AddComponent<BeamCollision>();
             move.moveItSelf = true;
@@ -236,7 +224,7 @@ namespace Game.Tests
         [Fact]
         public void Job6_TheSingularityBreaksBreakablesAndDrainsAnEnergyWall()
         {
-            var player = World("Singularity");
+            var player = SavedWorld("Singularity");
             var singularity = Placeholders.Blank("singularity");
             var field = singularity.AddComponent<SphereCollider>();
             field.isTrigger = true; field.radius = 10f;
@@ -267,7 +255,7 @@ namespace Game.Tests
         [Fact]
         public void Job7_EventHorizonSwitchesPhasingObjectsTheSkyAndTheFog()
         {
-            var player = World("EventHorizon");
+            var player = SavedWorld("EventHorizon");
             var ghost = Solid("Ghost", "Untagged", new Vector3(0f, 0f, 50f), Vector3.one);
             ghost.AddComponent<Phasing>().appearWithEventHorizon = true;
             var solid = Solid("Solid", "Untagged", new Vector3(0f, 0f, 60f), Vector3.one);

@@ -30,7 +30,6 @@ namespace Game.Tests
             Input.SetKey(key, false); EngineLoop.Frame();
         }
 
-        static string TextOf(GameObject go) => go.GetComponent<Text>().text;
 
         [Fact]
         public void SubmitPausesResumeGameResumesAndOptionTogglesFlipTheirPrefs()

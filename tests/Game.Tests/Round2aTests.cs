@@ -10,17 +10,6 @@ namespace Game.Tests
     /// in the world the example builds.</summary>
     public class Round2aTests : GameTest
     {
-        /// <summary>The world scene past the first launch, with the given saved spells; Start has not run.</summary>
-        static Character3 World(params string[] spells)
-        {
-            PlayerPrefs.SetInt("thisVersion", 244);
-            foreach (var s in spells) PlayerPrefs.SetInt(s, 3);
-            Load("Ergosphere", 0);
-            return Object.FindObjectOfType<Character3>();
-        }
-
-        static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
-
         static GameObject Box(string name, string tag, Vector3 at, float size, bool trigger)
         {
             var go = new GameObject(name);
@@ -49,7 +38,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt("Checkpoint", 1);
             PlayerPrefs.SetFloat("StartPositionX", 20f);
             PlayerPrefs.SetFloat("StartPositionZ", -10f);
-            var player = World();
+            var player = SavedWorld();
             var step = new GameObject("StepPrediction");
             step.transform.SetParent(player.transform, false);
             step.transform.localPosition = new Vector3(0f, 5f, 10f);
@@ -92,7 +81,7 @@ namespace Game.Tests
         [Fact]
         public void Job2_TheSideWallJumpHintLoopsItsShadowsUntilThePlayerTouchesAnyHint()
         {
-            var player = World();
+            var player = SavedWorld();
             var hint = Box("HelpSideWallJump", "Untagged", player.transform.position + new Vector3(0f, 0f, 40f), 6f, true).AddComponent<HelpSideWallJump>();
             hint.LeftLeapShadow = Placeholders.Prefab("LeftLeapShadow");
             hint.RightLeapShadow = Placeholders.Prefab("RightLeapShadow");
@@ -123,7 +112,7 @@ namespace Game.Tests
         [Fact]
         public void Job2_SafeDashCheckKeepsTheLastStructureHitAlongItsPointsAndHelpersMoveOrIgnoreTouches()
         {
-            var player = World();
+            var player = SavedWorld();
             var ground = GameObject.Find("Ground");
             var check = player.SafeDashTestRight.AddComponent<SafeDashCheck>();
             foreach (var y in new[] { 5f, -5f, -15f })
@@ -155,7 +144,7 @@ namespace Game.Tests
         [Fact]
         public void Job3_CameraProximitySetsTheCameraDistanceAndAnEyeCatcherSpotHoldsTheRigForThreeSeconds()
         {
-            var player = World();
+            var player = SavedWorld();
             var rig = Object.FindObjectOfType<CameraFollow3>().transform;
             GameObject.Find("CameraSpot").AddComponent<CameraProximity>().cameraCloser = true;
             EngineLoop.RunFrames(120);
@@ -179,7 +168,7 @@ namespace Game.Tests
         [Fact]
         public void Job3_FollowRotationTracksTheCameraCopiesUpOrKeepsSpinningAsASlashEffect()
         {
-            var player = World();
+            var player = SavedWorld();
             var rig = Object.FindObjectOfType<CameraFollow3>().transform;
             var pivot = rig.Find("CameraPivot");
             var aim = new GameObject("Aim").AddComponent<FollowRotation>();
@@ -216,7 +205,7 @@ namespace Game.Tests
         [Fact]
         public void Job4_TheChargeEffectSitsTiltedOnTheSpellPointAndSpinsOnlyAtFullOrSlowMotionTime()
         {
-            var player = World("ParticleBeam", "ShiftBeam");
+            var player = SavedWorld("ParticleBeam", "ShiftBeam");
             var charge = Placeholders.Prefab("ChargingEffect");
             charge.AddComponent<FollowSpellPoint>();
             charge.AddComponent<ChargingEffectRotation>();
@@ -243,7 +232,7 @@ namespace Game.Tests
         [Fact]
         public void Job4_AnAccretionSlashStaysUntiltedOnTheSpellPointLeavesShardsTiltsItsArcAndPushesABlock()
         {
-            var player = World("AccretionDisk");
+            var player = SavedWorld("AccretionDisk");
             GameObject.Find("Ground").tag = "Structure";
             var disk = Placeholders.Prefab("Accretion1");
             disk.tag = "PlayerAttack";
@@ -300,7 +289,7 @@ namespace Game.Tests
         [Fact]
         public void Job31_TheSpellsHelpPanelShowsTheHelpOfEachSpellNotYetSaved()
         {
-            World("EventHorizon");
+            SavedWorld("EventHorizon");
             var panel = Placeholders.Fill(new GameObject("spellsHelpPainel").AddComponent<spellsHelpPainel>());
             PlayerPrefs.SetInt("Singularity", 1);
             EngineLoop.Frame();
@@ -313,7 +302,7 @@ namespace Game.Tests
         [Fact]
         public void Job34_AnEnemyHitShakesTheHitPanelAloneThenItEasesBack()
         {
-            var player = World("AccretionDisk");
+            var player = SavedWorld("AccretionDisk");
             var disk = Placeholders.Prefab("AccretionDisk");
             disk.tag = "PlayerAttack";
             var trigger = disk.AddComponent<SphereCollider>();

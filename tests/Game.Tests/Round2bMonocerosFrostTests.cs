@@ -25,7 +25,6 @@ namespace Game.Tests
             return EngineLoop.MakeAsset(go);
         }
 
-        static Transform[] Named(string name) => Object.FindObjectsOfType<Transform>().Where(t => t.name == name).ToArray();
 
         [Fact]
         public void Job11_TheSummonFiresItsCometsShowsOneShadowAndTheRageAuraOnlyInRage()

@@ -44,7 +44,6 @@ namespace Game.Tests
             return EngineLoop.MakeAsset(path);
         }
 
-        static Transform[] Named(string name) => Object.FindObjectsOfType<Transform>().Where(t => t.name == name).ToArray();
 
         [Fact]
         public void Job17_ACarriedSpearDrawsOneLightPathJabsAndLightsATorchThenRestsOnRelease()

@@ -54,7 +54,7 @@ namespace Game.Tests
             for (int frame = 0; frame < 400 && boss != null; frame++)
             {
                 BossFrame(boss);
-                if (!BossScript.HiddenStar && star != null && Issue6World.Count("BeamShift2(Clone)") == 0)
+                if (!BossScript.HiddenStar && star != null && Count("BeamShift2(Clone)") == 0)
                     Object.Instantiate(beam, star.transform.position, Quaternion.identity);
             }
             Assert.True(boss == null);
@@ -87,7 +87,7 @@ namespace Game.Tests
             player.transform.position = new Vector3(300f, 22f, 0f);
             EngineLoop.RunSeconds(0.5f);
             Assert.True(unstable.playerOnIt && unstable.WarningEffect.activeSelf);
-            Assert.Equal(2, Issue6World.Count("unstableGroundDust(Clone)"));  // two puffs for the new piece
+            Assert.Equal(2, Count("unstableGroundDust(Clone)"));  // two puffs for the new piece
 
             EngineLoop.RunSeconds(2f, 0.05f);
             Assert.True(ground != null);

@@ -50,26 +50,26 @@ namespace Game.Tests
             for (int i = 0; i < 80 && fall != null; i++) EngineLoop.Frame();
             Assert.True(fall == null && crash == null);
             var ashes = Object.FindObjectOfType<AshesDown>();
-            Assert.Equal(1, Issue6World.Count("DestroyEffect(Clone)"));
+            Assert.Equal(1, Count("DestroyEffect(Clone)"));
             EngineLoop.Frame();  // kept above the exit, in line with it
             Assert.Equal(Character3.ExitPosition.y + 1f, ashes.transform.position.y, 3);
             Assert.Equal(Character3.ExitPosition.x, ashes.transform.position.x, 3);
 
             player.transform.position = ashes.transform.position;
             EngineLoop.RunFrames(3);
-            Assert.Equal((29, 1), (PlayerPrefs.GetInt("StoryPart"), Issue6World.Count("Context2(Clone)")));
+            Assert.Equal((29, 1), (PlayerPrefs.GetInt("StoryPart"), Count("Context2(Clone)")));
             Assert.True(Character3.TellingStory && !Character3.checkOnAshes);
             ContextScript.spikes = true;  // the story's "alri..." line
             EngineLoop.RunSeconds(3f, 0.05f);
             Assert.True(ashes != null);  // waits for the story to end
-            Assert.Equal(1, Issue6World.Count("Spike(Clone)"));
+            Assert.Equal(1, Count("Spike(Clone)"));
             Assert.Equal(1, ashes.GetComponentsInChildren<Transform>().Count(t => t.name == "Spike3(Clone)"));
 
             Character3.TellingStory = false;
             EngineLoop.RunSeconds(1.5f, 0.05f);
             Assert.True(ashes != null);
             EngineLoop.RunSeconds(1f, 0.05f);
-            Assert.True(ashes == null && Issue6World.Count("AshesDissolve(Clone)") == 1);
+            Assert.True(ashes == null && Count("AshesDissolve(Clone)") == 1);
             NoScriptExceptions();
         }
 

@@ -10,27 +10,8 @@ namespace Game.Tests
     /// <summary>Round 2 (d): the scripts of jobs 19-26 that no test ran yet, run from their entries.</summary>
     public class Round2dTests : Issue5World
     {
-        static GameObject Child(string name, Transform parent, bool active = true)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent, false);
-            go.SetActive(active);
-            return go;
-        }
-
-        static T Box<T>(GameObject go, float size, bool trigger) where T : Collider
-        {
-            var c = go.AddComponent<T>();
-            if (c is BoxCollider box) box.size = Vector3.one * size; else if (c is SphereCollider sphere) sphere.radius = size / 2f;
-            c.isTrigger = trigger;
-            return c;
-        }
-
         static GameObject[] Clones(string name) =>
             Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name + "(Clone)").ToArray();
-
-        static void Near(Vector3 expected, Vector3 actual, float within = 0.01f) =>
-            Assert.True((expected - actual).magnitude < within, $"expected {expected}, got {actual}");
 
         /// <summary>Dash and Meteor pressed together, on a frame with a physics step.</summary>
         static void DashAndMeteor()
@@ -47,7 +28,7 @@ namespace Game.Tests
         {
             var slash = Placeholders.Blank("AccretionDisk1b");
             slash.tag = "PlayerAttack";
-            Box<SphereCollider>(slash, 12f, true);
+            Collider<SphereCollider>(slash, 12f, true);
             Placeholders.Fill(slash.AddComponent<AccretionDiskAttack>());
             slash.AddComponent<DestroyCountDown>().countDown = 0.05f;
             player.AccretionDisk1b = EngineLoop.MakeAsset(slash);
@@ -71,7 +52,7 @@ namespace Game.Tests
         static GameObject MineralPrefab()
         {
             var m = new GameObject("Mineral");
-            Box<BoxCollider>(m, 1f, false);
+            Collider<BoxCollider>(m, 1f, false);
             var names = new[] { "Activated" }.Concat(Colours).Concat(new[] { "Ring6", "Ring7", "Ring8", "Ring9", "Glow" });
             var children = names.Select(n => Child(n, m.transform, n != "Activated")).ToList();
             var mineral = m.AddComponent<Mineral>();
@@ -91,7 +72,7 @@ namespace Game.Tests
             Vector3 start = player.transform.position;
             var rock = new GameObject("MineRock");
             rock.transform.position = start + new Vector3(0f, 0f, 12f);
-            Box<BoxCollider>(rock, 2f, false);
+            Collider<BoxCollider>(rock, 2f, false);
             var mine = rock.AddComponent<Mine>();
             mine.Shards = Placeholders.Prefab("MineShards");
             mine.mineralSpawnPoint = Child("MineralSpawnPoint", rock.transform);
@@ -100,7 +81,7 @@ namespace Game.Tests
 
             var conversor = new GameObject("MineralConversor");
             conversor.transform.position = start + new Vector3(0f, 0f, 300f);
-            Box<BoxCollider>(conversor, 8f, true);
+            Collider<BoxCollider>(conversor, 8f, true);
             var script = conversor.AddComponent<MineralConversor>();
             script.MineralSpot = Child("MineralSpot", null);
             script.MineralSpot.transform.position = conversor.transform.position + new Vector3(0f, 2f, 0f);
@@ -276,7 +257,7 @@ namespace Game.Tests
             var player = World(("Ruin1", 1), ("Ruin3", 1), ("Ruin4", 1));
             var spot = new GameObject("RuinSpot");
             spot.transform.position = player.transform.position;
-            Box<BoxCollider>(spot, 6f, true);
+            Collider<BoxCollider>(spot, 6f, true);
             spot.AddComponent<AudioSource>();
             var trial = spot.AddComponent<MiniGameScript>();
             trial.SpellTrial = true;
@@ -359,7 +340,7 @@ namespace Game.Tests
             {
                 var torch = new GameObject(name).AddComponent<TorchMiniGame>();
                 torch.transform.position = at;
-                Box<BoxCollider>(torch.gameObject, 1f, false);
+                Collider<BoxCollider>(torch.gameObject, 1f, false);
                 torch.Fire = Child("Fire", torch.transform);
                 torch.HideObject = Child("HideObject", torch.transform, false);
                 return torch;
@@ -438,7 +419,7 @@ namespace Game.Tests
             var go = new GameObject("PathFrontPillars");
             go.transform.SetParent(path, false);
             go.transform.position = at;
-            Box<BoxCollider>(go, 10f, true);
+            Collider<BoxCollider>(go, 10f, true);
             var pillars = go.AddComponent<PathFrontPillars>();
             foreach (var side in new[] { "Left", "Right" })
             {
@@ -496,7 +477,7 @@ namespace Game.Tests
         static GameObject Breakable<T>(string name, float size) where T : MonoBehaviour
         {
             var go = new GameObject(name);
-            Box<BoxCollider>(go, size, true);
+            Collider<BoxCollider>(go, size, true);
             var script = go.AddComponent<T>();
             script.GetType().GetField("DestroyEffect").SetValue(script, Placeholders.Prefab(name + "Break"));
             return EngineLoop.MakeAsset(go);
@@ -542,7 +523,7 @@ namespace Game.Tests
             EngineLoop.RunSeconds(1.5f);
             player.transform.position += new Vector3(300f, 0f, 0f);
             var ashes = new GameObject("AshesAttack");
-            Box<SphereCollider>(ashes, 1f, true);
+            Collider<SphereCollider>(ashes, 1f, true);
             ashes.transform.position = Clones("HardTile")[0].transform.position;
             EngineLoop.RunFrames(3);
             Assert.Empty(Clones("HardTile"));
@@ -567,7 +548,7 @@ namespace Game.Tests
             var generator = new GameObject("PlateGenerator").AddComponent<PlateGeneratorScript>();
             generator.transform.position = new Vector3(0f, 100f, 0f);
             var plate = new GameObject("Plate");
-            Box<BoxCollider>(plate, 2f, true);
+            Collider<BoxCollider>(plate, 2f, true);
             plate.AddComponent<PlateScript>();
             generator.Plate = EngineLoop.MakeAsset(plate);
             while (Clones("Plate").Length == 0) EngineLoop.Frame(0.05f);
@@ -580,7 +561,7 @@ namespace Game.Tests
             // A limit put where another plate is removes it at once.
             var other = Clones("Plate").Last();
             var limit = new GameObject("Limit") { tag = "Limit" };
-            Box<BoxCollider>(limit, 1f, true);
+            Collider<BoxCollider>(limit, 1f, true);
             limit.transform.position = other.transform.position;
             EngineLoop.RunFrames(2, 0.05f);
             Assert.True(other == null);

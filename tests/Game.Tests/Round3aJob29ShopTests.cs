@@ -36,7 +36,6 @@ namespace Game.Tests
             Character3.numberOfSpells = 4;                           // as counted in the scene before (the shop wakes first)
         }
 
-        static string TextOf(GameObject go) => go.GetComponent<Text>().text;
 
         [Fact]
         public void AsterismIsBoughtAtItsPriceAndRefusedWhenShortCappedOrPastTheSpellCount()

@@ -35,7 +35,6 @@ namespace Game.Tests
             return go;
         }
 
-        static Transform[] Named(string name) => Object.FindObjectsOfType<Transform>().Where(t => t.name == name).ToArray();
 
         static GameObject Point(Vector3 at) { var go = new GameObject("Close"); go.transform.position = at; return go; }
 

@@ -65,7 +65,6 @@ namespace Game.Tests
             return hit;
         }
 
-        static int Count(string name) => Issue6World.Count(name);
 
         [Fact]
         public void BeamParticlesChipABreakableOnceEachThenBreakItDroppingPiecesAndEnergyOnce()
