@@ -13,9 +13,6 @@ namespace UnityEngine
         internal static bool inFixedStep;
         static float frameDelta, unscaledDelta;
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float fixedTime { get; internal set; }
-        public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
         public static float unscaledDeltaTime => inFixedStep ? fixedUnscaledDeltaTime : unscaledDelta;
@@ -23,15 +20,13 @@ namespace UnityEngine
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
         internal static void BeginFrame(float dt)
         {
-            frameCount++;
             unscaledDelta = dt;
             frameDelta = dt * scale;
             time += frameDelta;
-            unscaledTime += dt;
         }
         internal static void ResetClock()
         {
-            scale = 1f; time = 0f; unscaledTime = 0f; fixedTime = 0f; frameCount = 0; frameDelta = 0f; unscaledDelta = 0f;
+            scale = 1f; time = 0f; frameDelta = 0f; unscaledDelta = 0f;
             fixedDeltaTime = 0.02f; inFixedStep = false;
         }
     }

@@ -24,7 +24,7 @@ namespace UnityEngine
         /// <summary>True while the loop is calling scripts; objects made outside a frame are treated as a scene being loaded.</summary>
         public static bool InFrame { get; private set; }
 
-        class InvokeEntry { public MonoBehaviour mb; public string method; public float at, repeat; }
+        class InvokeEntry { public MonoBehaviour mb; public string method; public float at; }
 
         // ---- scenes ----
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
@@ -130,8 +130,8 @@ namespace UnityEngine
         internal static void ScheduleDestroy(Object obj, float delay) => destroys.Add((obj, Time.time + Math.Max(0f, delay)));
 
         // ---- invokes ----
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat) =>
-            invokes.Add(new InvokeEntry { mb = mb, method = method, at = Time.time + time, repeat = repeat });
+        internal static void AddInvoke(MonoBehaviour mb, string method, float time) =>
+            invokes.Add(new InvokeEntry { mb = mb, method = method, at = Time.time + time });
 
         // ---- messages ----
         static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
@@ -182,7 +182,6 @@ namespace UnityEngine
                 {
                     fixedAccumulator -= Time.fixedDeltaTime;
                     Time.inFixedStep = true;
-                    Time.fixedTime += Time.fixedDeltaTime;
                     foreach (var mb in Live()) if (mb.started && mb.isActiveAndEnabled) Call(mb, "FixedUpdate");
                     Physics.Step();
                     Time.inFixedStep = false;
@@ -206,7 +205,7 @@ namespace UnityEngine
         {
             foreach (var inv in invokes.Where(i => i.at <= Time.time).OrderBy(i => i.at).ToList())
             {
-                if (inv.repeat > 0f) inv.at += inv.repeat; else invokes.Remove(inv);
+                invokes.Remove(inv);
                 if (!inv.mb.destroyed && inv.mb.gameObject.activeInHierarchy) Call(inv.mb, inv.method);
             }
         }

@@ -62,14 +62,14 @@ namespace UnityEngine
             if (source == null)
             {
                 var copy = (Object)Activator.CreateInstance(original.GetType());
-                CopyFields(original, copy, new Dictionary<Object, Object>(), true);
+                CopyFields(original, copy, new Dictionary<Object, Object>());
                 copy.name = original.name + "(Clone)";
                 return copy;
             }
             var map = new Dictionary<Object, Object>();
             GameObject clone = CloneHierarchy(source, map);
             foreach (var pair in map.ToList())
-                if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map, c.GetType().Assembly == typeof(Object).Assembly);
+                if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
             clone.name = source.name + "(Clone)";
             Transform t = clone.transform;
             Vector3 pos = position ?? source.transform.position;
@@ -111,7 +111,7 @@ namespace UnityEngine
         }
 
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
-        static FieldInfo[] CopiedFields(Type type, bool engineType)
+        static FieldInfo[] CopiedFields(Type type)
         {
             if (fieldCache.TryGetValue(type, out var fs)) return fs;
             var list = new List<FieldInfo>();
@@ -127,9 +127,9 @@ namespace UnityEngine
             return fieldCache[type] = list.ToArray();
         }
 
-        static void CopyFields(Object src, Object dst, Dictionary<Object, Object> map, bool engineType)
+        static void CopyFields(Object src, Object dst, Dictionary<Object, Object> map)
         {
-            foreach (var f in CopiedFields(src.GetType(), engineType))
+            foreach (var f in CopiedFields(src.GetType()))
                 f.SetValue(dst, CopyValue(f.GetValue(src), map));
         }
 
@@ -311,6 +311,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         [EngineOwned] internal bool awoken, started;
-        public void Invoke(string method, float time) => EngineLoop.AddInvoke(this, method, time, -1f);
+        public void Invoke(string method, float time) => EngineLoop.AddInvoke(this, method, time);
     }
 }

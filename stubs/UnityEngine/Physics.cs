@@ -183,7 +183,7 @@ namespace UnityEngine
 
         internal static void ClearContacts() { triggerPairs.Clear(); collisionPairs.Clear(); }
         internal static List<Collider> AllColliders() =>
-            EngineLoop.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().Where(c => c.Live).ToList();
+            EngineLoop.SceneObjects().SelectMany(g => g.components).OfType<Collider>().Where(c => c.Live).ToList();
 
         internal static bool Overlap(Collider a, Collider b)
         {
