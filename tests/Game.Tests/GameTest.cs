@@ -87,6 +87,13 @@ namespace Game.Tests
             return enemy;
         }
 
+        /// <summary>The button pressed for one frame and let go on the next.</summary>
+        protected static void Tap(string button)
+        {
+            Input.SetButton(button, true); EngineLoop.Frame();
+            Input.SetButton(button, false); EngineLoop.Frame();
+        }
+
         /// <summary>How many objects in the scene bear this name.</summary>
         protected static int Count(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
         protected static Transform[] Named(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name).ToArray();

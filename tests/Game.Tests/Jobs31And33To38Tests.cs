@@ -18,12 +18,6 @@ namespace Game.Tests
             return Object.FindObjectOfType<Character3>();
         }
 
-        static void Press(string button)
-        {
-            Input.SetButton(button, true); EngineLoop.Frame();
-            Input.SetButton(button, false); EngineLoop.Frame();
-        }
-
         static void Type(KeyCode key)
         {
             Input.SetKey(key, true); EngineLoop.Frame();
@@ -36,7 +30,7 @@ namespace Game.Tests
         {
             World();
             var pause = Object.FindObjectOfType<PauseGameScript>();
-            Press("Submit");
+            Tap("Submit");
             Assert.Equal(0f, Time.timeScale);
             Assert.True(pause.pauseScreen.activeSelf);
 
@@ -78,10 +72,10 @@ namespace Game.Tests
             Assert.Equal(1, PlayerPrefs.GetInt("StoryPart"));
             Assert.True(Character3.TellingStory);
 
-            Press("Next");
+            Tap("Next");
             Assert.Equal("Horizon: I must find my way to the Artifacts", TextOf(box.ContextTextObject));
             EngineLoop.RunFrames(30);
-            Press("Next");
+            Tap("Next");
             EngineLoop.Frame();
             Assert.True(box == null);
             Assert.False(Character3.TellingStory);
@@ -156,7 +150,7 @@ namespace Game.Tests
             var player = Object.FindObjectOfType<Character3>();
             Assert.Equal("Challenge", SceneManager.GetActiveScene().name);
             Assert.Equal(0f, Time.timeScale);      // the rules are shown
-            Press("Jump");
+            Tap("Jump");
             Assert.Equal(1f, Time.timeScale);
 
             Character3.monocerosKeys = 47;
@@ -177,7 +171,7 @@ namespace Game.Tests
             Assert.Equal(1, PlayerPrefs.GetInt("Challenge"));
             Assert.Equal(0f, Time.timeScale);
 
-            Press("Jump");
+            Tap("Jump");
             EngineLoop.Frame();
             Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
             Assert.True(Object.FindObjectOfType<PauseGameScript>().ChallengeButton.activeSelf);

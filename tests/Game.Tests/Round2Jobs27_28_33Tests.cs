@@ -207,12 +207,6 @@ namespace Game.Tests
 
         // ---- Job 33 ----
 
-        static void Tap(string button)
-        {
-            Input.SetButton(button, true); EngineLoop.Frame();
-            Input.SetButton(button, false); EngineLoop.Frame();
-        }
-
         [Fact]
         public void AStoryInstanceWaitsForTheToldPartAndWhatFollowsWaitsForTheWholeStory()
         {
