@@ -290,6 +290,11 @@ public partial class Character3 : MonoBehaviour {
 		// Blocks ice from refreezing the player for a second after the roulette opens.
 		refrostTimer = 1f;
 		FrenzyOffTimer = 0f;
+		// With the roulette option on, the dodge opens the Frenzy window in which W A S D cast.
+		if (RouletteEnabled) {
+			Frenzy = true;
+			FrenzyTimer = 4f;
+		}
 		// Dodging an enemy whose root is named EnemyBody opens the second roulette screen; all
 		// others open the first.
 		if ((EnemyDodged.transform.root.name).Contains("EnemyBody")) {
