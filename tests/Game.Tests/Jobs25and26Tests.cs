@@ -280,6 +280,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CollectablesCurveLaysItsCollectablesAlongItsCurveFacingTheNextOne()
+        {
+            var curve = Generator<CollectablesCurve>(new Vector3(0f, 10f, 0f), "Collectable", "TargetEndObject");
+            curve.Collectable = Placeholders.Prefab("Collectable");
+            curve.GuideObjects.Add(new GameObject("Guide1") { transform = { position = new Vector3(0f, 10f, 60f) } });
+            curve.GuideObjects.Add(new GameObject("Guide2") { transform = { position = new Vector3(60f, 10f, 60f) } });
+            curve.TargetEndObject = new GameObject("End") { transform = { position = new Vector3(60f, 10f, 120f) } };
+            curve.distanceBetweenCollectables = 10f;
+            curve.pointTowardsOneAnother = true;
+            EngineLoop.RunFrames(3);
+
+            var laid = Clones("Collectable").Select(g => g.transform).ToArray();
+            Assert.InRange(laid.Length, 11, 16); // the curve is longer than the 120 between its ends
+            Near(curve.transform.position, laid[0].position);
+            Assert.True((laid[^1].position - curve.TargetEndObject.transform.position).magnitude < 10f);
+            for (int i = 0; i + 1 < laid.Length; i++)
+            {
+                Assert.InRange((laid[i + 1].position - laid[i].position).magnitude, 9.5f, 10.5f);
+                Near((laid[i + 1].position - laid[i].position).normalized, laid[i].forward);
+            }
+            NoScriptExceptions();
+        }
+
+        [Fact]
         public void HexTileMaker2BuildsAtEachFreeMarkerInRangeAndSkipsOneAStructureTouched()
         {
             Vector3 blocked = Quaternion.Euler(0f, 30f, 0f) * new Vector3(0f, 0f, 26f);
