@@ -101,23 +101,24 @@ public class ChestExtraEffectScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Gives back saved extras, minus what is still active, so bonuses are not stacked. Needs at
-    /// least 7 entries; index 5 is never read here.
+    /// Gives back saved extras, minus what is still active, so bonuses are not stacked: a slot is
+    /// given only where more was saved than is active. Needs at least 7 entries; index 5 is never
+    /// read here.
     /// </summary>
     private void RetrievePreviousEffects() {
         Time.timeScale = 0;
         
-        if(Character3.extraEffectsToRetrieve[0] > 0) // life
+        if(Character3.extraEffectsToRetrieve[0] - Character3.extraLifePoints > 0) // life
             GiveExtraLifePoints(Character3.extraEffectsToRetrieve[0] - Character3.extraLifePoints, true);
-        if(Character3.extraEffectsToRetrieve[1] > 0) // Magic
+        if(Character3.extraEffectsToRetrieve[1] - Character3.extraMagicPoints > 0) // Magic
             GiveExtraMagicPoints(Character3.extraEffectsToRetrieve[1] - Character3.extraMagicPoints, true);
-        if(Character3.extraEffectsToRetrieve[2] > 0) // Energy
+        if(Character3.extraEffectsToRetrieve[2] - Character3.extraEnergy > 0) // Energy
             GiveExtraEnergy(Character3.extraEffectsToRetrieve[2] - Character3.extraEnergy, true);
-        if(Character3.extraEffectsToRetrieve[3] > 0) // Damage
+        if(Character3.extraEffectsToRetrieve[3] - Character3.extraDamage > 0) // Damage
 			GiveExtraDamage(Character3.extraEffectsToRetrieve[3] - Character3.extraDamage, true);
-        if(Character3.extraEffectsToRetrieve[4] > 0) // Asterism
+        if(Character3.extraEffectsToRetrieve[4] - Character3.extraAsterism > 0) // Asterism
 			GiveExtraAsterism(Character3.extraEffectsToRetrieve[4] - Character3.extraAsterism, true);
-        if(Character3.extraEffectsToRetrieve[6] > 0) // Turret Comet
+        if(Character3.extraEffectsToRetrieve[6] - Character3.shootingMoons > 0) // Turret Comet
 			GiveShootingMoon(Character3.extraEffectsToRetrieve[6] - Character3.shootingMoons, true);
 
 		Character3.context = "Horizon's Extras Retrieved";

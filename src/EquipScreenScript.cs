@@ -7,6 +7,10 @@ public class EquipScreenScript : MonoBehaviour {
 
     private void Awake() {
         AddVariableNamesToTheList();
+    }
+
+    // The buttons are set each time the screen is shown, so an item taken since shows.
+    private void OnEnable() {
         IterateAndSetActive();
     }
 

@@ -321,6 +321,13 @@ public class PauseGameScript : MonoBehaviour
 			}
 		}
 
+		// pauseTimer counts here in unscaled time: while paused, timeScale is 0 and FixedUpdate
+		// does not run.
+		if(pauseTimer > 0f)
+		{
+			pauseTimer -= Time.unscaledDeltaTime;
+		}
+
 		// The win screen is dismissed on Next or Jump, and also whenever time is running. It only
 		// persists while timeScale is 0.
 		if(winScreen.activeInHierarchy)
@@ -725,16 +732,11 @@ public class PauseGameScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// pauseTimer and delay use unscaled time because timeScale is 0 while paused and 0.1 during
-	/// the fade. Scaled time would barely advance or would stop them.
+	/// delay uses unscaled time because timeScale is 0.1 during the fade. Scaled time would barely
+	/// advance it.
 	/// </summary>
 	void FixedUpdate()
 	{
-		if(pauseTimer > 0f)
-		{
-			pauseTimer -= Time.unscaledDeltaTime;
-		}
-
 		//The End
 		if(theEnd && PlayerPrefs.GetInt("TellingStory") == 17)
 		{

@@ -18,6 +18,10 @@ class PlayerController : MonoBehaviour
         {
             Jump();
         }
+        else
+        {
+            movementVector.y = 0f;
+        }
 
         MoveCharacter(movementVector);
 
@@ -35,8 +39,8 @@ class PlayerController : MonoBehaviour
 
     void Jump()
     {
-        // The jump force is written into Y and never cleared here, so it stays in every later
-        // move.
+        // The jump force is written into Y while Jump is held; Update clears it once Jump is let
+        // go.
         movementVector.y = jumpForce;
     }
 
@@ -60,7 +64,8 @@ class PlayerController : MonoBehaviour
 
     void UseEquipment()
     {
-        if (equipScript == null && transform.parent != null)
+        // A body whose Arms were dismantled has no equipment to use.
+        if (equipScript == null && transform.parent != null && transform.parent.GetComponent<EnemyBody>().Arms != null)
         {
             equipScript = transform.parent.GetComponent<EnemyBody>().Arms.GetComponent<Equip>();
         }

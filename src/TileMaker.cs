@@ -15,19 +15,17 @@ public class TileMaker : MonoBehaviour
 	{
 		if (delayTiles == false)
 		{
-			// offset is updated after each tile is placed, so every tile takes the offset of the
-			// one before it and the first two both land at the origin.
 			for (int i = 0; i < lines; i++)
 			{
 				for (int f = 0; f < rows; f++)
 				{
+					offset.x = tileSpacing * i;
+					offset.z = tileSpacing * f;
 					Tile.transform.position = transform.position + offset;
 					// Random.Range(1, 5) gives 1..4, which turns each tile by a random multiple of
 					// 90 degrees.
 					Tile.transform.rotation = Quaternion.Euler(-90, UnityEngine.Random.Range(1, 5) * 90, 0);
 					Instantiate(Tile, transform);
-					offset.x = tileSpacing * i;
-					offset.z = tileSpacing * f;
 				}
 			}
 		}
@@ -44,11 +42,11 @@ public class TileMaker : MonoBehaviour
 				{
 					for (int f = 0; f < rows; f++)
 					{
+						offset.x = tileSpacing * i;
+						offset.z = tileSpacing * f;
 						Tile.transform.position = transform.position + offset;
 						Tile.transform.rotation = Quaternion.Euler(-90, UnityEngine.Random.Range(1, 5) * 90, 0);
 						Instantiate(Tile, transform);
-						offset.x = tileSpacing * i;
-						offset.z = tileSpacing * f;
 					}
 				}
 				done = true;

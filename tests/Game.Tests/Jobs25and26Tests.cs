@@ -262,7 +262,7 @@ namespace Game.Tests
             Generator<RandomMegalithSpawn>(Vector3.zero).Megaliths = Prefabs("Megalith", 3);
             EngineLoop.RunFrames(30, 0.02f);
 
-            Assert.Equal(9, Clones("Tile").Length);
+            Assert.Equal(9, Clones("Tile").Select(t => t.transform.position).Distinct().Count());
             Assert.Equal(4, Clones("Tile2").Length);
             Assert.Equal(7, Clones("HexPlate").Count(g => g.transform.position.y == 0f));
             Assert.True(Clones("HexPlate").Count(g => g.transform.position.y == -50f) > 7);

@@ -309,7 +309,7 @@ namespace Game.Tests
             var pause = Object.FindObjectOfType<PauseGameScript>();
             pause.EquipScreen.SetActive(false);
             var equip = pause.EquipScreen.AddComponent<EquipScreenScript>();
-            for (int i = 0; i < 3; i++) equip.Buttons.Add(new GameObject("EquipButton" + i));
+            for (int i = 0; i < 4; i++) equip.Buttons.Add(new GameObject("EquipButton" + i));
             EngineLoop.RunFrames(2);
 
             Input.SetButton("Submit", true);
@@ -320,7 +320,12 @@ namespace Game.Tests
 
             pause.EquipReview();
             EngineLoop.RunFrames(1);
-            Assert.Equal(new[] { false, false, true }, equip.Buttons.Select(b => b.activeSelf));
+            Assert.Equal(new[] { false, false, true, false }, equip.Buttons.Select(b => b.activeSelf));
+            PlayerPrefs.SetInt("SpearDescription", 1);   // a spear taken since the load
+            pause.ResumeGame();
+            Tap("Submit");
+            pause.EquipReview();
+            Assert.Equal(new[] { false, false, true, true }, equip.Buttons.Select(b => b.activeSelf));
 
             pause.ShieldReview();
             Assert.StartsWith("Hoplite's Shield", Character3.context);

@@ -51,6 +51,13 @@ namespace Game.Tests
             EngineLoop.Frame();
             Assert.Equal(1f, Time.timeScale);
             Assert.False(pause.pauseScreen.activeSelf);
+
+            EngineLoop.RunSeconds(1f);
+            Tap("Submit");
+            Assert.Equal(0f, Time.timeScale);
+            EngineLoop.RunSeconds(1f);
+            Tap("Submit");                // resumes too, with the scene's on-screen pause button assigned
+            Assert.Equal(1f, Time.timeScale);
             NoScriptExceptions();
         }
 

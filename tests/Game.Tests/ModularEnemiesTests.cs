@@ -30,6 +30,21 @@ namespace Game.Tests
             Assert.True(body.transform.position.x - before.x > 10f, $"moved {body.transform.position - before}");
             Assert.True(used >= 29, $"equipment used {used} times");
 
+            body.Legs.GetComponent<Vehicle>().canFly = true;   // flying legs keep the jump's height
+            Input.SetButton("Jump", true);
+            EngineLoop.RunFrames(10);
+            Input.SetButton("Jump", false);
+            EngineLoop.Frame();
+            float height = body.transform.position.y;
+            EngineLoop.RunFrames(60);
+            Assert.True(body.transform.position.y <= height, "the body climbs on after Jump was let go");
+
+            body.DismantleEquip();                            // no arms left: UseEquipment does nothing
+            Input.SetButton("UseEquipment", true);
+            EngineLoop.RunFrames(2);
+            Input.SetButton("UseEquipment", false);
+            NoScriptExceptions();
+
             Object.Destroy(body.Core);
             EngineLoop.RunFrames(3);
             Assert.True(body == null);

@@ -178,6 +178,7 @@ namespace Game.Tests
             EngineLoop.RunFrames(2);
             Buck(player);
             Assert.Equal("Horizon's Extras Retrieved", Character3.context);
+            Assert.Equal(5, Character3.extraLifePoints);              // the horseshoe's, kept: nothing stacked on it
             Assert.False(Character3.extrasRetrivalAvailable);
             Assert.NotNull(chest.GetComponent<Collider>());
             EngineLoop.Frame();
