@@ -47,7 +47,7 @@ namespace Example
 
         /// <summary>The modular enemies: the world, and an EnemyFactory ahead of the player with its prefabs: an
         /// EnemyBody with its CharacterController, head Animator and part slots, a Star core, the legs
-        /// (Vehicle2 with a Vehicle), the arms (Gatling with an Equip) and a PlayerController.</summary>
+        /// (Vehicle2 with a Vehicle), the arms (Gatling with a Cannon and an Equip) and a PlayerController.</summary>
         public static GameObject BuildModularEnemies()
         {
             var player = BuildWorld();
@@ -67,8 +67,14 @@ namespace Example
 
             var legs = Placeholders.Blank("Vehicle2");
             legs.AddComponent<Vehicle>();
+            // The Gatling arms hold their Cannon, wired to fire a projectile when the Equip is used.
             var arms = Placeholders.Blank("Gatling");
-            Placeholders.Fill(arms.AddComponent<Equip>());
+            var gatling = arms.AddComponent<Cannon>();
+            gatling.FirePoint = Placeholders.Blank("FirePoint", arms.transform);
+            gatling.GroundMark = Placeholders.Prefab("GroundMark");
+            gatling.Dust = Placeholders.Prefab("Dust");
+            var equip = Placeholders.Fill(arms.AddComponent<Equip>());
+            equip.OnEquipmentUse.AddPersistentListener(gatling, "EnemyFire", Placeholders.Prefab("GatlingProjectile"));
             var control = new GameObject("PlayerController");
             control.AddComponent<PlayerController>();
 
@@ -96,7 +102,8 @@ namespace Example
             player.transform.position = start;
             var controller = player.AddComponent<CharacterController>();
             controller.height = 2f; controller.radius = 0.5f;
-            player.AddComponent<Animator>();
+            // The player's animator controller starts in its entry state, Still.
+            player.AddComponent<Animator>().Play("Armature|Still");
             player.AddComponent<AudioSource>();
             var spellPoint = new GameObject("SpellPoint");
             spellPoint.tag = "SpellPoint";
@@ -110,7 +117,9 @@ namespace Example
             var singularitySpot = new GameObject("singularitySpot");
             singularitySpot.transform.SetParent(player.transform, false);
             singularitySpot.transform.localPosition = new Vector3(0f, 5f, 20f);
+            // The centerpoint is the tail, drawn by its renderer.
             var centerpoint = new GameObject("centerpoint");
+            centerpoint.AddComponent<MeshRenderer>();
             centerpoint.transform.SetParent(player.transform, false);
             var armature = new GameObject("CharacterArmature");
             armature.transform.SetParent(player.transform, false);
@@ -176,6 +185,13 @@ namespace Example
             Placeholders.Blank("ToStar", arrow.transform);
             character.ArrowGuideToEnemy = EngineLoop.MakeAsset(arrow);
             Placeholders.Fill(character);
+            // The directional light holds five lights; Character3 sets the fifth one's intensity.
+            for (int i = 0; i < 5; i++)
+            {
+                var light = new GameObject("Light" + i);
+                light.AddComponent<Light>();
+                light.transform.SetParent(character.directionalLight.transform, false);
+            }
             // The trade screen holds the energy shop's EnergyTrade2 (Character3 reads it there at a
             // checkpoint) and is the pause menu's trade screen too.
             character.tradeScreen.AddComponent<EnergyTrade2>();

@@ -137,6 +137,7 @@ namespace UnityEngine
         {
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
+            if (v is Events.UnityEvent e) return e.CopyWired(x => CopyValue(x, map));
             if (v is Array arr)
             {
                 var copy = (Array)arr.Clone();

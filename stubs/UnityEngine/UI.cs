@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (not Unity): UI holders (Graphic, Text, Image, RawImage, Toggle),
-// RectTransformUtility, the EventSystems pointer interfaces and UnityEvent. Nothing is drawn.
+// RectTransformUtility, the EventSystems pointer interfaces and UnityEvent (with the scene's wired
+// calls). Nothing is drawn.
 using System;
 using System.Collections.Generic;
 
@@ -21,10 +22,25 @@ namespace UnityEngine.Events
     public class UnityEvent
     {
         readonly List<Action> listeners = new List<Action>();
+        readonly List<(Object target, string method, object[] args)> wired = new List<(Object, string, object[])>();
         public void AddListener(Action a) => listeners.Add(a);
         public void RemoveListener(Action a) => listeners.Remove(a);
         public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+        /// <summary>Host side: a call wired in the scene (the Inspector's persistent listener), a target's
+        /// public method by name. Instantiate points a copy's wired calls at the copied targets.</summary>
+        public void AddPersistentListener(Object target, string method, params object[] args) => wired.Add((target, method, args));
+        public void Invoke()
+        {
+            foreach (var l in listeners.ToArray()) l();
+            foreach (var (target, method, args) in wired.ToArray())
+                if (target != null) target.GetType().GetMethod(method).Invoke(target, args.Length == 0 ? null : args);
+        }
+        internal UnityEvent CopyWired(Func<object, object> copy)
+        {
+            var clone = (UnityEvent)Activator.CreateInstance(GetType());
+            foreach (var (target, method, args) in wired) clone.wired.Add(((Object)copy(target), method, Array.ConvertAll(args, a => copy(a))));
+            return clone;
+        }
     }
     public class UnityEvent<T>
     {

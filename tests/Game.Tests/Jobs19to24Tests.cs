@@ -17,7 +17,6 @@ namespace Game.Tests
         {
             PlayerPrefs.SetInt("thisVersion", 244);
             var player = Scenes.BuildWorld();
-            player.GetComponent<Animator>().Play("Armature|Still");   // the controller's entry state
             EngineLoop.RunFrames(2);
             return player;
         }

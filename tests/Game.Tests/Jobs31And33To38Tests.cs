@@ -189,7 +189,6 @@ namespace Game.Tests
         public void TypingStarlightRefillsThePlayerAndLSpawnsAhead()
         {
             var player = World();
-            player.centerpoint.AddComponent<MeshRenderer>();   // the tail the scene gives it
             var spawner = new GameObject("Cheats");
             spawner.AddComponent<Cheat>();
             spawner.AddComponent<GenericSpawn>().ObjectToSpawn = Example.Placeholders.Prefab("Spawned");

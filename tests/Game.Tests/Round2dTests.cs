@@ -272,7 +272,6 @@ namespace Game.Tests
             Placeholders.Fill(trial);
             var artifact = Artifact("Ruin2Artifact", true, false);
             var last = Artifact("LastRuinArtifact", false, true);
-            player.GetComponent<Animator>().Play("Armature|Still");   // the controller's entry state
             EngineLoop.RunFrames(2);
             Assert.False(artifact.Decoder.activeSelf || artifact.activatedEffect.activeSelf || artifact.HiddenObject.activeSelf);
             Assert.False(last.floatingObjects.activeSelf);
@@ -489,7 +488,6 @@ namespace Game.Tests
             // A saved game starting at the origin, where the tile makers lay their tiles.
             PlayerPrefs.SetInt("thisVersion", 244);
             var player = Scenes.BuildWorld();
-            player.GetComponent<Animator>().Play("Armature|Still");   // the controller's entry state
             EngineLoop.RunFrames(40);
             GiveSlash(player);
             GiveInfusion(player, 10f);

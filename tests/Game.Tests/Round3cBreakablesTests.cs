@@ -14,7 +14,6 @@ namespace Game.Tests
             PlayerPrefs.SetInt("thisVersion", 244);
             foreach (var s in spells) PlayerPrefs.SetInt(s, 3);
             var player = Scenes.BuildWorld();
-            player.GetComponent<Animator>().Play("Armature|Still");
             EngineLoop.RunFrames(2);
             return player;
         }
