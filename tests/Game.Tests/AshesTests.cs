@@ -29,7 +29,7 @@ namespace Game.Tests
             ashes.AddComponent<AudioSource>();
             Example.Placeholders.Fill(ashes.AddComponent<Ashes>());
             player.AshesCharacter = EngineLoop.MakeAsset(ashes);
-            var showAshes = Issue6World.Trigger("ShowAshes", start + new Vector3(0f, 0f, 10f), 4f);
+            var showAshes = EnemyWorld.Trigger("ShowAshes", start + new Vector3(0f, 0f, 10f), 4f);
             EngineLoop.RunFrames(2);
 
             player.transform.position = showAshes.transform.position;

@@ -16,7 +16,7 @@ namespace Game.Tests
             breakable.lifeTotal = 0;
             Placeholders.Fill(breakable);
             breakable.Pieces = Placeholders.Prefab("Pieces");
-            var zone = Issue6World.Trigger("Zone", new Vector3(0f, 0f, 50f), 4f);
+            var zone = EnemyWorld.Trigger("Zone", new Vector3(0f, 0f, 50f), 4f);
             var beam = Placeholders.Prefab("EnemyBeamGREEN");
             beam.AddComponent<SphereCollider>().radius = 1f;
             beam.AddComponent<Rigidbody>().useGravity = false;

@@ -5,7 +5,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Job 10: dodge, roulette and its prompts.</summary>
-    public class Job10DodgeTests : Issue5World
+    public class Job10DodgeTests : WorldTest
     {
         static void ShadowPose(Character3 player)
         {

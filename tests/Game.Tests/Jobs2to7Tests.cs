@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 2-7 (issue 4): player movement, camera, Accretion Disk, Particle Beam, Singularity,
+    /// <summary>Jobs 2-7: player movement, camera, Accretion Disk, Particle Beam, Singularity,
     /// Event Horizon; each from the world scene the example builds.</summary>
     public class Jobs2to7Tests : GameTest
     {

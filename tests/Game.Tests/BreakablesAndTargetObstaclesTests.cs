@@ -5,9 +5,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Round 3 (jobs 6, 13, 24): breakables (DestroyObject) and target obstacles (targetObstacle)
+    /// <summary>Jobs 6, 13 and 24: breakables (DestroyObject) and target obstacles (targetObstacle)
     /// hit by the player's beam particles and attack triggers.</summary>
-    public class Round3cBreakablesTests : GameTest
+    public class BreakablesAndTargetObstaclesTests : GameTest
     {
         static Character3 World(params string[] spells)
         {
@@ -56,7 +56,7 @@ namespace Game.Tests
 
         static GameObject Hit(string name, Vector3 at, float radius = 3f)
         {
-            var hit = Object.Instantiate(Issue6World.Attack(name, radius), at, Quaternion.identity);
+            var hit = Object.Instantiate(EnemyWorld.Attack(name, radius), at, Quaternion.identity);
             hit.name = name;
             EngineLoop.RunFrames(3);
             Object.Destroy(hit);
@@ -134,8 +134,8 @@ namespace Game.Tests
             var near = Shot("EnemyBeamGREEN(Clone)", p + new Vector3(0f, 0f, 15f));
             var far = Shot("EnemyBeamGREEN(Clone)", p + new Vector3(0f, 0f, 80f));
             EngineLoop.RunFrames(1);
-            Object.Instantiate(Issue6World.Attack("AccretionDisk", 10f), near.transform.position, Quaternion.identity);
-            Object.Instantiate(Issue6World.Attack("AccretionDisk", 20f), far.transform.position, Quaternion.identity);
+            Object.Instantiate(EnemyWorld.Attack("AccretionDisk", 10f), near.transform.position, Quaternion.identity);
+            Object.Instantiate(EnemyWorld.Attack("AccretionDisk", 20f), far.transform.position, Quaternion.identity);
             EngineLoop.RunFrames(3);
 
             Assert.True(near == null);
@@ -161,17 +161,17 @@ namespace Game.Tests
             }
             Shot(p + new Vector3(0f, 0f, 25f), Vector3.back);
             var groundShot = Shot(p + new Vector3(15f, 0f, 0f), Vector3.right);
-            var ground = Issue6World.Trigger("Ground", p + new Vector3(25f, 0f, 0f), 10f, "Structure");
+            var ground = EnemyWorld.Trigger("Ground", p + new Vector3(25f, 0f, 0f), 10f, "Structure");
             ground.GetComponent<Collider>().isTrigger = false;
             EngineLoop.RunFrames(8);
             Assert.True(groundShot == null);  // on ground: pieces, gone after 0.1 s
             Assert.Equal(2, Count("Pieces(Clone)"));   // and one shattered on the player
 
             var fallen = Breakable("Crate", new Vector3(0f, -200f, 300f), 10);
-            Issue6World.Trigger("Limit", fallen.transform.position, 20f, "Limit");
+            EnemyWorld.Trigger("Limit", fallen.transform.position, 20f, "Limit");
             var sphere = Breakable("Sphere", new Vector3(100f, 5f, 300f), 10);
             sphere.Sphere = true;
-            Issue6World.Trigger("moon1(Clone)", sphere.transform.position, 3f);
+            EnemyWorld.Trigger("moon1(Clone)", sphere.transform.position, 3f);
             EngineLoop.RunSeconds(0.3f);
             Assert.True(fallen == null && sphere == null);
             Assert.Equal(1, Count("Energy(Clone)"));   // the limit leaves energy; the moon only pieces

@@ -5,7 +5,7 @@ using UnityEngine;
 namespace Game.Tests
 {
     /// <summary>Scene pieces for jobs 13-16, built as a scene would hold them, with blank placeholders for art.</summary>
-    static class Issue6World
+    static class EnemyWorld
     {
         /// <summary>The world as the example builds it, for a save that has been through the main menu.</summary>
         public static Character3 Player()

@@ -5,10 +5,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Round 2a: the files of jobs 2, 3, 4, 31 and 34 that no other test ran (movement helpers,
+    /// <summary>The player's helper scripts of jobs 2, 3, 4, 31 and 34 (movement helpers,
     /// camera helpers, Accretion Disk effects, the spells help panel and the HUD panel shake), each
     /// in the world the example builds.</summary>
-    public class Round2aTests : GameTest
+    public class PlayerHelperScriptsTests : GameTest
     {
         static GameObject Box(string name, string tag, Vector3 at, float size, bool trigger)
         {

@@ -6,9 +6,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Round 3, job 29: the energy shop's asterism, star blast, effect draw, next spell and deflect
+    /// <summary>Job 29: the energy shop's asterism, star blast, effect draw, next spell and deflect
     /// buttons, and the EnergyTrade2 upgrades that lead to Character3's Upgrade* announcements.</summary>
-    public class Round3aJob29ShopTests : GameTest
+    public class Job29ShopTests : GameTest
     {
         /// <summary>The world as the example builds it, past the first-launch reset, with the shop
         /// (EnergyTrade and EnergyTrade2) on the trade screen, opened by walking into the TradePoint.</summary>

@@ -6,10 +6,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 27, 28 and 33, the scene pieces no other test runs: the dash-energy trail, the
+    /// <summary>Jobs 27, 28 and 33, their scene pieces: the dash-energy trail, the
     /// pickup containers, the chest spawner and retrieval spot, and the story's waiting pieces and
     /// eye-catchers.</summary>
-    public class Round2Jobs27_28_33Tests : Issue5World
+    public class Jobs27_28And33PiecesTests : WorldTest
     {
         static GameObject Asset(string name, float radius = 0f)
         {

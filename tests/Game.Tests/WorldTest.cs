@@ -6,9 +6,9 @@ using UnityEngine.SceneManagement;
 
 namespace Game.Tests
 {
-    /// <summary>Issue 5 (jobs 8-12, 17, 18): the world scene as the game reaches it, and the inputs
-    /// and scene objects these jobs need.</summary>
-    public abstract class Issue5World : GameTest
+    /// <summary>The world scene as the game reaches it, and the inputs and scene objects the jobs'
+    /// tests need.</summary>
+    public abstract class WorldTest : GameTest
     {
         /// <summary>A first launch on the main menu (prefs back to defaults), the prefs given, then the
         /// world scene. As the scene has it, the camera sits on its spot behind the player (CameraFollow3

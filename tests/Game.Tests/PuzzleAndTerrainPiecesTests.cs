@@ -7,8 +7,9 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-    /// <summary>Round 2 (d): the scripts of jobs 19-26 that no test ran yet, run from their entries.</summary>
-    public class Round2dTests : Issue5World
+    /// <summary>The puzzle pieces of jobs 19-24 and the generated terrain pieces of job 26, run from their
+    /// entries.</summary>
+    public class PuzzleAndTerrainPiecesTests : WorldTest
     {
         static GameObject[] Clones(string name) =>
             Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == name + "(Clone)").ToArray();
@@ -146,7 +147,7 @@ namespace Game.Tests
             spot.transform.position = start + new Vector3(60f, 0f, 120f);
             var spawner = new GameObject("MonocerosPuzzleSpawner").AddComponent<MonocerosPuzzleSpawner>();
             spawner.transform.position = start + new Vector3(0f, 0f, 100f);
-            var carrier = Issue6World.EnemyPrefab();
+            var carrier = EnemyWorld.EnemyPrefab();
             carrier.name = "EnemyWithKey";
             spawner.EnemyWithKey = carrier;
 

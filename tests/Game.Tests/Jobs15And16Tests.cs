@@ -5,9 +5,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 15 and 16 (round 2): Ashes' fall and the ending's pieces; the AI-driven modular
+    /// <summary>Jobs 15 and 16: Ashes' fall and the ending's pieces; the AI-driven modular
     /// enemy and the star slots.</summary>
-    public class Round2cJobs15And16Tests : Issue5World
+    public class Jobs15And16Tests : WorldTest
     {
         static T Make<T>(string name, Vector3 at) where T : Component
         {
@@ -21,7 +21,7 @@ namespace Game.Tests
         [Fact]
         public void FallingAshesCrashesAtTheCliffThenFadesAfterTheLastStory()
         {
-            var player = Issue6World.Player();
+            var player = EnemyWorld.Player();
             Character3.checkOnAshes = true;  // the last trial is won
             Vector3 cliff = player.transform.position + new Vector3(0f, 0f, 60f);
             var exit = Make<FinalAreaPosition>("ExitPoint", cliff + new Vector3(10f, 3f, 0f));
@@ -29,10 +29,10 @@ namespace Game.Tests
             var area = Make<FinalAreaPosition>("FinalArea", Vector3.zero);
             area.setPosition = area.worldForward = true;
             area.transform.forward = Vector3.right;
-            var crash = Issue6World.Trigger("AshesCrashSpot", cliff, 4f);
+            var crash = EnemyWorld.Trigger("AshesCrashSpot", cliff, 4f);
             crash.AddComponent<AshesCrashPosition>();
             var fallTrigger = Placeholders.Fill(crash.AddComponent<AshesFallTrigger>());
-            var stage3 = Issue6World.Trigger("AshesStage3", Vector3.zero, 6f);
+            var stage3 = EnemyWorld.Trigger("AshesStage3", Vector3.zero, 6f);
             var down = Placeholders.Fill(stage3.AddComponent<AshesDown>());
             down.DestroyEffect = Placeholders.Prefab("AshesDissolve");
             down.Spike = Placeholders.Prefab("Spike");
