@@ -87,6 +87,28 @@ namespace Game.Tests
             return enemy;
         }
 
+        /// <summary>The player's Context2 prefab: the story's dialogue box, a ContextScript telling the story in its own Text.</summary>
+        protected static void GiveStoryBox(Character3 player)
+        {
+            var context = Placeholders.Prefab("Context2");
+            var script = context.AddComponent<ContextScript>();
+            script.storyTelling = true;
+            script.ContextTextObject = context;
+            Placeholders.Fill(script);
+            player.Context2 = context;
+        }
+
+        /// <summary>The player's AccretionDisk1 prefab: a PlayerAttack trigger sphere with AccretionDiskAttack.</summary>
+        protected static void GiveAccretionDisk(Character3 player)
+        {
+            var disk = Placeholders.Prefab("AccretionDisk");
+            disk.tag = "PlayerAttack";
+            var trigger = disk.AddComponent<SphereCollider>();
+            trigger.isTrigger = true; trigger.radius = 6f;
+            Placeholders.Fill(disk.AddComponent<AccretionDiskAttack>());
+            player.AccretionDisk1 = disk;
+        }
+
         /// <summary>The button pressed for one frame and let go on the next.</summary>
         protected static void Tap(string button)
         {

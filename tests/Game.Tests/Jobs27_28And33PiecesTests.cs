@@ -212,18 +212,13 @@ namespace Game.Tests
         public void AStoryInstanceWaitsForTheToldPartAndWhatFollowsWaitsForTheWholeStory()
         {
             var player = World();
-            var context = Example.Placeholders.Prefab("Context2");
-            var box = context.AddComponent<ContextScript>();
-            box.storyTelling = true;
-            box.ContextTextObject = context;
-            Example.Placeholders.Fill(box);
-            player.Context2 = context;
+            GiveStoryBox(player);
             var nextHint = new GameObject("NextHint");
             nextHint.AddComponent<HideOnButtonPress>().nextButtonToHide = true;
             var jumpHint = new GameObject("JumpHint");
             jumpHint.AddComponent<HideOnButtonPress>().jumpButtonToHide = true;
             var instance = new GameObject("StoryInstance").AddComponent<StoryInstance>();
-            instance.Context2 = context;
+            instance.Context2 = player.Context2;
             instance.storyPart = 2;
             var after = At("ShowAfterStoryTelling", player.transform.position + new Vector3(0f, 0f, 40f)).AddComponent<ShowAfterStoryTelling>();
             after.ObjectToSpawn = Asset("Reward");

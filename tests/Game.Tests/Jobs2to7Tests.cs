@@ -157,12 +157,7 @@ namespace Game.Tests
         {
             var player = SavedWorld("AccretionDisk");
             var anim = player.GetComponent<Animator>();
-            var disk = Placeholders.Prefab("AccretionDisk");
-            disk.tag = "PlayerAttack";
-            var trigger = disk.AddComponent<SphereCollider>();
-            trigger.isTrigger = true; trigger.radius = 6f;
-            Placeholders.Fill(disk.AddComponent<AccretionDiskAttack>());
-            player.AccretionDisk1 = disk;
+            GiveAccretionDisk(player);
             var comboText = player.hitComboScreen.AddComponent<ComboScreen>();
             comboText.isHitScreen = true; comboText.text1Object = player.hitComboScreen;
             EngineLoop.RunFrames(10);

@@ -65,12 +65,7 @@ namespace Game.Tests
         public void StoryPartShowsItsFirstLineAndNextAdvancesThenEndsIt()
         {
             var player = World();
-            var context = Example.Placeholders.Prefab("Context2");
-            var script = context.AddComponent<ContextScript>();
-            script.storyTelling = true;
-            script.ContextTextObject = context;
-            Example.Placeholders.Fill(script);
-            player.Context2 = context;
+            GiveStoryBox(player);
 
             player.StoryPart(1);
             EngineLoop.RunFrames(60);

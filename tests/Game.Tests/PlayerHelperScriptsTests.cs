@@ -303,12 +303,7 @@ namespace Game.Tests
         public void Job34_AnEnemyHitShakesTheHitPanelAloneThenItEasesBack()
         {
             var player = SavedWorld("AccretionDisk");
-            var disk = Placeholders.Prefab("AccretionDisk");
-            disk.tag = "PlayerAttack";
-            var trigger = disk.AddComponent<SphereCollider>();
-            trigger.isTrigger = true; trigger.radius = 6f;
-            Placeholders.Fill(disk.AddComponent<AccretionDiskAttack>());
-            player.AccretionDisk1 = disk;
+            GiveAccretionDisk(player);
             var hitPanel = Placeholders.Blank("HitPanel");
             hitPanel.transform.position = new Vector3(100f, 50f, 0f);
             hitPanel.AddComponent<PainelShake>().HitPainel = true;

@@ -196,12 +196,7 @@ namespace Game.Tests
 
             // Story part 29: its third line ("Are you alri...") brings the spikes; the asterism shows
             // while the story is told.
-            var context = Placeholders.Prefab("Context2");
-            var script = context.AddComponent<ContextScript>();
-            script.storyTelling = true;
-            script.ContextTextObject = context;
-            Placeholders.Fill(script);
-            player.Context2 = context;
+            GiveStoryBox(player);
             player.StoryPart(29);
             EngineLoop.RunFrames(60);
             Press("Next");
