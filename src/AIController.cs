@@ -67,7 +67,8 @@ internal class AIController : MonoBehaviour
             {
                 // Being hit restarts the equipment's delay timer, so no attack fires straight out
                 // of a knockback.
-                equipScript.RestartDelayTimer.Invoke();
+                if (equipScript != null)
+                    equipScript.RestartDelayTimer.Invoke();
                 if (enemyBodyScript != null)
                 {
                     if (enemyBodyScript.hitDelay > 0.0f)
@@ -220,8 +221,9 @@ internal class AIController : MonoBehaviour
         {
             // Turning stops once within about 25 degrees (dot 0.9); the lerp factor 2 times
             // deltaTime gives a smooth, frame-rate scaled turn.
-            if (Vector3.Dot(body.transform.forward, DashTarget) < dotProductLimitValue && DashTarget != Vector3.zero)
-                body.transform.forward = Vector3.Lerp(body.transform.forward, DashTarget, 2.0f * Time.deltaTime);
+            var dashDirection = (DashTarget - transform.root.transform.position).normalized;
+            if (Vector3.Dot(body.transform.forward, dashDirection) < dotProductLimitValue && DashTarget != Vector3.zero)
+                body.transform.forward = Vector3.Lerp(body.transform.forward, dashDirection, 2.0f * Time.deltaTime);
         }
         else
         {
@@ -248,9 +250,10 @@ internal class AIController : MonoBehaviour
         {
             if (towardsDashTarget)
             {
-                if (Vector3.Dot(equip.transform.forward, DashTarget) < dotProductLimitValue && DashTarget != Vector3.zero
+                var dashDirection = (DashTarget - transform.root.transform.position).normalized;
+                if (Vector3.Dot(equip.transform.forward, dashDirection) < dotProductLimitValue && DashTarget != Vector3.zero
                         && equipScript != null)
-                    equipScript.Aim(DashTarget);
+                    equipScript.Aim(dashDirection);
             }
             else
             {

@@ -178,7 +178,7 @@ namespace Game.Tests
             Assert.Equal(Character3.playerPosition.y - 4f, path.position.y, 2);
             Vector3 past = Character3.playerPosition + (Character3.playerPosition - start).normalized * 5f;
             Assert.True(Vector3.Distance(body.Controller.GetComponent<AIController>().DashTarget, past) < 0.01f);
-            EngineLoop.RunFrames(10); // it holds still, aiming, before the dash
+            EngineLoop.RunFrames(30); // it holds still, aiming, before the dash
             Transform plate = body.Arms.transform.Find("ShieldPlate");
             Assert.True(Vector3.Dot(plate.forward, (Character3.playerPosition - plate.position).normalized) > 0.95f);
             Assert.Equal(start, body.transform.position);
