@@ -65,8 +65,11 @@ public class Ashes : MonoBehaviour {
             Character3.TellingStory = true;
             Instantiate(Context2);
         }
-        // Cleared here so a cliff spot whose Awake runs later can still set it. The order between
-        // the two Awake calls is not fixed.
+    }
+
+    // Cleared when the phoenix goes away, so the next scene starts unset and a cliff spot can set
+    // it in its Awake whatever the order between the two Awake calls.
+    void OnDestroy() {
         goToCliffSpot = false;
     }
     Vector3 landOnHorizonOffset;
