@@ -381,8 +381,8 @@ public class BeamCollision : MonoBehaviour
                     {
                         if (!effectDone)
                         {
-                            HitEffect.transform.position = pos; HitEffect.transform.localRotation *= Quaternion.Euler(rotation);
-                            Instantiate(HitEffect);
+                            HitEffect.transform.position = pos;
+                            Instantiate(HitEffect, pos, HitEffect.transform.rotation * Quaternion.Euler(rotation));
                         }
                     }
                 }
@@ -390,8 +390,8 @@ public class BeamCollision : MonoBehaviour
                 if (!effectDone)
                 {
                     effectDone = true;
-                    HitEffect.transform.position = pos;  HitEffect.transform.localRotation *= Quaternion.Euler(rotation);
-                    Instantiate(HitEffect);
+                    HitEffect.transform.position = pos;
+                    Instantiate(HitEffect, pos, HitEffect.transform.rotation * Quaternion.Euler(rotation));
                 }
             }
 
