@@ -41,10 +41,10 @@ public class BeamWallHit : MonoBehaviour
 
         RaycastHit hit;
 
-        // The ray starts 5 units back along world Z and reaches 10 units, so a beam already
-        // touching a wall is still caught. The offset is in world space, not along the beam's own
+        // The ray starts 5 units back along the beam and reaches 10 units, so a beam already
+        // touching a wall is still caught. The offset follows the beam's own
         // direction.
-        Vector3 rayPos = transform.position - toCenter;
+        Vector3 rayPos = transform.position - transform.TransformDirection(toCenter);
 
         rayDirection = transform.forward;
 
