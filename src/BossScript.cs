@@ -306,11 +306,11 @@ public class BossScript : MonoBehaviour
             }
             if (!Character3.TellingStory && Time.timeScale > 0f)
             {
-                // Keeps only yaw; a zero quaternion with the current y written in is assigned back
+                // Keeps only yaw; a rotation built from the current yaw alone is assigned back
                 // so tilt from physics does not persist.
                 if (base.transform.localRotation.x != 0f || base.transform.localRotation.z != 0f)
                 {
-                    resetedRotation.y = base.transform.localRotation.y;
+                    resetedRotation = Quaternion.Euler(0f, base.transform.localEulerAngles.y, 0f);
                     base.transform.localRotation = resetedRotation;
                 }
                 if (base.transform.root.name.Contains("AshesBossStage2"))
@@ -875,8 +875,8 @@ public class BossScript : MonoBehaviour
             {
                 BossStar.transform.position = spot.transform.position;
                 GameObject newStar = Instantiate(BossStar, spot.transform);
-                // The star is placed at world origin after parenting to its spot.
-                newStar.transform.position = Vector3.zero;
+                // The star is placed on its spot after parenting to it.
+                newStar.transform.localPosition = Vector3.zero;
                 Star.Add(newStar);
                 Character3.enemyList.Add(newStar);
             }

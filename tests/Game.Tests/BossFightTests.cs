@@ -53,6 +53,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ThePhoenixsLastStageRaisesNewStarsOnItsSpotsOnceItsStarsAreGone()
+        {
+            var player = EnemyWorld.Player();
+            var boss = EnemyWorld.Boss("AshesBossStage4", player.transform.position, 1);
+            boss.phoenix = true;
+            foreach (float x in new[] { -30f, 30f })
+            {
+                var spot = Placeholders.Blank("PhoenixStarSpot", boss.transform);
+                spot.transform.localPosition = new Vector3(x, 20f, 0f);
+                boss.PhoenixStarsSpots.Add(spot);
+            }
+            var star = boss.InitialBossStars[0];
+            var beam = EnemyWorld.Attack("BeamShift2", 1f);
+            Frame(boss);
+            for (int frame = 0; frame < 1000 && boss.PhoenixStarsSpots[0].transform.childCount == 0; frame++)
+            {
+                EngineLoop.Frame(0.02f);                             // one physics step a frame
+                if (!BossScript.HiddenStar && star != null && Count("BeamShift2(Clone)") == 0)
+                    Object.Instantiate(beam, star.transform.position, Quaternion.identity);
+            }
+            Assert.All(boss.PhoenixStarsSpots, spot => Assert.Equal(spot.transform.position, spot.transform.GetChild(0).position));
+            NoScriptExceptions();
+        }
+
+        [Fact]
         public void ScutumRidesItsPlatformUntilItsStarIsDestroyed()
         {
             PlayerPrefs.SetInt("RuinTrial", 4);  // the fourth trial: Scutum
