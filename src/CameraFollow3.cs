@@ -278,7 +278,7 @@ public class CameraFollow3 : MonoBehaviour {
 		{
 			// Unscaled time lets shakes and eye-catchers end even while the game is paused or
 			// slowed.
-			cameraShakeTimer -= Time.unscaledDeltaTime;
+			cameraShakeTimer -= Time.fixedUnscaledDeltaTime;
 
 		}
 
@@ -293,7 +293,7 @@ public class CameraFollow3 : MonoBehaviour {
 		if (EyecatcherTimer > 0)
 		{
 
-			EyecatcherTimer -= Time.unscaledDeltaTime;
+			EyecatcherTimer -= Time.fixedUnscaledDeltaTime;
 
 			rotationReseted = false;
 		}
