@@ -106,10 +106,10 @@ public class CameraRotation3 : MonoBehaviour {
 
 
                 // Stops further pitch once the quaternion x passes 0.8 down or 0.6 up; it checks
-                // the mouse sign even when swipe input is active.
+                // the sign of the pending rotation, whether from mouse or swipe input.
                 if (transform.localRotation.x > 0.8f && !Character3.ShoulderCamera || ShoulderCameraSpot.transform.localRotation.x > 0.8f && Character3.ShoulderCamera)
                 {
-                    if (-Input.GetAxis("Mouse Y") > 0)
+                    if (mouseRotation.x > 0)
                     {
                         mouseRotation = Quaternion.Euler(Vector3.zero);
                     }
@@ -119,7 +119,7 @@ public class CameraRotation3 : MonoBehaviour {
 
                 if (transform.localRotation.x < -0.6f && !Character3.ShoulderCamera || ShoulderCameraSpot.transform.localRotation.x < -0.6f && Character3.ShoulderCamera)
                 {
-                    if (-Input.GetAxis("Mouse Y") < 0)
+                    if (mouseRotation.x < 0)
                     {
                         mouseRotation = Quaternion.Euler(Vector3.zero);
                     }
