@@ -245,9 +245,9 @@ internal class Cannon : MonoBehaviour
 		if(Character3.ItemPlayerCarry == this.gameObject || transform.root.name.Contains("Remodel4"))
 		{
 
-			// Points from the target back to the fire point; the flag flips it for projectiles
-			// that need the other way.
-			forwardToTarget = (FirePoint.transform.position - Character3.magicMissileTarget).normalized;
+			// Points from the target (or back along the camera's view when none) to the fire point;
+			// the flag flips it for projectiles that need the other way.
+			forwardToTarget = Character3.magicMissileTarget != Vector3.zero ? (FirePoint.transform.position - Character3.magicMissileTarget).normalized : -Camera.main.transform.forward;
 			if(invertPlayerProjectileForwardDirection)
 			{
 				forwardToTarget = -forwardToTarget;
