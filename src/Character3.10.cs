@@ -101,8 +101,6 @@ public partial class Character3 : MonoBehaviour {
 		// position is read as local to the player.
 		AirDashTornado.transform.position = Vector3.zero;
 		Instantiate (AirDashTornado, transform);
-
-		Instantiate(AirDashTornado, transform);
 	}
 
 	void MonocerosSmash(){
