@@ -1957,9 +1957,9 @@ public partial class Character3 : MonoBehaviour {
 				bool starBlastCast = false ;
 
 				if (Input.GetButton ("Dash") && starblastTimer <= 0 && singularityTimer <= 0) {
-					// Star Blast needs 50, 25 or 17 magic depending on the reduction level, but
-					// deducts 50, 35 or 20. It has a 10 s cooldown.
-					if (playerMagicTotal >= 50 || (playerMagicTotal >= 25 && magicCostReduction ==1) || (playerMagicTotal >= 17 && magicCostReduction==2)) {
+					// Star Blast needs and deducts 50, 35 or 20 magic depending on the reduction
+					// level. It has a 10 s cooldown.
+					if (playerMagicTotal >= 50 || (playerMagicTotal >= 35 && magicCostReduction ==1) || (playerMagicTotal >= 20 && magicCostReduction==2)) {
 						if (PlayerPrefs.GetInt ("StarBlast")>1 || starBlastGot) {
 							starBlastCast = true ;
 							starblastTimer = 10;
