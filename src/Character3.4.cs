@@ -171,10 +171,9 @@ public partial class Character3 : MonoBehaviour
             Instantiate(Context);
         }
 
-        // Wormhole grant for story part 30. HorizonSpellLevel is not raised here, so this
-        // condition can keep matching. Only the 0.2 s slowMotionTimer set below spaces out repeat
-        // popups.
-        if (slowMotionTimer <= 0 && HorizonSpellLevel < 40 && TellingStory == false && PlayerPrefs.GetInt("StoryPart") == 30 && HorizonLevel < 30)
+        // Wormhole grant for story part 30. HorizonSpellLevel is not raised here, so wormholeGot
+        // keeps this condition from matching again once the spell is granted.
+        if (slowMotionTimer <= 0 && wormholeGot == false && HorizonSpellLevel < 40 && TellingStory == false && PlayerPrefs.GetInt("StoryPart") == 30 && HorizonLevel < 30)
         {
             message.Clear();
             message.Append(context);
@@ -924,7 +923,7 @@ public partial class Character3 : MonoBehaviour
         }
 
         // Holding the spin against a wall caps the fall speed at -1.
-        if (barrelSpin == true && BarrelSpin.activeInHierarchy == true && readyToWallJump == true && verticalVelocity < 0)
+        if (barrelSpin == true && BarrelSpin != null && BarrelSpin.activeInHierarchy == true && readyToWallJump == true && verticalVelocity < 0)
         {
             verticalVelocity = -1f;
         }
@@ -941,7 +940,7 @@ public partial class Character3 : MonoBehaviour
 
             // Restores the event horizon coat or the original coat after a spin. This only happens
             // if a different material is on the coat.
-            if (coat.GetComponent<Renderer>().material != coatMaterialOriginal)
+            if (coat.GetComponent<Renderer>().sharedMaterial != coatMaterialOriginal)
             {
                 if (eventHorizonActive == true)
                 {

@@ -127,6 +127,17 @@ namespace Game.Tests
             return EngineLoop.MakeAsset(go);
         }
 
+        [Fact]
+        public void TheWormholeOfStoryPart30IsGrantedOnce()
+        {
+            PlayerPrefs.SetInt("StoryPart", 30);
+            var player = World();
+            EngineLoop.RunSeconds(3f);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Single(Character3.context.Split('\n'), line => line == "Wormhole Spell Achieved!");
+            NoScriptExceptions();
+        }
+
         // ---- Job 28: chests ----
 
         static (GameObject chest, ChestScript script) Chest(Character3 player, GameObject effect)
