@@ -244,7 +244,7 @@ public partial class Character3 : MonoBehaviour
         RaycastHit hit;
         if (Physics.Raycast(origin, cameraAimDir, out hit, Mathf.Infinity, randomMask))
         {
-            if (hit.collider.gameObject.name != "EnemyBarrier" || hit.collider.gameObject.name != "Quad (1)" || hit.collider.gameObject.name != "Quad (2)" || hit.collider.gameObject.name != "Quad (3)" || hit.collider.gameObject.name != "CheckPointObject (2)" || hit.collider.gameObject.name != "PillarsEntrace" || hit.collider.gameObject.name != "TradePoint" || !hit.collider.gameObject.name.Contains("SealInfusable") || !hit.collider.gameObject.transform.root.name.Contains("Remodel4"))
+            if (hit.collider.gameObject.name != "EnemyBarrier" && hit.collider.gameObject.name != "Quad (1)" && hit.collider.gameObject.name != "Quad (2)" && hit.collider.gameObject.name != "Quad (3)" && hit.collider.gameObject.name != "CheckPointObject (2)" && hit.collider.gameObject.name != "PillarsEntrace" && hit.collider.gameObject.name != "TradePoint" && !hit.collider.gameObject.name.Contains("SealInfusable") && !hit.collider.gameObject.transform.root.name.Contains("Remodel4"))
             {
                 targetPosition = hit.point;
                 // Only these two object names become a priority target; any other hit clears it.
@@ -308,7 +308,7 @@ public partial class Character3 : MonoBehaviour
 
                 if (Physics.Raycast(origin, cameraAimDir, out hit, Vector3.Distance(transform.position, CloseEnemyList[i].transform.position), environmentMask))
                 {
-                    if (hit.collider.gameObject.name != "EnemyBarrier" || hit.collider.gameObject.name != "Quad (1)" || hit.collider.gameObject.name != "Quad (2)" || hit.collider.gameObject.name != "Quad (3)")
+                    if (hit.collider.gameObject.name != "EnemyBarrier" && hit.collider.gameObject.name != "Quad (1)" && hit.collider.gameObject.name != "Quad (2)" && hit.collider.gameObject.name != "Quad (3)")
                     {
                         if (hit.collider.gameObject.tag != "Structure")
                         {
