@@ -441,8 +441,9 @@ public partial class Character3 : MonoBehaviour {
 			// A priority target redirects the shot to the faced enemy or 50 units ahead along the
 			// camera.
 			if (priorityTarget) {
-				if (enemyList.Count > 0) {
-					targetPosition = EnemyFaced ().transform.position + toCenter;
+				var faced = enemyList.Count > 0 ? EnemyFaced () : null;
+				if (faced != null) {
+					targetPosition = faced.transform.position + toCenter;
 				} else {
 					targetPosition = aimPoint.transform.position + MainCamera.forward * 50f;
 				}
