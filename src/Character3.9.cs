@@ -22,9 +22,8 @@ public partial class Character3 : MonoBehaviour
             newEnemyList = new List<GameObject>(enemyList);
             for (int i = 0; i < newEnemyList.Count; i++)
             {
-                // Null entries get no dot product, so after a null the indices in
-                // listOfEnemyDotProducts no longer match newEnemyList. The lookups below assume
-                // the list has no nulls ahead of the best match.
+                // Null entries get the lowest possible score, so the indices in
+                // listOfEnemyDotProducts keep matching newEnemyList.
                 if (newEnemyList.Count > 0 && newEnemyList[i] != null)
                 {
                     // Both vectors are unit length, so the dot product runs from -1 (directly
@@ -32,6 +31,10 @@ public partial class Character3 : MonoBehaviour
                     // axis scores 0.5.
                     dotProduct = Vector3.Dot(Camera.main.transform.forward, (newEnemyList[i].transform.position - Camera.main.transform.position).normalized);
                     listOfEnemyDotProducts.Add(dotProduct);
+                }
+                else
+                {
+                    listOfEnemyDotProducts.Add(float.MinValue);
                 }
             }
             found = false;
@@ -231,7 +234,7 @@ public partial class Character3 : MonoBehaviour
     /// </summary>
     private void ChangePlayerHealth(int amount)
     {
-        if (EnemyMounted == null)
+        if (EnemyMounted == null || enemyStar == null)
         {
             playerLifeTotal += amount;
         }
@@ -910,6 +913,10 @@ public partial class Character3 : MonoBehaviour
             if (enemyBodyDodged.Core != null)
             {
                 enemyStar = enemyBodyDodged.Core.GetComponent<StarScript>();
+            }
+            else
+            {
+                enemyStar = null;
             }
             if (enemyBodyDodged.Legs != null)
             {

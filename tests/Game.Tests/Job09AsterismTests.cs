@@ -26,6 +26,26 @@ namespace Game.Tests
             NoScriptExceptions();
         }
 
+        [Fact]
+        public void AsterismStrikesTheFacedEnemyPastOneThatIsGoneButStillListed()
+        {
+            var player = World(("Asterism", 1));
+            var gone = new GameObject("Enemy");
+            gone.transform.position = player.transform.position + new Vector3(0f, 0f, -40f);
+            gone.AddComponent<AsterismTarget>();
+            var enemy = new GameObject("Enemy");
+            enemy.transform.position = player.transform.position + new Vector3(0f, 0f, 40f);
+            enemy.AddComponent<AsterismTarget>();
+            EngineLoop.RunFrames(2);
+            Object.Destroy(gone);                                    // destroyed, its entry left behind
+            EngineLoop.RunFrames(1);
+
+            Press("Asterism");
+            Assert.Equal(enemy.transform.position, player.transform.position);
+            Assert.Contains(enemy, Character3.enemyList);
+            NoScriptExceptions();
+        }
+
         /// <summary>The world with Asterism and the player's TargetObject and AsterismTrail prefabs.</summary>
         static Character3 AsterismWorld()
         {
