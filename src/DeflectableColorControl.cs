@@ -36,7 +36,7 @@ public class DeflectableColorControl : MonoBehaviour
     void SetOriginalColorIfPlayerIsTooFar()
     {
         // The ranges do not overlap, so at most one of these checks assigns a material per frame.
-        if (distanceToPlayer > counterableDistance && thisRenderer.material != originalColor)
+        if (distanceToPlayer > counterableDistance && thisRenderer.sharedMaterial != originalColor)
         {
                 thisRenderer.material = originalColor;
         }
@@ -44,7 +44,7 @@ public class DeflectableColorControl : MonoBehaviour
 
     void SetCounterableColorIfPlayerIsInCounterableRange()
     {
-        if (distanceToPlayer <= counterableDistance && distanceToPlayer > deflectableDistance && thisRenderer.material != counterableColor)
+        if (distanceToPlayer <= counterableDistance && distanceToPlayer > deflectableDistance && thisRenderer.sharedMaterial != counterableColor)
         {
                 thisRenderer.material = counterableColor;                        
         }
@@ -52,7 +52,7 @@ public class DeflectableColorControl : MonoBehaviour
 
     void SetDeflectableColorIfPlayerIsClose()
     {
-        if (distanceToPlayer <= deflectableDistance && thisRenderer.material != deflectableColor)
+        if (distanceToPlayer <= deflectableDistance && thisRenderer.sharedMaterial != deflectableColor)
         {
                 thisRenderer.material = deflectableColor;
         }
