@@ -424,7 +424,8 @@ public class DestroyObject : MonoBehaviour
                     }
                 }
 
-                DestroyThisObject(0.1f);
+                destroyCalled = true;
+                Destroy(gameObject, 0.1f);
             }
         }
 
