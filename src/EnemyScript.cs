@@ -1579,10 +1579,13 @@ public class EnemyScript : MonoBehaviour
                 (!giant || (giant && regrowTimer <= 0 && giantScale < maxCurrentScale)) &&
                 Character3.totalOfGiants < Character3.numberOfSpells)
             {
-                giant = true;
                 // Each enemy that turns giant adds 1 to the shared count. DestroyThisEnemy
                 // subtracts it again.
-                Character3.totalOfGiants = Character3.totalOfGiants + 1;
+                if (!giant)
+                {
+                    Character3.totalOfGiants = Character3.totalOfGiants + 1;
+                }
+                giant = true;
                 regrowTimer = 10f;
 
                 defaultAnimationSpeed = 0.8f;
@@ -3568,7 +3571,7 @@ public class EnemyScript : MonoBehaviour
                     damageTimer = 0.05f;
                 }
 
-                if (col.gameObject.transform.parent.name == "StarBlast(Clone)")
+                if (col.transform.parent != null && col.gameObject.transform.parent.name == "StarBlast(Clone)")
                 {
                     AreaDamage(1);
                 }
