@@ -56,7 +56,7 @@ public class EnergySpotsFiller : MonoBehaviour {
 			finished = false;
 		}
 
-		if (triggered && energiesToCreate == 0) {//Calculates how many energy drops to create
+		if (triggered && !finished && energiesToCreate == 0) {//Calculates how many energy drops to create
 			if (Spots.Count > 1) {
 				float distanceCalc = Vector3.Distance(Spots[spotA].transform.position, Spots[spotB].transform.position) / minDistance;
 				// Truncated: spots 40 units apart give 40/16 = 2.5, so 2 drops. Spots closer than
@@ -92,14 +92,12 @@ public class EnergySpotsFiller : MonoBehaviour {
 
 		// Each segment starts again from the last drop created, not from the next spot, so
 		// leftover distance carries over.
-		if (energiesToCreate > 0 && energiesCreated >= energiesToCreate && spotB + 1 < Spots.Count) {//checks if there are more spots to check
+		if (triggered && !finished && energiesCreated >= energiesToCreate && spotB + 1 < Spots.Count) {//checks if there are more spots to check
 			spotA++;
 			spotB++;
 			energiesCreated = 0;
 			energiesToCreate = 0;
-		}
-
-		if (energiesToCreate > 0 && energiesCreated >= energiesToCreate && spotB + 1 >= Spots.Count) {//has reached the last spot
+		} else if (triggered && energiesCreated >= energiesToCreate && spotB + 1 >= Spots.Count) {//has reached the last spot
 			finished = true;
 		}
 	}

@@ -63,6 +63,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASegmentShorterThanOneStepGetsNoDropsAndTheTrailGoesOnToTheLastSpot()
+        {
+            var player = World(("AccretionDisk", 1));
+            Vector3 start = player.transform.position;
+            var filler = At("EnergySpotsFiller", start).AddComponent<EnergySpotsFiller>();
+            filler.dashEnergy = true;
+            filler.EnergyDash = Asset("EnergyDash", 1f);
+            foreach (float z in new[] { 20f, 30f, 78f, 126f })
+                filler.Spots.Add(At("Spot", start + new Vector3(0f, 0f, z)));
+            EngineLoop.RunFrames(10);
+
+            Assert.Equal(new[] { 30f, 46f, 62f, 78f, 94f, 110f }, Character3.EnergyDashList.Select(d => d.transform.position.z - start.z));
+            NoScriptExceptions();
+        }
+
+        [Fact]
         public void ContainersShowOneVariantAndTakenOrUnlockedItemsShowOnTheNextLoad()
         {
             GameObject armband = null, panelText = null;
