@@ -52,9 +52,8 @@ public class HexTileMaker2 : MonoBehaviour
                     RemoveInstantiator(Instantiator[i]);
 
                     } else {
-                        // The first marker out of range ends this frame's pass, and it stays in
-                        // the list.
-                        return;
+                        // A marker out of range is skipped, and it stays in the list.
+                        continue;
                     }
                 }
             }
