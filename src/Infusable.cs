@@ -14,9 +14,17 @@ public class Infusable : MonoBehaviour
     public GameObject SealProjectile;
     bool infused;
     float auraTimer;
+    bool meteorPressed;
     public bool reInfusable;
     public bool isSealArtifact;
     public bool isGiantSeal;
+
+    void Update()
+    {
+        if (Input.GetButton("Dash") && Input.GetButtonDown("Meteor")) {
+            meteorPressed = true;
+        }
+    }
 
     void FixedUpdate()
     {
@@ -45,9 +53,8 @@ public class Infusable : MonoBehaviour
 
             if (gameObject.name.Contains("Mineral")) {
                 
-                // GetButtonDown inside FixedUpdate can be missed when no physics step falls on the
-                // press frame.
-                if (Input.GetButton("Dash") && Input.GetButtonDown("Meteor"))
+                // The Dash+Meteor press is latched in Update so it is seen by the next physics step.
+                if (meteorPressed)
                 {
                     AuraEffect(0.25f);
                     InfuseEffect();
@@ -55,6 +62,8 @@ public class Infusable : MonoBehaviour
             }
 
         }
+
+        meteorPressed = false;
 
         if (isSealArtifact) { // The artifact is up
             if (transform.forward != Vector3.up) {
