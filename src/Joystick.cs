@@ -128,7 +128,6 @@ public class Joystick : MonoBehaviour, IDragHandler, IPointerUpHandler, IPointer
 
         if (cameraSwipeArea)
         {
-            touch = 0;
             touchRef = new Vector2(0, 0);
         }
     }
