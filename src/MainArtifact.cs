@@ -276,5 +276,9 @@ public class MainArtifact : MonoBehaviour
         {
             reset = true;
         }
+        if (delay <= 0)
+        {
+            this.startCounter = false;
+        }
     }
 }
