@@ -14,6 +14,7 @@ public class MiniGame2 : MonoBehaviour
     private int correctAnswers = 0;
     private float timer = 2f;
     private bool next = true;
+    private bool keyPressed = false;
     public GameObject EnergyBig;
     public GameObject ToDestroy;
     public GameObject DestroyEffect;
@@ -46,6 +47,15 @@ public class MiniGame2 : MonoBehaviour
                     Instantiate(Button[ran]);
                 }
             }            
+        }
+
+        // Key presses are read here, every frame, and handled in the next physics step.
+        if (Character3.extraMiniGame && !next && Input.anyKey)
+        {
+            if (Input.GetKeyDown(ButtonPressed[ran]) || PlayerPrefs.GetInt("AutoQteEnabled") > 0)
+            {
+                keyPressed = true;
+            }
         }
 
         if(correctAnswers >= 4)
@@ -115,22 +125,20 @@ public class MiniGame2 : MonoBehaviour
                 }                
             }
             
-            if (Input.anyKey)
+            if (keyPressed)
             {                
-                // GetKeyDown is read in FixedUpdate, so a press can be missed if no physics step
-                // runs in the frame it happens.
-                if (Input.GetKeyDown(ButtonPressed[ran]) || PlayerPrefs.GetInt("AutoQteEnabled") > 0)
-                {                    
-                    if (timer > 0 && !next)
+                // The press is recorded in Update, so one made in a frame without a physics step
+                // is still seen here.
+                keyPressed = false;
+                if (timer > 0 && !next)
+                {
+                    timer = 1;
+                    correctAnswers++;
+                    next = true;
+                    if (correctSound != null)
                     {
-                        timer = 1;
-                        correctAnswers++;
-                        next = true;
-                        if (correctSound != null)
-                        {
-                            audioSource.PlayOneShot(correctSound, 1f);
-                        }
-                    }                    
+                        audioSource.PlayOneShot(correctSound, 1f);
+                    }
                 }
             }
         }
@@ -142,5 +150,6 @@ public class MiniGame2 : MonoBehaviour
         Character3.extraMiniGame = false;
         timer = 2;
         next = true;
+        keyPressed = false;
     }
 }
