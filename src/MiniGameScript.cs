@@ -340,7 +340,7 @@ public class MiniGameScript : MonoBehaviour
         // hidden.
         if (accretion || particle || eventHorizon || singularity)
         {
-            if (!gotIt && PlayerPrefs.GetInt(ThisRuin) > 0)
+            if (!gotIt && !string.IsNullOrEmpty(ThisRuin) && PlayerPrefs.GetInt(ThisRuin) > 0)
             {
                 gotIt = true;
                 StartEffect.SetActive(false);
