@@ -33,9 +33,9 @@ public class MoonScript3 : MonoBehaviour
             // The division is integer division. For example, 3 moons give 0, 120 and 240, and 7
             // moons give steps of 51.
             angularPosition = 360 / MoonList.Count * MoonList.IndexOf(this.gameObject);
-            pointAroundPlayer.x = Character3.playerPosition.x + Mathf.Sin(angularPosition) * OrbitRadius * Time.deltaTime;
+            pointAroundPlayer.x = Character3.playerPosition.x + Mathf.Sin(angularPosition * Mathf.Deg2Rad) * OrbitRadius;
             pointAroundPlayer.y = Character3.playerPosition.y + height + Mathf.Sin(angularPosition * Time.deltaTime);
-            pointAroundPlayer.z = Character3.playerPosition.z + Mathf.Cos(angularPosition) * OrbitRadius * Time.deltaTime;
+            pointAroundPlayer.z = Character3.playerPosition.z + Mathf.Cos(angularPosition * Mathf.Deg2Rad) * OrbitRadius;
             // A factor of 1 makes the Lerp jump straight to the target point.
             transform.position = Vector3.Lerp(transform.position, pointAroundPlayer, OrbitSpeed);
         }
