@@ -38,8 +38,7 @@ public class ObstaclePathScript : MonoBehaviour
     public GameObject EndObject;
 
     void Awake() {
-        // Set only once, while destructableOffset is still 0, so later changes to it never shift
-        // destructible blocks.
+        // Initial value; refreshed from destructableOffset before each piece is generated.
         offsetVector = new Vector3(0, 0, destructableOffset);
     }
 
@@ -56,6 +55,7 @@ public class ObstaclePathScript : MonoBehaviour
 
             // Integer roll 0..34: 0-4 hole, 5-9 platform, 10-14 hard block, 15-19 wall jump... see
             // below; 15-19 and 25-34 are destructible blocks (15 in 35).
+            offsetVector = new Vector3(0, 0, destructableOffset);
             obstacle = Random.Range(0, 35);
 
             if (obstacle < 5) {
@@ -86,8 +86,8 @@ public class ObstaclePathScript : MonoBehaviour
                 destructableOffset = 0;
             }
 
-            // Destructible blocks do not advance the cursor, so several in a row stack at the same
-            // spot.
+            // Destructible blocks do not advance the cursor; one right after another sits 12
+            // further on, and a third in a row shares that spot.
             if (obstacle >= 15 && obstacle < 20) {
                 DestructableBlock.transform.position = transform.position + GeneratorPosition + offsetVector;
                 Instantiate(DestructableBlock);
