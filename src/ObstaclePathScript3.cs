@@ -83,9 +83,9 @@ public class ObstaclePathScript3 : MonoBehaviour
             ObjectToHide.SetActive(true);
         }
 
-        // offsetVector is built once here from offsets that are still zero; the destructable and
-        // totem branches change destructableOffset and totemOffset later, but this vector is never
-        // rebuilt, so spawns that add it keep a zero offset.
+        // offsetVector is built here from offsets that are still zero; the destructable and
+        // totem branches change destructableOffset and totemOffset later, and Update rebuilds
+        // this vector before each roll so later spawns follow the grown offsets.
         offsetVector = new Vector3(0, 0, destructableOffset + totemOffset);
         boxOffsetVector = new Vector3(boxSide, boxHeight, destructableOffset + boxesOffset);
         // Random.Range with int arguments excludes the maximum, so pathTotal falls in minRange to
@@ -289,6 +289,7 @@ public class ObstaclePathScript3 : MonoBehaviour
             // range, so a slice's width sets its odds. For example, boxes cover 48 to 78, 31 of 85
             // rolls.
             obstacle = UnityEngine.Random.Range(0, 85);
+            offsetVector = new Vector3(0, 0, destructableOffset + totemOffset);
 
             //==========HOLE PLATAFORM==========
             if (obstacle < 5)
