@@ -94,8 +94,8 @@ public class ObstaclePathScript4 : MonoBehaviour
         {
             ObjectToHide.SetActive(true);
         }
-        // Built here from fields that are still at their defaults. Update reuses this vector as it
-        // is and never rebuilds it.
+        // Built here from fields that are still at their defaults. Update rebuilds this vector
+        // before each placement.
         offsetVector = new Vector3(0f, 0f, destructableOffset + totemOffset);
         boxOffsetVector = new Vector3(boxSide, boxHeight, destructableOffset + boxesOffset);
         // The int overload of Random.Range excludes the upper bound, so the result is
@@ -289,6 +289,7 @@ public class ObstaclePathScript4 : MonoBehaviour
             // Values 0..84 choose the piece type. Each band's width sets its odds out of 85; for
             // example, boxes take 48..78, which is 31/85.
             obstacle = Random.Range(0, 85);
+            offsetVector = new Vector3(0f, 0f, destructableOffset + totemOffset);
             if (obstacle < 5)
             {
                 if (goForward == true)
