@@ -357,6 +357,7 @@ public class ObstaclePathScript5 : MonoBehaviour {
 					lastPillarPosition = UnderPillars.transform.position;
 				}
 			}
+			pillarCount++;
 
 			if (EnergyStill != null) {
 				EnergyStill.transform.position = transform.position + GeneratorPosition + energyStillOffset;
