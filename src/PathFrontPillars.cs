@@ -20,19 +20,24 @@ public class PathFrontPillars : MonoBehaviour
     float dustTimer;
     float dustHeightCorrection;
     bool start;
+    bool playerInside;
 
     public Material pillarGlowMaterial;
 
     private void Update()
     {
-        // An active Infusable starts the movement every frame; StartMoving only sets state, so
-        // repeating it is harmless.
+        // An active Infusable starts the movement once; StartMoving is not repeated after that.
         if (Infusable != null)
         {
-            if (Infusable.activeInHierarchy == true)
+            if (Infusable.activeInHierarchy == true && start == false)
             {
                 StartMoving();
             }
+        }
+
+        if (playerInside && start == false && Input.GetButton("Dash") && Input.GetButtonDown("Meteor"))
+        {
+            StartMoving();
         }
 
         if (start == true)
@@ -91,6 +96,7 @@ public class PathFrontPillars : MonoBehaviour
 
     private void FixedUpdate()
     {
+        playerInside = false;
         if (dustTimer > 0 && start == true)
         {
             // Counted down in FixedUpdate but checked in Update, so the 0.25 second interval
@@ -103,6 +109,7 @@ public class PathFrontPillars : MonoBehaviour
     {
         if (col.tag == "Player")
         {
+            playerInside = true;
             // Dash must be held and Meteor pressed on the same frame while the player is inside.
             if (Input.GetButton("Dash"))
             {
