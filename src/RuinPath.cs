@@ -24,6 +24,7 @@ public class RuinPath : MonoBehaviour
     private float height = 0;
 
     private bool startPath = false;
+    private bool playerInTrigger = false;
 
     public GameObject Checkpoint;
     public GameObject Infusable;
@@ -79,6 +80,13 @@ public class RuinPath : MonoBehaviour
     {
         // Activates ruin when Infusable is grabbed.
         if (Infusable != null && Infusable.activeInHierarchy)
+        {
+            StartPath();
+        }
+
+        // Holding Dash and pressing Meteor inside the trigger starts the path; the startPath
+        // check makes it fire only once.
+        if (playerInTrigger && Input.GetButton("Dash") && Input.GetButtonDown("Meteor") && !startPath)
         {
             StartPath();
         }
@@ -329,12 +337,16 @@ public class RuinPath : MonoBehaviour
     {
         if (col.tag == "Player")
         {
-            // Holding Dash and pressing Meteor inside the trigger starts the path; the startPath
-            // check makes it fire only once.
-            if(Input.GetButton("Dash") && Input.GetButtonDown("Meteor") && !startPath)
-            {
-                StartPath();
-            }
+            // Marks the player as inside; the button check runs in Update.
+            playerInTrigger = true;
+        }
+    }
+
+    private void OnTriggerExit(Collider col)
+    {
+        if (col.tag == "Player")
+        {
+            playerInTrigger = false;
         }
     }
 }
