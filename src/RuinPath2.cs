@@ -73,6 +73,7 @@ public class RuinPath2: MonoBehaviour
 		// target.
 		vectorValue = (new Vector3(targetPoint.x, transform.position.y, targetPoint.z) - transform.position).normalized;
 		transform.forward = vectorValue;
+		originalForward = transform.forward;
 
 		height = transform.position.y;
 		// Walks 500 units past the straight-line distance, so turns and detours still leave enough
@@ -86,7 +87,7 @@ public class RuinPath2: MonoBehaviour
 	{
 		// Activating Infusable from elsewhere starts the path even when the player has not
 		// triggered it.
-		if (this.Infusable != null && this.Infusable.activeInHierarchy)
+		if (this.Infusable != null && this.Infusable.activeInHierarchy && !startPath)
 		{
 			StartPath();
 		}
