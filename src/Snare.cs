@@ -16,7 +16,7 @@ public class Snare : MonoBehaviour
             Instantiate(ObjectToSpawn);
             for (int a = 0; a < 4; a++)
             {
-                offset.y = Character3.playerPosition.y;
+                offset.y = 0f;
                 // Arguments are reversed, so the value lies between -79 and 80; the four extra
                 // copies land around the predicted step.
                 ran1 = Random.Range(80, -80);
