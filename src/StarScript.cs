@@ -834,7 +834,7 @@ public class StarScript : MonoBehaviour {
                     TakeDamage(4);
                 }
 
-                if (col.transform.parent.name == "slash3(Clone)")
+                if (col.transform.parent != null && col.transform.parent.name == "slash3(Clone)")
                 {
                     TakeDamage(6, 3);
                 }
@@ -988,7 +988,7 @@ if(!Character3.TellingStory && col.name.Contains("SealInfusableMovable") && !Bos
 
         // A star becomes an item only while it is the enemy the player just dodged. An
         // EnemyDestroyer contact then finishes the conversion.
-        if (col.name.Contains("Itemfier") && Character3.EnemyDodged.transform == this.gameObject.transform)
+        if (col.name.Contains("Itemfier") && Character3.EnemyDodged != null && Character3.EnemyDodged.transform == this.gameObject.transform)
         {
 
             starToItem = true;
@@ -1126,7 +1126,7 @@ if(!Character3.TellingStory && col.name.Contains("SealInfusableMovable") && !Bos
                 damageTimer = 2f;
                 Character3.enemyOnAirTimer = 0.2f;
 
-                if(col.gameObject.transform.parent.name == "StarBlast(Clone)"){
+                if(col.gameObject.transform.parent != null && col.gameObject.transform.parent.name == "StarBlast(Clone)"){
                     damageTimer = 1.5f;
                 }
 
