@@ -8,13 +8,14 @@ public class UpDownMovement : MonoBehaviour
 
     void Awake()
     {
-    	// The step is fixed from deltaTime at Awake, so later frame rates change the speed.
+    	// The step is recomputed from deltaTime every frame in Update.
     	movement = new Vector3(0, 20 * Time.deltaTime, 0);
     }
 
     // Update is called once per frame
     void Update()
     {
+    	movement = new Vector3(0, 20 * Time.deltaTime, 0);
     	// Bounces between 10 units below and 0.25 above the player's height. isUp means it is
     	// currently moving down.
     	if(transform.position.y <= Character3.playerPosition.y - 10)
