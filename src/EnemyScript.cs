@@ -2818,7 +2818,7 @@ public class EnemyScript : MonoBehaviour
             // Only y is kept from the rotation, levelling an enemy left tilted by a launch.
             if (this.transform.localRotation.x != 0 || this.transform.localRotation.z != 0)
             {
-                resetedRotation.y = this.transform.localRotation.y;
+                resetedRotation = Quaternion.Euler(0f, this.transform.localEulerAngles.y, 0f);
                 this.transform.localRotation = resetedRotation;
             }
         }
