@@ -948,7 +948,7 @@ public class EnemyScript : MonoBehaviour
 
         // Flash time uses unscaled time, so the white flash ends even while the game is paused or
         // slowed.
-        if (flashTime < flashTimeBase || this.renderer1.material == outlinerWHITE)
+        if (flashTime < flashTimeBase || this.renderer1.sharedMaterial == outlinerWHITE)
         {
             if(!Flash)
             {
