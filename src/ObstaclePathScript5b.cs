@@ -314,6 +314,7 @@ public class ObstaclePathScript5b : MonoBehaviour {
 					lastPillarPosition = UnderPillars.transform.position;
 				}
 			}
+			pillarCount++;
 
 			if(EnergyStill != null){
 				EnergyStill.transform.position = transform.position + GeneratorPosition + energyStillOffset;
