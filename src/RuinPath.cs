@@ -79,7 +79,7 @@ public class RuinPath : MonoBehaviour
     private void Update()
     {
         // Activates ruin when Infusable is grabbed.
-        if (Infusable != null && Infusable.activeInHierarchy)
+        if (Infusable != null && Infusable.activeInHierarchy && !startPath)
         {
             StartPath();
         }
