@@ -13,6 +13,7 @@ public class RuinPath2: MonoBehaviour
 	private int randomObstacle;
 	private float height;
 	private bool startPath;
+	private bool playerInTrigger;
 	public GameObject Checkpoint;
 	private bool done;
 	private float offset;
@@ -88,6 +89,13 @@ public class RuinPath2: MonoBehaviour
 		// Activating Infusable from elsewhere starts the path even when the player has not
 		// triggered it.
 		if (this.Infusable != null && this.Infusable.activeInHierarchy && !startPath)
+		{
+			StartPath();
+		}
+
+		// Holding Dash and pressing Meteor inside the trigger starts the path; the press is read
+		// here, every frame.
+		if (playerInTrigger && Input.GetButton("Dash") && Input.GetButtonDown("Meteor") && !startPath)
 		{
 			StartPath();
 		}
@@ -300,10 +308,16 @@ public class RuinPath2: MonoBehaviour
 
 	private void OnTriggerStay(Collider col)
 	{
-		// Starts only while the player is inside the trigger, holds Dash and presses Meteor in the
-		// same frame.
-		if (col.tag == "Player" && Input.GetButton("Dash") && Input.GetButtonDown("Meteor") && !startPath) {
-				StartPath();
+		// Marks the player as inside; the button check runs in Update.
+		if (col.tag == "Player") {
+			playerInTrigger = true;
+		}
+	}
+
+	private void OnTriggerExit(Collider col)
+	{
+		if (col.tag == "Player") {
+			playerInTrigger = false;
 		}
 	}
 }
