@@ -42,6 +42,7 @@ public class MiniGameScript : MonoBehaviour
     private float timerSet = 0.8f; //Reset timer to get more time to press the buttons
     private Vector3 pedestalOffset = new Vector3(0f, 0f, -6f);
     private string ThisRuin; //Stores the name of the Ruin PlayerPref this miniGame handles
+    private bool playerInTrigger; //Player is inside the trigger; the button check runs in Update
 
     private Vector3 direction;
     private Vector3 toTop;
@@ -106,6 +107,11 @@ public class MiniGameScript : MonoBehaviour
     {
         // Showing the Infusable panel is a second way to start, besides the trigger input.
         if (Infusable.activeInHierarchy)
+        {
+            StartMiniGame();
+        }
+
+        if (playerInTrigger && Input.GetButton("Dash") && Input.GetButtonDown("Meteor"))
         {
             StartMiniGame();
         }
@@ -445,11 +451,19 @@ public class MiniGameScript : MonoBehaviour
     //Start the trial by holding Dash and pressing Meteor while on proper trigger
     void OnTriggerStay(Collider col)
     {
-        // Dash must be held, and Meteor must be pressed on this frame, while the player stays in
-        // the trigger.
-        if(col.tag == "Player" && Input.GetButton("Dash") && Input.GetButtonDown("Meteor"))
+        // Dash must be held, and Meteor must be pressed on a frame, while the player stays in
+        // the trigger; the press is read in Update.
+        if(col.tag == "Player")
         {
-            StartMiniGame();
+            playerInTrigger = true;
+        }
+    }
+
+    void OnTriggerExit(Collider col)
+    {
+        if(col.tag == "Player")
+        {
+            playerInTrigger = false;
         }
     }
 }
