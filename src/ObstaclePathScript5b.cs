@@ -8,6 +8,7 @@ public class ObstaclePathScript5b : MonoBehaviour {
 	public bool Ruin3;
 	public bool Ruin4;
 	bool playerStarted = false;
+	bool meteorPressed, meteorPressedInStep;
 	private bool end;
 
 	private int pillarCount = 0;
@@ -190,6 +191,8 @@ public class ObstaclePathScript5b : MonoBehaviour {
 	}
 
 	void Update () {
+		// The Dash+Meteor press is latched here and handed to the next physics step.
+		if(Input.GetButton("Dash") && Input.GetButtonDown("Meteor")){meteorPressed = true;}
 		if(turnsLimit > 0 && playerStarted){
 			// Keeps signalling take-off every frame while building is under way.
 			if(!cliffJointPositioned || obstaclesGenerated > obstaclesToGenerate){
@@ -586,6 +589,8 @@ public class ObstaclePathScript5b : MonoBehaviour {
 
 	void FixedUpdate ()
 	{
+		meteorPressedInStep = meteorPressed;
+		meteorPressed = false;
 		if(soundTimer > 0f){
 			soundTimer -= Time.deltaTime;
 		}
@@ -597,11 +602,12 @@ public class ObstaclePathScript5b : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Starts only while the player is inside, holding Dash and pressing Meteor in the same frame.
+	/// Starts only while the player is inside and has pressed Meteor while holding Dash since the
+	/// last physics step.
 	/// The effects fire once, before playerStarted is set.
 	/// </summary>
 	void OnTriggerStay (Collider col){
-		if(col.tag == "Player" && Input.GetButton("Dash") && Input.GetButtonDown("Meteor")){
+		if(col.tag == "Player" && meteorPressedInStep){
 			if(!playerStarted && whiteCubeEffect != null && whiteCubeEffect2 != null && whiteCube != null){
 				if(Ruin2 && PlayerPrefs.GetInt("Ruin2") == 0 || Ruin3 && PlayerPrefs.GetInt("Ruin3") == 0 || Ruin4 && PlayerPrefs.GetInt("Ruin4") == 0 || !Ruin2 && !Ruin3 && !Ruin4){
 					whiteCubeEffect.transform.position = whiteCube.transform.position;
