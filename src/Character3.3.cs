@@ -7,6 +7,11 @@ public partial class Character3 : MonoBehaviour {
 
 	private void Update () {
 
+		// The Dash+Meteor press is latched here so the next physics step sees it.
+		if (Input.GetButton ("Dash") && Input.GetButtonDown ("Meteor")) {
+			meteorPressed = true;
+		}
+
 		// While mounted, the animator is frozen on one pose and disabled. Dash + Meteor is the way
 		// to get off.
 		if (EnemyMounted != null) {

@@ -334,7 +334,7 @@ public partial class Character3 : MonoBehaviour
         {
             wallBreakerInterractionReminder.SetActive(true);
 
-            if (Input.GetButton("Dash") && Input.GetButtonDown("Meteor"))
+            if (meteorPressed)
             {
                 if (chest == false && chestScript == false)
                 {
@@ -1442,6 +1442,7 @@ EnemyMounted != null)
             Instantiate(ChargingEffect4);
         }
 
+        meteorPressed = false;
     }
 
 }

@@ -403,6 +403,7 @@ public partial class Character3 : MonoBehaviour
 	bool respawnRoutine2;
 	bool PlayerDefeatedCalled;
 	float interactTimer;
+	bool meteorPressed;
 	float enemyRespawnInteractTimer;
 	bool tookDamage;
 	bool canTriggerNoDamageMessage;

@@ -264,6 +264,7 @@ namespace Game.Tests
             EngineLoop.Frame(0.02f);
             Input.SetButton("Dash", false);
             Input.SetButton("Meteor", false);
+            EngineLoop.Frame(0.02f);                                 // the next physics step takes the press
             Assert.True(Character3.extraMiniGame);
 
             var codes = new Dictionary<string, KeyCode> { ["up"] = KeyCode.UpArrow, ["left"] = KeyCode.LeftArrow, ["right"] = KeyCode.RightArrow };

@@ -216,6 +216,7 @@ namespace Game.Tests
             EngineLoop.Frame();
             Press("Meteor");
             Input.SetButton("Dash", false);
+            EngineLoop.Frame();                                      // the next physics step takes the press
             Assert.True(player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Armature|Buck"));
             player.Buck1(); EngineLoop.Frame();
             player.Buck2(); EngineLoop.Frame();

@@ -165,6 +165,7 @@ namespace Game.Tests
             EngineLoop.RunFrames(1);
             Input.SetButton("Dash", false);
             Input.SetButton("Meteor", false);
+            EngineLoop.RunFrames(1);                                 // the next physics step takes the press
             Assert.True(player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Armature|Buck"));
             player.Buck1();
             EngineLoop.RunFrames(1);
