@@ -215,10 +215,11 @@ namespace Game.Tests
             Placeholders.Fill(trial);
             EngineLoop.RunFrames(2);
 
-            // Dash held and Meteor pressed inside the spot's trigger starts the trial.
+            // Dash held and Meteor pressed inside the spot's trigger starts the trial, also on a
+            // frame that has no physics step.
             Input.SetButton("Dash", true);
             Input.SetButton("Meteor", true);
-            EngineLoop.Frame(0.02f);
+            EngineLoop.Frame(0.005f);
             Input.SetButton("Dash", false);
             Input.SetButton("Meteor", false);
             Assert.True(Character3.miniGame);
@@ -258,10 +259,11 @@ namespace Game.Tests
             game.EnergyBig = Placeholders.Prefab("EnergyBig");
             EngineLoop.RunFrames(3);
 
-            // Inside the wall breaker, Dash + Meteor starts the quick-time game.
+            // Inside the wall breaker, Dash + Meteor starts the quick-time game, also when pressed
+            // on a frame that has no physics step.
             Input.SetButton("Dash", true);
             Input.SetButton("Meteor", true);
-            EngineLoop.Frame(0.02f);
+            EngineLoop.Frame(0.005f);
             Input.SetButton("Dash", false);
             Input.SetButton("Meteor", false);
             EngineLoop.Frame(0.02f);                                 // the next physics step takes the press
