@@ -150,16 +150,16 @@ public class BossScript : MonoBehaviour
     {
         // Height the boss must pass while rising for sealing; e.g. a boss at y 20 is sealed once
         // above y 120.
-        targetHeight = base.transform.position.y + 100f;
-        anim = base.GetComponent<Animator>();
-        audioSource = base.GetComponent<AudioSource>();
+        targetHeight = transform.position.y + 100f;
+        anim = GetComponent<Animator>();
+        audioSource = GetComponent<AudioSource>();
         targetPosition = Character3.playerPosition;
-        targetPosition.y = base.transform.position.y;
+        targetPosition.y = transform.position.y;
         // Within 4 units the direction is near zero and normalizing it would give an unusable
         // forward vector.
-        if (Vector3.Distance(base.transform.position, targetPosition) > 4f)
+        if (Vector3.Distance(transform.position, targetPosition) > 4f)
         {
-            base.transform.forward = (targetPosition - base.transform.position).normalized;
+            transform.forward = (targetPosition - transform.position).normalized;
         }
         // Stars stay hidden until the attack cycle decides otherwise.
         HiddenStar = true;
@@ -176,19 +176,19 @@ public class BossScript : MonoBehaviour
         {
             // Phoenix stages take their star count from the root name; a root matching none leaves
             // it at 0, so the first star check defeats the boss.
-            if (base.transform.root.name.Contains("AshesBossStage1"))
+            if (transform.root.name.Contains("AshesBossStage1"))
             {
                 bossStarCount = 2;
             }
-            if (base.transform.root.name.Contains("AshesBossStage2"))
+            if (transform.root.name.Contains("AshesBossStage2"))
             {
                 bossStarCount = 1;
             }
-            if (base.transform.root.name.Contains("AshesBossStage3"))
+            if (transform.root.name.Contains("AshesBossStage3"))
             {
                 bossStarCount = 2;
             }
-            if (base.transform.root.name.Contains("AshesBossStage4"))
+            if (transform.root.name.Contains("AshesBossStage4"))
             {
                 bossStarCount = 2;
             }
@@ -201,12 +201,12 @@ public class BossScript : MonoBehaviour
         // the effect exists.
         if (dissolveBossEffect)
         {
-            DissolveEffect.transform.position = base.transform.position;
+            DissolveEffect.transform.position = transform.position;
             BossDissolveEffect = Instantiate(DissolveEffect);
         }
         if (BossDissolveEffect != null)
         {
-            Destroy(base.gameObject);
+            Destroy(gameObject);
         }
         // A new seal resets the layout and restarts the 8 second settle window before seals count
         // as placed.
@@ -234,7 +234,7 @@ public class BossScript : MonoBehaviour
         // boss; done once.
         if (scutum && !scutumPlatformsDone)
         {
-            ScutumPlatform.transform.position = base.transform.position - scutumPlatformPositionCorrection;
+            ScutumPlatform.transform.position = transform.position - scutumPlatformPositionCorrection;
             scutumPlatforms = Instantiate(ScutumPlatform);
             if (scutumPlatforms != null)
             {
@@ -247,18 +247,18 @@ public class BossScript : MonoBehaviour
             // is broadcast yet.
             targetPosition = ScutumPlatformMovement.scutumPlatformPosition + scutumPlatformPositionCorrection;
             speed = 150;
-            base.transform.position = Vector3.MoveTowards(base.transform.position, targetPosition, speed * Time.deltaTime);
+            transform.position = Vector3.MoveTowards(transform.position, targetPosition, speed * Time.deltaTime);
             // Turning is skipped within 50 units so the boss does not spin when the player is
             // close underneath.
-            if (Vector3.Distance(base.transform.position, Character3.playerPosition) > 50f)
+            if (Vector3.Distance(transform.position, Character3.playerPosition) > 50f)
             {
-                Vector3 toPlayer = Character3.playerPosition - base.transform.position;
+                Vector3 toPlayer = Character3.playerPosition - transform.position;
                 // Flattening keeps the boss upright while it faces the player.
                 toPlayer.y = 0f;
-                base.transform.forward = toPlayer;
+                transform.forward = toPlayer;
             }
         }
-        if (base.transform.root.name.Contains("AshesBossStage1") && (delay > 0f || Character3.TellingStory || CameraFollow3.EyecatcherTimer > 0f))
+        if (transform.root.name.Contains("AshesBossStage1") && (delay > 0f || Character3.TellingStory || CameraFollow3.EyecatcherTimer > 0f))
         {
             bossAttackPoint.SetActive(false);
         }
@@ -273,7 +273,7 @@ public class BossScript : MonoBehaviour
             }
             if (vulpecula || scutum || phoenix)
             {
-                if (stage == 1 && !base.transform.root.name.Contains("AshesBossStage1"))
+                if (stage == 1 && !transform.root.name.Contains("AshesBossStage1"))
                 {
                     HiddenStar = true;
                 }
@@ -295,12 +295,12 @@ public class BossScript : MonoBehaviour
             {
                 HiddenStar = true;
             }
-            else if (base.transform.root.name.Contains("AshesBossStage1"))
+            else if (transform.root.name.Contains("AshesBossStage1"))
             {
                 HiddenStar = false;
             }
             // Stars are revealed while a dodge against this boss slows time.
-            if (Character3.EnemyDodged != null && (vulpecula || base.transform.root.name.Contains("AshesBossStage1")) && Character3.EnemyDodged.transform.root == base.gameObject.transform && Time.timeScale < 1f)
+            if (Character3.EnemyDodged != null && (vulpecula || transform.root.name.Contains("AshesBossStage1")) && Character3.EnemyDodged.transform.root == gameObject.transform && Time.timeScale < 1f)
             {
                 HiddenStar = false;
             }
@@ -308,25 +308,25 @@ public class BossScript : MonoBehaviour
             {
                 // Keeps only yaw; a rotation built from the current yaw alone is assigned back
                 // so tilt from physics does not persist.
-                if (base.transform.localRotation.x != 0f || base.transform.localRotation.z != 0f)
+                if (transform.localRotation.x != 0f || transform.localRotation.z != 0f)
                 {
-                    resetedRotation = Quaternion.Euler(0f, base.transform.localEulerAngles.y, 0f);
-                    base.transform.localRotation = resetedRotation;
+                    resetedRotation = Quaternion.Euler(0f, transform.localEulerAngles.y, 0f);
+                    transform.localRotation = resetedRotation;
                 }
-                if (base.transform.root.name.Contains("AshesBossStage2"))
+                if (transform.root.name.Contains("AshesBossStage2"))
                 {
-                    targetPosition = base.transform.position;
+                    targetPosition = transform.position;
                     // Stage 2 rises by offset each frame until above y 1300, then drifts forward
                     // along +z.
-                    if (base.transform.position.y < 1300f)
+                    if (transform.position.y < 1300f)
                     {
                         targetPosition.y += 1300f;
-                        base.transform.position = Vector3.MoveTowards(base.transform.position, base.transform.position + offset, speed * Time.deltaTime);
+                        transform.position = Vector3.MoveTowards(transform.position, transform.position + offset, speed * Time.deltaTime);
                     }
-                    base.transform.forward = Vector3.forward;
+                    transform.forward = Vector3.forward;
                     targetPosition.z -= 10f;
                     speed = 150;
-                    base.transform.position = Vector3.MoveTowards(base.transform.position, base.transform.position + ashesForward, speed * Time.deltaTime);
+                    transform.position = Vector3.MoveTowards(transform.position, transform.position + ashesForward, speed * Time.deltaTime);
                 }
                 // Stage switching: after more than 3 attack1 plays go to stage 2, after more than
                 // 29 attack2 counts go back to stage 1.
@@ -344,7 +344,7 @@ public class BossScript : MonoBehaviour
                         attack1Total = 0;
                         StarCheck();
                         stageTimer = 1f;
-                        if (base.transform.root.name.Contains("AshesBossStage4"))
+                        if (transform.root.name.Contains("AshesBossStage4"))
                         {
                             // Stage 4 waits 15 seconds after entering stage 2.
                             stageTimer = 15f;
@@ -359,7 +359,7 @@ public class BossScript : MonoBehaviour
                 {
                     // Lunges toward the marked target only while attack1 plays and canMove is set;
                     // NonDeflectableAttack1 clears canMove to end the lunge.
-                    if (stage == 1 && anim.GetCurrentAnimatorStateInfo(0).IsName("Armature|attack1") && !base.transform.root.name.Contains("AshesBossStage2") && (vulpecula || phoenix) && targetPosition != Vector3.zero && canMove)
+                    if (stage == 1 && anim.GetCurrentAnimatorStateInfo(0).IsName("Armature|attack1") && !transform.root.name.Contains("AshesBossStage2") && (vulpecula || phoenix) && targetPosition != Vector3.zero && canMove)
                     {
                         if (vulpecula)
                         {
@@ -371,18 +371,18 @@ public class BossScript : MonoBehaviour
                         }
                         // Moves from the attack point's offset rather than the boss pivot, so the
                         // attack point leads the lunge.
-                        Vector3 movePosition = base.transform.position - bossAttackPoint.transform.localPosition;
-                        movePosition.y = base.transform.position.y;
-                        if (base.transform.root.name.Contains("AshesBossStage1"))
+                        Vector3 movePosition = transform.position - bossAttackPoint.transform.localPosition;
+                        movePosition.y = transform.position.y;
+                        if (transform.root.name.Contains("AshesBossStage1"))
                         {
                             movePosition.y = Character3.startPosition.y;
                             bossAttackPoint.SetActive(true);
                             targetPosition = Character3.playerPosition;
                             GroundMark.transform.position = targetPosition + offset2;
                             Instantiate(GroundMark);
-                            targetPosition.y = base.transform.position.y;
+                            targetPosition.y = transform.position.y;
                         }
-                        base.transform.position = Vector3.MoveTowards(movePosition, targetPosition, speed * Time.deltaTime);
+                        transform.position = Vector3.MoveTowards(movePosition, targetPosition, speed * Time.deltaTime);
                     }
                 }
                 if ((vulpecula && stage == 2 && anim.GetCurrentAnimatorStateInfo(0).IsName("Armature|attack3")) || orion)
@@ -390,12 +390,12 @@ public class BossScript : MonoBehaviour
                     if (orion)
                     {
                         targetPosition = Character3.playerPosition;
-                        targetPosition.y = base.transform.position.y;
+                        targetPosition.y = transform.position.y;
                     }
                     // Turns only beyond 90 units to avoid jitter when the target is close.
-                    if (Vector3.Distance(base.transform.position, targetPosition) > 90f)
+                    if (Vector3.Distance(transform.position, targetPosition) > 90f)
                     {
-                        base.transform.forward = (targetPosition - base.transform.position).normalized;
+                        transform.forward = (targetPosition - transform.position).normalized;
                     }
                 }
                 // destroyCalled stops new attacks once defeat has started.
@@ -408,12 +408,12 @@ public class BossScript : MonoBehaviour
                         if (vulpecula || phoenix)
                         {
                             targetPosition = Character3.playerPosition;
-                            targetPosition.y = base.transform.position.y;
+                            targetPosition.y = transform.position.y;
                             GroundMark.transform.position = targetPosition + offset2;
                             Instantiate(GroundMark);
-                            if (Vector3.Distance(base.transform.position, targetPosition) > 70f && !base.transform.root.name.Contains("AshesBossStage2"))
+                            if (Vector3.Distance(transform.position, targetPosition) > 70f && !transform.root.name.Contains("AshesBossStage2"))
                             {
-                                base.transform.forward = (targetPosition - base.transform.position).normalized;
+                                transform.forward = (targetPosition - transform.position).normalized;
                             }
                         }
                         if (soundTimer <= 0f)
@@ -471,26 +471,26 @@ public class BossScript : MonoBehaviour
             canMove = false;
             if (orion)
             {
-                Fracture.transform.position = base.transform.position;
+                Fracture.transform.position = transform.position;
                 Instantiate(Fracture);
             }
             StarCheck();
         }
         // Defeat on sealing, on no stars left while not recounting, or on enough stars destroyed;
         // stage 4 defeats only by sealing or through StarCheck.
-        if (bossInPlaceForSealing || ((Star.Count < 1 && !countingStars) || starsDestroyed >= bossStarCount) && (!base.transform.root.name.Contains("AshesBossStage4") && !destroyCalled))
+        if (bossInPlaceForSealing || ((Star.Count < 1 && !countingStars) || starsDestroyed >= bossStarCount) && (!transform.root.name.Contains("AshesBossStage4") && !destroyCalled))
         {
             BossDefeated();
         }
         // With all seals gathered the animation freezes and the boss rises until sealing
         // completes.
-        if (base.transform.position.y <= targetHeight && SealsAroundBoss.Count >= numberOfSealsToBeDefeated)
+        if (transform.position.y <= targetHeight && SealsAroundBoss.Count >= numberOfSealsToBeDefeated)
         {
             anim.speed = 0f;
             anim.Play("Armature|hit");
             if (targetHeight == 0f)
             {
-                targetHeight = base.transform.position.y + 100f;
+                targetHeight = transform.position.y + 100f;
             }
             MoveBossUpInTheAir();
         }
@@ -517,7 +517,7 @@ public class BossScript : MonoBehaviour
         // otherwise.
         if (CameraFollow3.EyecatcherTimer > 0f)
         {
-            if (base.transform.root.name.Contains("AshesBossStage1"))
+            if (transform.root.name.Contains("AshesBossStage1"))
             {
                 delay = 3f;
                 return;
@@ -570,7 +570,7 @@ public class BossScript : MonoBehaviour
                 Shards.transform.position = bossAttackPoint.transform.position;
             }
             Shards.transform.position = bossAttackPoint.transform.position;
-            Shards.transform.forward = base.transform.forward;
+            Shards.transform.forward = transform.forward;
             Instantiate(Shards);
         }
         else
@@ -599,7 +599,7 @@ public class BossScript : MonoBehaviour
             targetPosition = StepPrediction.playerNextPosition;
             if (!phoenix)
             {
-                targetPosition.y = base.transform.position.y;
+                targetPosition.y = transform.position.y;
             }
             GroundMark.transform.position = targetPosition;
             Instantiate(GroundMark);
@@ -627,7 +627,7 @@ public class BossScript : MonoBehaviour
         targetPosition = StepPrediction.playerNextPosition;
         if (!phoenix)
         {
-            targetPosition.y = base.transform.position.y;
+            targetPosition.y = transform.position.y;
         }
         GroundMark.transform.position = targetPosition;
         Instantiate(GroundMark);
@@ -646,7 +646,7 @@ public class BossScript : MonoBehaviour
     public void ShieldUp()
     {
         Shield.transform.position = Vector3.zero;
-        Instantiate(Shield, base.transform);
+        Instantiate(Shield, transform);
     }
 
     /// <summary>
@@ -655,7 +655,7 @@ public class BossScript : MonoBehaviour
     private void ShardVolley(GameObject spawn, int variation = 20)
     {
         targetPosition = StepPrediction.playerNextPosition;
-        targetPosition.y = base.transform.position.y;
+        targetPosition.y = transform.position.y;
         if (vulpecula || phoenix || orion)
         {
             if (phoenix)
@@ -695,7 +695,7 @@ public class BossScript : MonoBehaviour
     private void ShardVolley2(GameObject spawn, int variation = 20)
     {
         targetPosition = StepPrediction.playerNextPosition;
-        targetPosition.y = base.transform.position.y;
+        targetPosition.y = transform.position.y;
         randomVector.x = UnityEngine.Random.Range(-variation, variation);
         randomVector.y = UnityEngine.Random.Range(-variation, variation);
         randomVector.z = UnityEngine.Random.Range(-variation, variation);
@@ -754,7 +754,7 @@ public class BossScript : MonoBehaviour
         targetPosition = StepPrediction.playerNextPosition;
         if (!phoenix)
         {
-            targetPosition.y = base.transform.position.y;
+            targetPosition.y = transform.position.y;
         }
         GroundMark.transform.position = targetPosition;
         Instantiate(GroundMark);
@@ -787,7 +787,7 @@ public class BossScript : MonoBehaviour
             CountStars();
             return;
         }
-        if (!base.transform.root.name.Contains("AshesBossStage4"))
+        if (!transform.root.name.Contains("AshesBossStage4"))
         {
             BossDefeated();
             return;
@@ -824,7 +824,7 @@ public class BossScript : MonoBehaviour
         audioSource.PlayOneShot(bossDefeated, 1f);
         Star.Clear();
         countingStars = true;
-        if (base.transform.root.name.Contains("AshesBossStage4"))
+        if (transform.root.name.Contains("AshesBossStage4"))
         {
             DestroySeals();
         }
@@ -835,7 +835,7 @@ public class BossScript : MonoBehaviour
 
     private void GroundMarkSequence()
     {
-        Vector3 start = base.transform.position;
+        Vector3 start = transform.position;
         Vector3 direction = (targetPosition - start).normalized;
         // Splits the path into 8 equal steps and places 9 marks, both ends included; e.g. 80 units
         // apart gives a mark every 10 units.
@@ -890,8 +890,8 @@ public class BossScript : MonoBehaviour
             OrganizeSealArtifactsAround();
             // The interpolation factor is usually above 1, so the boss climbs about one unit per
             // frame.
-            base.transform.position = Vector3.Lerp(base.transform.position, base.transform.position + Vector3.up, speed * 100f * Time.deltaTime);
-            if (base.transform.position.y > targetHeight)
+            transform.position = Vector3.Lerp(transform.position, transform.position + Vector3.up, speed * 100f * Time.deltaTime);
+            if (transform.position.y > targetHeight)
             {
                 bossInPlaceForSealing = true;
             }
@@ -906,12 +906,12 @@ public class BossScript : MonoBehaviour
         float angleStep = 360f / SealsAroundBoss.Count;
         for (int i = 1; i <= SealsAroundBoss.Count; i++)
         {
-            Vector3 sealTarget = base.transform.position;
+            Vector3 sealTarget = transform.position;
             int index = i - 1;
             // The factor converts degrees to radians for Sin and Cos.
-            sealTarget.x += Mathf.Sin((angleStep * index + allignWithTheSunAngle) * 0.017453292f) * sealsRadius;
+            sealTarget.x += Mathf.Sin((angleStep * index + allignWithTheSunAngle) * Mathf.Deg2Rad) * sealsRadius;
             sealTarget.y += sealsHeight;
-            sealTarget.z += Mathf.Cos((angleStep * index + allignWithTheSunAngle) * 0.017453292f) * sealsRadius;
+            sealTarget.z += Mathf.Cos((angleStep * index + allignWithTheSunAngle) * Mathf.Deg2Rad) * sealsRadius;
             if (SealsAroundBoss[index] != null)
             {
                 Vector3 sealPosition = SealsAroundBoss[index].transform.position;

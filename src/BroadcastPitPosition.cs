@@ -18,7 +18,7 @@ public class BroadcastPitPosition : MonoBehaviour
         if (Pit == null)
         {
             Character3.pitPosition = Vector3.zero;
-            Destroy(base.gameObject);
+            Destroy(gameObject);
         }
     }
 }

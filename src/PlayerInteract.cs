@@ -32,11 +32,11 @@ public class PlayerInteract : MonoBehaviour
             int angle = 360 / numberOfSpawns;
             for (int i = 1; i <= numberOfSpawns; i++)
             {
-                // 0.017453292 converts degrees to radians; sine on X and cosine on Z puts each
+                // The angle is in degrees; sine on X and cosine on Z puts each
                 // point on a horizontal circle.
-                pointAroundPlayer.x = Character3.playerPosition.x + Mathf.Sin(angle * i * 0.017453292f) * radius;
+                pointAroundPlayer.x = Character3.playerPosition.x + Mathf.Sin(angle * i * Mathf.Deg2Rad) * radius;
                 pointAroundPlayer.y = Character3.playerPosition.y;
-                pointAroundPlayer.z = Character3.playerPosition.z + Mathf.Cos(angle * i * 0.017453292f) * radius;
+                pointAroundPlayer.z = Character3.playerPosition.z + Mathf.Cos(angle * i * Mathf.Deg2Rad) * radius;
                 Spawn.transform.position = pointAroundPlayer;
                 Instantiate(Spawn);
                 if (makeSound && spawnSound != null)
