@@ -1142,7 +1142,7 @@ public partial class Character3 : MonoBehaviour
             PlayerPrefs.SetInt("Armband", 1);
 
             // The artifact is parented, then given the spot's pose, so it follows that spot.
-            armbandArtifact = Instantiate(ArmbandArtifactPrefab) as GameObject;
+            armbandArtifact = Instantiate(ArmbandArtifactPrefab);
             Destroy(col.gameObject);
 
             armbandArtifact.transform.SetParent(ArmbandSpot.transform);

@@ -128,7 +128,7 @@ public class ObstacleRise : MonoBehaviour
             // Zeroing the prefab position makes the dust spawn at this object's origin, since it
             // is created as a child.
             Dust.transform.position = new Vector3(0, 0, 0);
-            GameObject obj = Instantiate(Dust, this.transform) as GameObject;
+            Instantiate(Dust, this.transform);
         }
     }
 }

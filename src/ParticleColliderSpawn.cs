@@ -65,11 +65,11 @@ public class ParticleColliderSpawn : MonoBehaviour
                                     SpawnObject.transform.forward = Vector3.up;
                                 }
 
-                                GameObject obj = Instantiate(SpawnObject) as GameObject;
+                                Instantiate(SpawnObject);
                                 if (HitEffect != null)
                                 {
                                     HitEffect.transform.position = pos + heightCorrection;
-                                    GameObject obj2 = Instantiate(HitEffect) as GameObject;
+                                    Instantiate(HitEffect);
                                 }
 
                                 shard = true;

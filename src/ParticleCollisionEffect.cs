@@ -31,7 +31,7 @@ public class ParticleCollisionEffect : MonoBehaviour
                 {
                     if (other.tag == "Structure")
                     {
-                        GameObject obj2 = Instantiate(Shards, pos, this.transform.rotation) as GameObject;
+                        Instantiate(Shards, pos, this.transform.rotation);
                         shard = true;
                     }
                 }

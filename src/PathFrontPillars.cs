@@ -65,12 +65,12 @@ public class PathFrontPillars : MonoBehaviour
                         Vector3 height = LeftPillar.transform.position;
                         height.y = dustHeightCorrection;
                         StepDust.transform.position = height;
-                        GameObject obj = Instantiate(StepDust) as GameObject;
+                        Instantiate(StepDust);
 
                         height = RightPillar.transform.position;
                         height.y = dustHeightCorrection;
                         StepDust.transform.position = height;
-                        GameObject obj2 = Instantiate(StepDust) as GameObject;
+                        Instantiate(StepDust);
                     }
 
                 }

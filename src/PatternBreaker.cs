@@ -244,19 +244,19 @@ public class PatternBreaker : MonoBehaviour
     {
         PatternBreakerObject.transform.position = this.transform.position;
         PatternBreakerObject.transform.rotation = Quaternion.Euler(0, 45, 0);
-        GameObject obj = Instantiate(PatternBreakerObject) as GameObject;
+        Instantiate(PatternBreakerObject);
 
         PatternBreakerObject.transform.position = this.transform.position;
         PatternBreakerObject.transform.rotation = Quaternion.Euler(0, 135, 0);
-        GameObject obj2 = Instantiate(PatternBreakerObject) as GameObject;
+        Instantiate(PatternBreakerObject);
 
         PatternBreakerObject.transform.position = this.transform.position;
         PatternBreakerObject.transform.rotation = Quaternion.Euler(0, -45, 0);
-        GameObject obj3 = Instantiate(PatternBreakerObject) as GameObject;
+        Instantiate(PatternBreakerObject);
 
         PatternBreakerObject.transform.position = this.transform.position;
         PatternBreakerObject.transform.rotation = Quaternion.Euler(0, -135, 0);
-        GameObject obj4 = Instantiate(PatternBreakerObject) as GameObject;
+        Instantiate(PatternBreakerObject);
     }
 
     void PatternBreak()
@@ -283,6 +283,6 @@ public class PatternBreaker : MonoBehaviour
         // Multiplies onto the rotation stored in the prefab, so with an unmatched m1 the offsets
         // build up from one burst to the next.
         PatternBreakerObject.transform.rotation *= Quaternion.Euler(0, 45, 0);
-        GameObject obj = Instantiate(PatternBreakerObject) as GameObject;
+        Instantiate(PatternBreakerObject);
     }
 }
