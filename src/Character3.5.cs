@@ -233,8 +233,8 @@ public partial class Character3 : MonoBehaviour
         }
 
         // ~1024 clears bit 10, so every layer except layer 10 is hit.
-        int randomMask = 1024;
-        randomMask = ~randomMask;
+        int environmentMask = 1024;
+        environmentMask = ~environmentMask;
 
         Vector3 origin = aimPoint.transform.position;
         aimPoint.transform.forward = MainCamera.forward;
@@ -242,7 +242,7 @@ public partial class Character3 : MonoBehaviour
         // player's aim point along the camera's line of sight.
         cameraAimDir = (aimPoint.transform.position - MainCamera.position).normalized;
         RaycastHit hit;
-        if (Physics.Raycast(origin, cameraAimDir, out hit, Mathf.Infinity, randomMask))
+        if (Physics.Raycast(origin, cameraAimDir, out hit, Mathf.Infinity, environmentMask))
         {
             if (hit.collider.gameObject.name != "EnemyBarrier" && hit.collider.gameObject.name != "Quad (1)" && hit.collider.gameObject.name != "Quad (2)" && hit.collider.gameObject.name != "Quad (3)" && hit.collider.gameObject.name != "CheckPointObject (2)" && hit.collider.gameObject.name != "PillarsEntrace" && hit.collider.gameObject.name != "TradePoint" && !hit.collider.gameObject.name.Contains("SealInfusable") && !hit.collider.gameObject.transform.root.name.Contains("Remodel4"))
             {
