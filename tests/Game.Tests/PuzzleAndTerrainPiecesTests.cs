@@ -467,7 +467,7 @@ namespace Game.Tests
             NoScriptExceptions();
         }
 
-        // ---- job 26: TileScript, HexPlate, PlateScript (CollectablesCurve's Update is empty: nothing runs) ----
+        // ---- job 26: TileScript, HexPlate, PlateScript ----
 
         static GameObject Breakable<T>(string name, float size) where T : MonoBehaviour
         {
