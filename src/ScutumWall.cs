@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ScutumWall : MonoBehaviour
 {
-	private int num = 10;
+	private int variantCount = 10;
     private int ran;
     private GameObject objectToRemove;
     public bool enemy;
@@ -15,10 +15,10 @@ public class ScutumWall : MonoBehaviour
     {
         if (enemy)
         {
-            num = 2;
+            variantCount = 2;
         }
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < variantCount; i++)
         {
             transform.GetChild(i).gameObject.SetActive(false);
         }
