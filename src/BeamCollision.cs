@@ -381,7 +381,6 @@ public class BeamCollision : MonoBehaviour
                     {
                         if (!effectDone)
                         {
-                            HitEffect.transform.position = pos;
                             Instantiate(HitEffect, pos, HitEffect.transform.rotation * Quaternion.Euler(rotation));
                         }
                     }
@@ -390,7 +389,6 @@ public class BeamCollision : MonoBehaviour
                 if (!effectDone)
                 {
                     effectDone = true;
-                    HitEffect.transform.position = pos;
                     Instantiate(HitEffect, pos, HitEffect.transform.rotation * Quaternion.Euler(rotation));
                 }
             }

@@ -37,11 +37,6 @@ public class ObstaclePathScript : MonoBehaviour
     public GameObject wallJumpUp2;
     public GameObject EndObject;
 
-    void Awake() {
-        // Initial value; refreshed from destructableOffset before each piece is generated.
-        offsetVector = new Vector3(0, 0, destructableOffset);
-    }
-
     void Update() {
 
         if (GeneratorPosition.z < PathLength && genTimer <= 0f) {

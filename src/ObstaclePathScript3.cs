@@ -83,10 +83,6 @@ public class ObstaclePathScript3 : MonoBehaviour
             ObjectToHide.SetActive(true);
         }
 
-        // offsetVector is built here from offsets that are still zero; the destructable and
-        // totem branches change destructableOffset and totemOffset later, and Update rebuilds
-        // this vector before each roll so later spawns follow the grown offsets.
-        offsetVector = new Vector3(0, 0, destructableOffset + totemOffset);
         boxOffsetVector = new Vector3(boxSide, boxHeight, destructableOffset + boxesOffset);
         // Random.Range with int arguments excludes the maximum, so pathTotal falls in minRange to
         // maxRange - 1 (500 to 1439 with the defaults).

@@ -94,9 +94,6 @@ public class ObstaclePathScript4 : MonoBehaviour
         {
             ObjectToHide.SetActive(true);
         }
-        // Built here from fields that are still at their defaults. Update rebuilds this vector
-        // before each placement.
-        offsetVector = new Vector3(0f, 0f, destructableOffset + totemOffset);
         boxOffsetVector = new Vector3(boxSide, boxHeight, destructableOffset + boxesOffset);
         // The int overload of Random.Range excludes the upper bound, so the result is
         // minRange..maxRange-1.

@@ -54,7 +54,6 @@ public class RuinPath2: MonoBehaviour
 	private void Awake()
 	{
 		dustHeightCorrection = transform.position.y;
-		originalForward = transform.forward;
 		lastPoint = MainTarget.transform.position;
 		targetPoint = lastPoint;
 		// Moves the target height by the remainder of the height gap, 60 when the target is above

@@ -6,12 +6,6 @@ public class UpDownMovement : MonoBehaviour
 	bool isUp = true;
 	Vector3 movement;
 
-    void Awake()
-    {
-    	// The step is recomputed from deltaTime every frame in Update.
-    	movement = new Vector3(0, 20 * Time.deltaTime, 0);
-    }
-
     // Update is called once per frame
     void Update()
     {
