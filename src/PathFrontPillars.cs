@@ -109,18 +109,9 @@ public class PathFrontPillars : MonoBehaviour
     {
         if (col.tag == "Player")
         {
+            // Dash must be held and Meteor pressed on the same frame while the player is inside;
+            // Update reads the press.
             playerInside = true;
-            // Dash must be held and Meteor pressed on the same frame while the player is inside.
-            if (Input.GetButton("Dash"))
-            {
-                if (Input.GetButtonDown("Meteor"))
-                {
-                    if (start == false)
-                    {
-                        StartMoving();
-                    }
-                }
-            }
 
 
 
