@@ -215,15 +215,17 @@ internal class AIController : MonoBehaviour
         targetDirection = (Character3.playerPosition - transform.position).normalized;
     }
 
+    // DashTarget is a point in the world; this is the way to it from the enemy's root.
+    Vector3 DashDirection => (DashTarget - transform.root.transform.position).normalized;
+
     void TurnCharacter(bool towardsDashTarget = false)
     {
         if (towardsDashTarget)
         {
             // Turning stops once within about 25 degrees (dot 0.9); the lerp factor 2 times
             // deltaTime gives a smooth, frame-rate scaled turn.
-            var dashDirection = (DashTarget - transform.root.transform.position).normalized;
-            if (Vector3.Dot(body.transform.forward, dashDirection) < dotProductLimitValue && DashTarget != Vector3.zero)
-                body.transform.forward = Vector3.Lerp(body.transform.forward, dashDirection, 2.0f * Time.deltaTime);
+            if (Vector3.Dot(body.transform.forward, DashDirection) < dotProductLimitValue && DashTarget != Vector3.zero)
+                body.transform.forward = Vector3.Lerp(body.transform.forward, DashDirection, 2.0f * Time.deltaTime);
         }
         else
         {
@@ -250,10 +252,9 @@ internal class AIController : MonoBehaviour
         {
             if (towardsDashTarget)
             {
-                var dashDirection = (DashTarget - transform.root.transform.position).normalized;
-                if (Vector3.Dot(equip.transform.forward, dashDirection) < dotProductLimitValue && DashTarget != Vector3.zero
+                if (Vector3.Dot(equip.transform.forward, DashDirection) < dotProductLimitValue && DashTarget != Vector3.zero
                         && equipScript != null)
-                    equipScript.Aim(dashDirection);
+                    equipScript.Aim(DashDirection);
             }
             else
             {
@@ -280,6 +281,6 @@ internal class AIController : MonoBehaviour
             equipScript.DashAttack.Invoke();
 
         if (vehicle != null)
-            vehicle.Move((DashTarget - transform.root.transform.position).normalized * 10.0f, 0);
+            vehicle.Move(DashDirection * 10.0f, 0);
     }
 }
