@@ -109,6 +109,26 @@ namespace Game.Tests
             player.AccretionDisk1 = disk;
         }
 
+        /// <summary>Dash+Meteor at a chest: the player bucks it, and the buck animation events run a
+        /// frame apart.</summary>
+        protected static void Buck(Character3 player)
+        {
+            Input.SetButton("Dash", true);
+            EngineLoop.RunFrames(1);
+            Input.SetButton("Meteor", true);
+            EngineLoop.RunFrames(1);
+            Input.SetButton("Dash", false);
+            Input.SetButton("Meteor", false);
+            EngineLoop.RunFrames(1);                                 // the next physics step takes the press
+            Assert.True(player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Armature|Buck"));
+            player.Buck1();
+            EngineLoop.RunFrames(1);
+            player.Buck2();
+            EngineLoop.RunFrames(1);
+            player.Buck3();
+            EngineLoop.RunFrames(1);
+        }
+
         /// <summary>The button pressed for one frame and let go on the next.</summary>
         protected static void Tap(string button)
         {

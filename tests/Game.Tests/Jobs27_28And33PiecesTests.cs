@@ -210,19 +210,6 @@ namespace Game.Tests
             NoScriptExceptions();
         }
 
-        static void Buck(Character3 player)
-        {
-            Input.SetButton("Dash", true);
-            EngineLoop.Frame();
-            Press("Meteor");
-            Input.SetButton("Dash", false);
-            EngineLoop.Frame();                                      // the next physics step takes the press
-            Assert.True(player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Armature|Buck"));
-            player.Buck1(); EngineLoop.Frame();
-            player.Buck2(); EngineLoop.Frame();
-            player.Buck3(); EngineLoop.Frame();
-        }
-
         // ---- Job 33 ----
 
         [Fact]

@@ -157,24 +157,6 @@ namespace Game.Tests
             return (chest, script);
         }
 
-        static void Buck(Character3 player)
-        {
-            Input.SetButton("Dash", true);
-            EngineLoop.RunFrames(1);
-            Input.SetButton("Meteor", true);
-            EngineLoop.RunFrames(1);
-            Input.SetButton("Dash", false);
-            Input.SetButton("Meteor", false);
-            EngineLoop.RunFrames(1);                                 // the next physics step takes the press
-            Assert.True(player.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Armature|Buck"));
-            player.Buck1();
-            EngineLoop.RunFrames(1);
-            player.Buck2();
-            EngineLoop.RunFrames(1);
-            player.Buck3();
-            EngineLoop.RunFrames(1);
-        }
-
         [Fact]
         public void BuckingAChestOpensItsLidAndSpillsEnergyThatTheHorseCollects()
         {
