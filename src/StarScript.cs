@@ -235,17 +235,17 @@ public class StarScript : MonoBehaviour {
 
         if(isAshesLastStage){
 
-            // The last-stage star is pinned to its parent's origin and re-registered every step,
-            // so it can't drift away or drop out of the boss and target lists.
+            // The last-stage star is pinned to its parent's origin and re-registered every step until
+            // it is being destroyed, so it can't drift away or drop out of the boss and target lists.
             if(transform.position != Vector3.zero){
                 transform.localPosition = Vector3.zero;
             }
 
-            if(!BossScript.Star.Contains(this.gameObject) && Character3.ItemPlayerCarry != this.gameObject && this.transform.parent != null){
+            if(!BossScript.Star.Contains(this.gameObject) && !destroyCalled && Character3.ItemPlayerCarry != this.gameObject && this.transform.parent != null){
                 BossScript.Star.Add(this.gameObject);
             }
 
-            if (!Character3.enemyList.Contains(this.gameObject) && Character3.ItemPlayerCarry != this.gameObject && Character3.enemyBarrierTimer <= 0)
+            if (!Character3.enemyList.Contains(this.gameObject) && !destroyCalled && Character3.ItemPlayerCarry != this.gameObject && Character3.enemyBarrierTimer <= 0)
             {
                 Character3.enemyList.Add(this.gameObject);
             }

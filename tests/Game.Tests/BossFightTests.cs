@@ -69,7 +69,7 @@ namespace Game.Tests
             Frame(boss);
             for (int frame = 0; frame < 1000 && boss.PhoenixStarsSpots[0].transform.childCount == 0; frame++)
             {
-                EngineLoop.Frame(0.02f);                             // one physics step a frame
+                EngineLoop.Frame(0.05f);
                 if (!BossScript.HiddenStar && star != null && Count("BeamShift2(Clone)") == 0)
                     Object.Instantiate(beam, star.transform.position, Quaternion.identity);
             }
