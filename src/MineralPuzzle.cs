@@ -223,11 +223,12 @@ public class MineralPuzzle : MonoBehaviour
 
     /// <summary>
     /// Used both for the display object at startup and for each brought comet. Unlike
-    /// ImmobilizeMineral, it keeps the Mineral and Infusable components.
+    /// ImmobilizeMineral, it keeps the Mineral and Infusable components. For number 8 only the
+    /// display, a child of the pedestal, is swapped for a weapon copy; a brought comet is kept.
     /// </summary>
     private void ImmobilizeComet()
     {
-        if(mineralColorNumber == 8)
+        if(mineralColorNumber == 8 && CurrentMineral.transform.parent == transform)
         {
             Character3.destroyMoon = true;
             CurrentMineral = Instantiate(Weapons[7]);

@@ -104,7 +104,7 @@ namespace Game.Tests
                 var comet = new GameObject("MoonArtifactCorrupted(Clone)");
                 Collider<SphereCollider>(comet, 1f, false);
                 Bring(comet, corrupted);
-                Object.Destroy(comet);
+                Assert.Same(corrupted.Positions[i].transform, comet.transform.parent); // the brought comet is slotted
             }
             Assert.Equal(4, PlayerPrefs.GetInt("MoonArtifactCorrupted"));
 
