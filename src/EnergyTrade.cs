@@ -184,11 +184,11 @@ public class EnergyTrade : MonoBehaviour {
 
     public void RandomEffectGenerator () {
 
-        // Each draw costs defaultEffectCost (200), not the effectBaseValue shown on the label.
+        // Each draw costs effectBaseValue, the price shown on the label.
         // Draws are limited to one per spell: numberOfEffects never passes numberOfSpells through
         // this path.
-        if (Character3.energyTotal >= defaultEffectCost && Character3.numberOfEffects < Character3.numberOfSpells) {
-            Character3.energyTotal -= defaultEffectCost;
+        if (Character3.energyTotal >= effectBaseValue && Character3.numberOfEffects < Character3.numberOfSpells) {
+            Character3.energyTotal -= effectBaseValue;
             Character3.numberOfEffects += 1;
 
             // The int overload of Random.Range excludes its upper bound, so effect is 1 to 6, each

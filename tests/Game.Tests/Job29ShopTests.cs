@@ -173,20 +173,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void EffectDrawsCostTwoHundredOnePerSpellThenTheDeflectShardIsSoldOnce()
+        public void EffectDrawsCostTheirShownPriceOnePerSpellThenTheDeflectShardIsSoldOnce()
         {
             FourSpells();
             var (player, shop) = OpenShop();
             Assert.Equal("200000", TextOf(shop.EffectCostTextObject));
             int magic = Character3.playerMaxMagic;
-            Character3.energyTotal = 1000;
+            Character3.energyTotal = 5 * 200000;
 
             for (int i = 0; i < 5; i++) shop.RandomEffectGenerator();
             Assert.Equal(4, Character3.numberOfEffects);             // the fifth draw is refused
-            Assert.Equal(200, Character3.energyTotal);
+            Assert.Equal(200000, Character3.energyTotal);
             Assert.Equal("-", TextOf(shop.EffectCostTextObject));
 
-            Character3.energyTotal = 200 * 41;                       // more rounds, asterism capped halfway
+            Character3.energyTotal = 200000 * 41;                       // more rounds, asterism capped halfway
             for (int i = 0; i < 40; i++)
             {
                 if (i == 20) Character3.asterismLevel = 8;
@@ -196,15 +196,15 @@ namespace Game.Tests
                 Assert.True(Character3.extraEffectsToRetrieve.Sum() > gains);
                 Assert.EndsWith("!\n", Character3.context);
             }
-            Assert.Equal(200, Character3.energyTotal);
+            Assert.Equal(200000, Character3.energyTotal);
             Assert.True(Character3.playerMaxMagic > magic);
             Assert.Equal(3, Character3.extraDamage);                 // damage stops at 3, energy is given instead
             Assert.True(Character3.hot);
             Assert.True(Character3.extraAsterism > 0);
 
             Character3.numberOfEffects = 0;
-            Character3.energyTotal = 100;
-            shop.RandomEffectGenerator();                            // short of 200
+            Character3.energyTotal = 199999;
+            shop.RandomEffectGenerator();                            // short of 200000
             Assert.Equal(0, Character3.numberOfEffects);
 
             Character3.energyTotal = 199999;
