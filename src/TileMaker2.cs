@@ -41,9 +41,6 @@ public class TileMaker2 : MonoBehaviour
 
 	Vector3 DeterminePlace(int i, int f)
     {
-		// Returns the offset left from the previous call and then sets the offset for (i, f), so
-		// each tile lands one slot behind its indices.
-		TilePlace = transform.position + offset;
 		if (tilt)
         {
 			// The rotation is set on the prefab, so it only affects tiles made afterwards, not
@@ -58,6 +55,7 @@ public class TileMaker2 : MonoBehaviour
 		// and 79.1 along z.
 		offset.x = (tileSpacing + 8.5f) * i;
 		offset.z = tileSpacing * f;
+		TilePlace = transform.position + offset;
 		return TilePlace;
 	}
 

@@ -264,6 +264,7 @@ namespace Game.Tests
 
             Assert.Equal(9, Clones("Tile").Select(t => t.transform.position).Distinct().Count());
             Assert.Equal(4, Clones("Tile2").Length);
+            Near(Vector3.zero, Clones("Tile2")[0].transform.position); // the first tile on the first slot
             Assert.Equal(7, Clones("HexPlate").Count(g => g.transform.position.y == 0f));
             Assert.True(Clones("HexPlate").Count(g => g.transform.position.y == -50f) > 7);
             Assert.InRange(Clones("Plate").Length, 3, 5);
