@@ -86,7 +86,7 @@ public class EnergySpotsFiller : MonoBehaviour {
 				Energy.transform.localRotation = Quaternion.Euler(new Vector3(0,randomRotation,0));
 			}
 			lastEnergyCreated = Instantiate(Energy);//This is the gameobject being spawned
-			if (!rocks) { Character3.EnergyDashList.Add(lastEnergyCreated); }
+			if (!rocks && dashEnergy) { Character3.EnergyDashList.Add(lastEnergyCreated); }
 			offset = (Spots[spotB].transform.position - lastEnergyCreated.transform.position).normalized * minDistance;
 		}
 

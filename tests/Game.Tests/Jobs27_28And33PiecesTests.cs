@@ -41,6 +41,10 @@ namespace Game.Tests
             filler.EnergyDash = Asset("EnergyDash", 1f);
             filler.Spots.Add(At("SpotA", start + new Vector3(0f, 0f, 20f)));
             filler.Spots.Add(At("SpotB", start + new Vector3(0f, 0f, 68f)));
+            var still = At("EnergySpotsFiller", start).AddComponent<EnergySpotsFiller>(); // a still trail beside it
+            still.EnergyStill = Asset("EnergyStill");
+            still.Spots.Add(At("SpotC", start + new Vector3(30f, 0f, 20f)));
+            still.Spots.Add(At("SpotD", start + new Vector3(30f, 0f, 68f)));
             EngineLoop.RunFrames(5);                                  // one drop a frame, 16 apart
 
             var drops = Character3.EnergyDashList.ToList();
@@ -54,6 +58,7 @@ namespace Game.Tests
             Assert.True(drops.All(d => d == null));
             Assert.Equal(3, Character3.EnergyDashList.Count);
             Assert.Equal(3, Count("EnergyDash(Clone)"));
+            Assert.Equal(6, Count("EnergyStill(Clone)"));             // the still drops stay, and are laid anew too
 
             player.transform.position = Character3.EnergyDashList[0].transform.position; // the player reaches the first drop
             EngineLoop.RunFrames(6);
