@@ -53,12 +53,11 @@ public class SealMegaliths : MonoBehaviour
     private void SetLandingPositionForMegalithsToFall()
     {
         DustContainer.SetActive(false);
-        // The fall distance is the player's height. targetPosition is read from currentPosition
-        // before currentPosition is set, so it starts from the zero vector.
+        // The stones land at the player's height, straight under where they start.
         fallHeight = Character3.playerPosition.y;
-        targetPosition = currentPosition; 
-        targetPosition.y -= fallHeight;
         currentPosition = transform.position;
+        targetPosition = currentPosition; 
+        targetPosition.y = fallHeight;
     }
 
     private void HitTheGround()

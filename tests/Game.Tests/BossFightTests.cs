@@ -171,6 +171,7 @@ namespace Game.Tests
         [Fact]
         public void SealsRiseOnTheStorysCueAndWornMegalithsFallToTheGround()
         {
+            PlayerPrefs.SetFloat("StartPositionY", 300f);
             var player = EnemyWorld.Player();
             var reveal = new GameObject("MegalithSeals").AddComponent<MegalithSealsReveal>();
             reveal.SealsToReveal = Placeholders.Blank("Seals", reveal.transform);
@@ -195,10 +196,10 @@ namespace Game.Tests
             EngineLoop.Frame();
             Assert.All(fall.Megaliths, m => Assert.Same(seal.StoneMaterial, m.GetComponent<Renderer>().material));
             Assert.False(fall.GalaxyContainer.activeSelf || fall.SealMarksContainer.activeSelf || fall.DustContainer.activeSelf);
-            Assert.True(fall.transform.position.y < 140f);
+            Assert.True(fall.transform.position.y < player.transform.position.y + 140f);
             EngineLoop.RunFrames(15);
             Assert.True(fall.DustContainer.activeSelf);
-            Assert.True(fall.transform.position.y < player.transform.position.y);
+            Assert.InRange(fall.transform.position.y, Character3.playerPosition.y - 25f, Character3.playerPosition.y + 5f); // at the player's height
             Vector3 landed = fall.transform.position;
             EngineLoop.RunFrames(5);
             Assert.Equal(landed, fall.transform.position);
