@@ -97,12 +97,10 @@ public class ObstaclePathScript2 : MonoBehaviour
 
                 if (generalDirection < 60) {
                     turnLeftObject.transform.position = transform.position;
+                    GameObject piece = Instantiate(turnLeftObject);
                     if (goRight) {
-                        // Rotations are multiplied into the prefab asset itself, so they
-                        // accumulate across every piece that uses it.
-                        turnLeftObject.transform.rotation *= Quaternion.Euler(turnLeftValue);
+                        piece.transform.rotation *= Quaternion.Euler(turnLeftValue);
                     }
-                    Instantiate(turnLeftObject);
                     if (goRight) {
                         // Leaving a right run offsets the cursor by 21 in x and two obstacle
                         // lengths in z to line up with the turn piece.
@@ -134,10 +132,10 @@ public class ObstaclePathScript2 : MonoBehaviour
 
                 if (generalDirection >= 120) {
                     turnRightObject.transform.position = transform.position;
+                    GameObject piece = Instantiate(turnRightObject);
                     if (goLeft) {
-                        turnRightObject.transform.rotation *= Quaternion.Euler(turnRightValue);
+                        piece.transform.rotation *= Quaternion.Euler(turnRightValue);
                     }
-                    Instantiate(turnRightObject);
                     if (goLeft) {
                         transform.position += new Vector3(21, 0, ObstacleLength * 2);
                     }
@@ -165,6 +163,7 @@ public class ObstaclePathScript2 : MonoBehaviour
                 directionDistance += pathWalked;
             }
 
+            offsetVector = new Vector3(0, 0, destructableOffset);
             obstacle = Random.Range(0, 35);
 
             if (obstacle < 5) {
@@ -180,13 +179,13 @@ public class ObstaclePathScript2 : MonoBehaviour
                     transform.position += new Vector3(-(JumpDistance - ObstacleLength), 0, 0);
                 }
                 HolePlataform.transform.position = transform.position;
+                GameObject piece = Instantiate(HolePlataform);
                 if (goLeft) {
-                    HolePlataform.transform.rotation *= Quaternion.Euler(turnLeftValue);
+                    piece.transform.rotation *= Quaternion.Euler(turnLeftValue);
                 }
                 if (goRight) {
-                    HolePlataform.transform.rotation *= Quaternion.Euler(turnRightValue);
+                    piece.transform.rotation *= Quaternion.Euler(turnRightValue);
                 }
-                Instantiate(HolePlataform);
                 if (goForward) {
                     transform.position += new Vector3(0, 0, ObstacleLength);
                 }
@@ -202,13 +201,13 @@ public class ObstaclePathScript2 : MonoBehaviour
 
             if (obstacle >= 5 && obstacle < 10) {
                 Plataform.transform.position = transform.position;
+                GameObject piece = Instantiate(Plataform);
                 if (goLeft) {
-                    Plataform.transform.rotation *= Quaternion.Euler(turnLeftValue);
+                    piece.transform.rotation *= Quaternion.Euler(turnLeftValue);
                 }
                 if (goRight) {
-                    Plataform.transform.rotation *= Quaternion.Euler(turnRightValue);
+                    piece.transform.rotation *= Quaternion.Euler(turnRightValue);
                 }
-                Instantiate(Plataform);
                 if (goForward) {
                     transform.position += new Vector3(0, 0, ObstacleLength);
                 }
@@ -224,13 +223,13 @@ public class ObstaclePathScript2 : MonoBehaviour
 
             if (obstacle >= 10 && obstacle < 15) {
                 HardBlock.transform.position = transform.position;
+                GameObject piece = Instantiate(HardBlock);
                 if (goLeft) {
-                    HardBlock.transform.rotation *= Quaternion.Euler(turnLeftValue);
+                    piece.transform.rotation *= Quaternion.Euler(turnLeftValue);
                 }
                 if (goRight) {
-                    HardBlock.transform.rotation *= Quaternion.Euler(turnRightValue);
+                    piece.transform.rotation *= Quaternion.Euler(turnRightValue);
                 }
-                Instantiate(HardBlock);
                 if (goForward) {
                     transform.position += new Vector3(0, 0, (JumpDistance + 12));
                 }
@@ -246,13 +245,13 @@ public class ObstaclePathScript2 : MonoBehaviour
 
             if (obstacle >= 15 && obstacle < 20) {
                 DestructableBlock.transform.position = transform.position + offsetVector;
+                GameObject piece = Instantiate(DestructableBlock);
                 if (goLeft) {
-                    DestructableBlock.transform.rotation *= Quaternion.Euler(turnLeftValue);
+                    piece.transform.rotation *= Quaternion.Euler(turnLeftValue);
                 }
                 if (goRight) {
-                    DestructableBlock.transform.rotation *= Quaternion.Euler(turnRightValue);
+                    piece.transform.rotation *= Quaternion.Euler(turnRightValue);
                 }
-                Instantiate(DestructableBlock);
                 destructableOffset = 12;
             }
 
@@ -262,13 +261,13 @@ public class ObstaclePathScript2 : MonoBehaviour
 
                 if (wallJumpType < 3) {
                     wallJumpSideways.transform.position = transform.position;
+                    GameObject piece = Instantiate(wallJumpSideways);
                     if (goLeft) {
-                        wallJumpSideways.transform.rotation *= Quaternion.Euler(turnLeftValue);
+                        piece.transform.rotation *= Quaternion.Euler(turnLeftValue);
                     }
                     if (goRight) {
-                        wallJumpSideways.transform.rotation *= Quaternion.Euler(turnRightValue);
+                        piece.transform.rotation *= Quaternion.Euler(turnRightValue);
                     }
-                    Instantiate(wallJumpSideways);
                     if (goForward) {
                         transform.position += new Vector3(0, 0, ObstacleHeight2 + ObstacleLength + ObstacleLength);
                     }
@@ -284,13 +283,13 @@ public class ObstaclePathScript2 : MonoBehaviour
 
                 if (wallJumpType >= 3 && wallJumpType < 6) {
                     wallJumpUp1.transform.position = transform.position;
+                    GameObject piece = Instantiate(wallJumpUp1);
                     if (goLeft) {
-                        wallJumpUp1.transform.rotation *= Quaternion.Euler(turnLeftValue);
+                        piece.transform.rotation *= Quaternion.Euler(turnLeftValue);
                     }
                     if (goRight) {
-                        wallJumpUp1.transform.rotation *= Quaternion.Euler(turnRightValue);
+                        piece.transform.rotation *= Quaternion.Euler(turnRightValue);
                     }
-                    Instantiate(wallJumpUp1);
                     // Height is raised on y whatever the direction.
                     transform.position += new Vector3(0, ObstacleHeight1, 0);
                     if (goForward) {
@@ -309,13 +308,13 @@ public class ObstaclePathScript2 : MonoBehaviour
 
                 if (wallJumpType >= 6) {
                     wallJumpUp2.transform.position = transform.position;
+                    GameObject piece = Instantiate(wallJumpUp2);
                     if (goLeft) {
-                        wallJumpUp2.transform.rotation *= Quaternion.Euler(turnLeftValue);
+                        piece.transform.rotation *= Quaternion.Euler(turnLeftValue);
                     }
                     if (goRight) {
-                        wallJumpUp2.transform.rotation *= Quaternion.Euler(turnRightValue);
+                        piece.transform.rotation *= Quaternion.Euler(turnRightValue);
                     }
-                    Instantiate(wallJumpUp2);
                     transform.position += new Vector3(0, ObstacleHeight2, 0);
                     if (goForward) {
                         transform.position += new Vector3(0, 0, ObstacleHeight1 + 6 + ObstacleLength);
@@ -336,13 +335,13 @@ public class ObstaclePathScript2 : MonoBehaviour
 
             if (obstacle >= 25) {
                 DestructableBlock.transform.position = transform.position + offsetVector;
+                GameObject piece = Instantiate(DestructableBlock);
                 if (goLeft) {
-                    DestructableBlock.transform.rotation *= Quaternion.Euler(turnLeftValue);
+                    piece.transform.rotation *= Quaternion.Euler(turnLeftValue);
                 }
                 if (goRight) {
-                    DestructableBlock.transform.rotation *= Quaternion.Euler(turnRightValue);
+                    piece.transform.rotation *= Quaternion.Euler(turnRightValue);
                 }
-                Instantiate(DestructableBlock);
                 destructableOffset = 12;
             }
             

@@ -205,6 +205,10 @@ namespace Game.Tests
             Assert.True(one.EndObject.transform.position.z >= 36f);
             Assert.NotEmpty(Clones("Plataform").Concat(Clones("HolePlataform")).Concat(Clones("HardBlock")).Concat(Clones("wallJumpSideways")));
             Assert.NotEqual(Vector3.zero, two.EndObject.transform.position);
+            var course = Object.FindObjectsOfType<Transform>().Where(t => t.name.EndsWith("(Clone)") && t.position.x > 250f).ToList();
+            Assert.All(course, t => Assert.True(Vector3.Angle(Vector3.forward, t.forward) < 91f)); // no piece is turned twice
+            var blocks = course.Where(t => t.name == "DestructableBlock(Clone)").ToList();
+            Near(blocks[0].position + new Vector3(0f, 0f, 12f), blocks[1].position);       // a block right after a block sits one length on
             Near(new Vector3(1f, 2f, 3f), spawn.ObjectToSpawn.transform.position);
             Assert.Single(Clones("ObjectToSpawn"), g => g.transform.position == new Vector3(1f, 2f, 3f));
             Assert.DoesNotContain(Clones("ObjectToSpawn"), g => g.transform.position == Vector3.zero);
