@@ -273,12 +273,11 @@ public class RouletteButtonsScript : MonoBehaviour
 
                     if (Input.GetButton("Dash"))
                     {
-                        SingularityButton.SetActive(false);
-
                         // Star Blast counts as bought only at a saved value above 1, while the
                         // other unlocks here test above 0.
                         if (PlayerPrefs.GetInt("StarBlast") > 1 || Character3.starBlastGot)
                         {
+                            SingularityButton.SetActive(false);
                             StarBlastButton.SetActive(true);
                         }
                     }

@@ -36,7 +36,7 @@ namespace Game.Tests
         [Fact]
         public void AnAttackOnTheDashShadowIsDodgedInSlowMotion()
         {
-            var player = World(("AccretionDisk", 1));
+            var player = World(("AccretionDisk", 1), ("Singularity", 1));
             ShadowPose(player);
             var prompts = Example.Placeholders.Fill(new GameObject("RouletteHUD").AddComponent<RouletteButtonsScript>());
             Example.Placeholders.Blank("Label", prompts.AsterismButton.transform);
@@ -46,6 +46,7 @@ namespace Game.Tests
             Input.SetButton("Dash", true);
             EngineLoop.RunSeconds(0.15f); // the prompts are re-tinted every 0.1 s
             Assert.Equal(new Color(0, 255, 255, 1), prompts.InfusionsReminder.GetComponent<RawImage>().color);
+            Assert.True(prompts.SingularityButton.activeSelf);        // no Star Blast to swap it for
 
             var enemy = DodgeAnAttack(player);
             Assert.Same(enemy, Character3.EnemyDodged);
