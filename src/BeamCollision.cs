@@ -202,7 +202,7 @@ public class BeamCollision : MonoBehaviour
                     if (transform.forward != (lockedTarget.transform.position + offset - transform.position).normalized)
                     {
                         CheckToStopHoming();
-                        if (!name.Contains("slash3") || (lerpToTarget && name.Contains("slash3") && distToTarget < slash3CollisionDistance))
+                        if (!name.Contains("slash3") || (lerpToTarget && name.Contains("slash3") && distToTarget >= slash3CollisionDistance))
                         {
                             transform.forward = (lockedTarget.transform.position + offset - transform.position).normalized;
                         }
@@ -285,7 +285,7 @@ public class BeamCollision : MonoBehaviour
                 // lerping has stopped.
                 if (lockedTarget != null && lerpToTarget || (transform.name == "summonComet(Clone)" || transform.name == "summonCometBLUE(Clone)" || transform.name == "summonCometRED(Clone)"))
                 {
-                    if(!name.Contains("slash3") || (lerpToTarget && name.Contains("slash3") && distToTarget < slash3CollisionDistance))
+                    if(!name.Contains("slash3") || (lerpToTarget && name.Contains("slash3") && distToTarget >= slash3CollisionDistance))
                     {
                         // The turn rate grows with speed. At a speed of 8 and 60 fps the beam
                         // turns about 27% of the way toward the target each frame.
