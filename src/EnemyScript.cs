@@ -2418,10 +2418,10 @@ public class EnemyScript : MonoBehaviour
     void MoveBehindPlayer()
     {
         Vector3 position = Character3.playerPosition;
-        // The point lies 20 units past the player on the line from enemy to player. Move treats it
-        // as a displacement, so it is clamped to 10 per call.
+        // The point lies 20 units past the player on the line from enemy to player. The move
+        // there is made in one uncapped step, as a dash is.
         position += (Character3.playerPosition - this.transform.position).normalized * 20f;
-        Move(position);
+        Move(position - this.transform.position, true);
         attackDodged = false;
     }
     void DodgePlayerAttack()
