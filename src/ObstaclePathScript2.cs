@@ -60,9 +60,8 @@ public class ObstaclePathScript2 : MonoBehaviour
     public GameObject turnLeftObject;
 
     void Awake() {
-        offsetVector = new Vector3(0, 0, destructableOffset);
-        // Euler x rotations of plus and minus 90, applied to prefabs when the path runs left or
-        // right.
+        // Euler x rotations of plus and minus 90, applied to each piece's clone when the path runs
+        // left or right.
         turnRightValue = new Vector3(90, 0, 0);
         turnLeftValue = new Vector3(-90, 0, 0);
     }
