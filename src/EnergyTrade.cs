@@ -29,7 +29,6 @@ public class EnergyTrade : MonoBehaviour {
     int starBlastBaseValue = 20000;
     int deflectShardCost = 200000;
     int effectBaseValue = 200000;
-    int defaultEffectCost = 200;
 
 
     AudioSource audioSource;

@@ -186,7 +186,7 @@ namespace Game.Tests
             Assert.Equal(200000, Character3.energyTotal);
             Assert.Equal("-", TextOf(shop.EffectCostTextObject));
 
-            Character3.energyTotal = 200000 * 41;                       // more rounds, asterism capped halfway
+            Character3.energyTotal = 200000 * 41;                    // more rounds, asterism capped halfway
             for (int i = 0; i < 40; i++)
             {
                 if (i == 20) Character3.asterismLevel = 8;
